@@ -1,0 +1,13 @@
+using UnityEngine;
+
+[ExecuteInEditMode]
+[AddComponentMenu ("Image Effects/Color Adjustments/Sepia Tone")]
+public class SepiaToneEffect : ImageEffectBase {	
+	/// <summary>
+	/// Runs after this camera renders and copies the frame through the effect material unchanged.
+	/// </summary>
+	void OnRenderImage (RenderTexture source, RenderTexture destination)
+	{		
+		Graphics.Blit (source, destination, material);
+	}
+}

@@ -1,0 +1,18 @@
+using UnityEngine;
+
+public class GoogleTracking_color_SP : MonoBehaviour {
+
+	
+	/// <summary>
+	/// Public, so Unity serializes it and the Inspector can assign it.
+	/// </summary>
+	public GoogleAnalyticsV3 googleAnalytics_color;
+	
+	// Use this for initialization
+	void Start () {
+	}
+	
+	// Update is called once per frame
+	void Update () {
+	}
+}

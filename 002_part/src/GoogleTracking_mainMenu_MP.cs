@@ -1,0 +1,18 @@
+using UnityEngine;
+
+public class GoogleTracking_mainMenu_MP : MonoBehaviour {
+
+	
+	/// <summary>
+	/// Public, so Unity serializes it and the Inspector can assign it.
+	/// </summary>
+	public GoogleAnalyticsV3 googleAnalytics_mainMenu_MP;
+	
+	// Use this for initialization
+	void Start () {
+	}
+	
+	// Update is called once per frame
+	void Update () {
+	}
+}

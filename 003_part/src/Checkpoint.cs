@@ -1,0 +1,48 @@
+using UnityEngine;
+
+[System.Serializable]
+public class Checkpoint : MonoBehaviour {
+	
+	public float pastDistance;
+	public Transform previousCheckpoint;
+	public Transform nextCheckpoint;
+	public bool checkX = true;
+	public bool checkZ = true;
+	public Laps lapsScript;
+	
+	
+	public void Start () {
+		lapsScript = (Laps)GetComponent(typeof(Laps));
+	}
+	
+	public void OnTriggerExit (Collider other) {
+		var cp = other.transform.root
+		 .GetComponentInChildren(typeof(Carposition)) as Carposition;
+		if (cp == null) return;
+		// Positive local z means the car left on this checkpoint's forward side, so it is driving
+		// the track's way.
+		var increasingLaps = transform.InverseTransformPoint (
+		 other.transform.position).z > 0;
+		// From the first lap on, a crossing only counts if the car's last checkpoint fits the
+		// direction, which stops skipped or repeated checkpoints from counting.
+		if (cp.laps >= 1) {
+			var expectedCheckpoint = increasingLaps ? previousCheckpoint : transform;
+			if (cp.previousCheckpoint != expectedCheckpoint) {
+				return;
+			}
+		}
+		if (lapsScript) lapsScript.ChangeNumLaps (cp, increasingLaps);
+		if (increasingLaps) {
+			// Keeps the car's old value so a later backward crossing can restore it.
+			pastDistance = cp.pastDistance;
+			cp.pastDistance = cp.distanceCovered;
+			cp.previousCheckpoint = transform;
+			cp.nextCheckpoint = nextCheckpoint;
+		}
+		else {
+			cp.pastDistance = pastDistance;
+			cp.previousCheckpoint = previousCheckpoint;
+			cp.nextCheckpoint = transform;
+		}
+	}
+}
