@@ -234,12 +234,9 @@ namespace UnityEngine
 			var ps = m.GetParameters();
 			object[] values = new object[ps.Length];
 			for (int i = 0; i < ps.Length; i++) values[i] = i < args.Length ? Convert(args[i], ps[i].ParameterType) : ps[i].ParameterType.IsValueType ? Activator.CreateInstance(ps[i].ParameterType) : null;
+			// As in Unity, an exception in a message is logged and the loop goes on.
 			try { return m.Invoke(target, values); }
-			catch (TargetInvocationException e)
-			{
-				System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw();
-				throw;
-			}
+			catch (TargetInvocationException e) { LogException(e.InnerException); return null; }
 		}
 		static object Convert(object value, Type type)
 		{
@@ -276,7 +273,9 @@ namespace UnityEngine
 		static void Advance(Coroutine co)
 		{
 			if (co.done || !co.owner || !co.owner.gameObject.activeInHierarchy) { co.done = true; return; }
-			bool more = co.routine.MoveNext();
+			bool more;
+			try { more = co.routine.MoveNext(); }
+			catch (Exception e) { LogException(e); more = false; }
 			if (!more) { co.done = true; return; }
 			object y = co.routine.Current;
 			co.waitingFor = y;
@@ -368,6 +367,12 @@ namespace UnityEngine
 				if (t != null) return t;
 			}
 			return null;
+		}
+
+		internal static void LogException(Exception e)
+		{
+			string at = e.StackTrace?.Split('\n').Select(l => l.Trim()).FirstOrDefault(l => l.Length > 0) ?? "";
+			Log(e.GetType().Name + ": " + e.Message + " " + at);
 		}
 
 		internal static void Log(string line)

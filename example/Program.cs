@@ -1,0 +1,83 @@
+// The host's part: registers the levels that Levels.cs builds, starts the named one and runs the player loop,
+// reading one action a line from standard input and printing every log line with the game time.
+using System;
+using System.Globalization;
+using System.Linq;
+using UnityEngine;
+using Object = UnityEngine.Object;
+
+namespace Example
+{
+	public static class Program
+	{
+		public static int Main(string[] args)
+		{
+			Host.Start(args.Length > 0 ? args[0] : null);
+			string line;
+			while ((line = Console.ReadLine()) != null)
+				if (!Host.Act(line, Console.WriteLine)) break;
+			return 0;
+		}
+	}
+
+	public static class Host
+	{
+		static float F(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
+
+		/// <summary>Registers the levels in build order and loads the named one (default: the first).</summary>
+		public static void Start(string level)
+		{
+			Engine.Reset();
+			Levels.Register();
+			Engine.LoadFirstLevel(level);
+		}
+
+		/// <summary>Runs one action line; false on quit.</summary>
+		public static bool Act(string line, Action<string> print)
+		{
+			string[] w = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
+			if (w.Length == 0 || w[0].StartsWith("#")) return true;
+			string rest = w.Length > 1 ? line.Trim().Substring(w[0].Length).Trim() : "";
+			switch (w[0])
+			{
+				case "wait": Engine.Run(F(w[1])); break;
+				case "click": GUI.HostClickText(rest); Engine.Run(Engine.frameStep * 2); break;
+				case "tap": Input.HostTouch(F(w[1]), F(w[2]), 0f); GUI.HostClickPoint(F(w[1]), F(w[2])); Engine.Run(Engine.frameStep * 2); break;
+				case "touch": Input.HostTouch(F(w[1]), F(w[2]), F(w[3])); break;
+				case "tilt": Input.acceleration = new Vector3(F(w[1]), 0f, -1f); break;
+				case "key": Input.HostKey((KeyCode)Enum.Parse(typeof(KeyCode), w[1], true)); Engine.Run(Engine.frameStep * 2); break;
+				case "call": Call(w[1], w[2], w.Length > 3 ? string.Join(" ", w.Skip(3)) : null); Engine.Step(); break;
+				case "pref":
+					string value = w.Length > 2 ? string.Join(" ", w.Skip(2)) : "";
+					if (int.TryParse(value, out int i)) PlayerPrefs.SetInt(w[1], i);
+					else if (float.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out float f)) PlayerPrefs.SetFloat(w[1], f);
+					else PlayerPrefs.SetString(w[1], value);
+					break;
+				case "screen": foreach (string s in Screen()) print("  " + s); break;
+				case "prefs": foreach (var p in PlayerPrefs.All) print("  " + p.Key + " = " + Convert.ToString(p.Value, CultureInfo.InvariantCulture)); break;
+				case "quit": return false;
+				default: print("unknown action: " + line); break;
+			}
+			return true;
+		}
+
+		/// <summary>SendMessage to the named object, as a UI button's OnClick or an animation event would.</summary>
+		public static void Call(string objectName, string method, string arg)
+		{
+			GameObject go = GameObject.Find(objectName) ?? Object.FindObjectsOfType<Transform>().Select(t => t.gameObject).FirstOrDefault(g => g.name == objectName);
+			if (go == null) { Debug.Log("call: no object named " + objectName); return; }
+			object value = arg == null ? null : int.TryParse(arg, out int i) ? i : float.TryParse(arg, NumberStyles.Float, CultureInfo.InvariantCulture, out float f) ? f : (object)arg;
+			go.SendMessage(method, value);
+		}
+
+		/// <summary>What OnGUI drew in the last frame, then the active GUIText, TextMesh and UI texts.</summary>
+		public static string[] Screen()
+		{
+			return GUI.DrawnText
+				.Concat(Object.FindObjectsOfType<GUIText>().Where(t => t.enabled && !string.IsNullOrEmpty(t.text)).Select(t => t.name + ": " + t.text))
+				.Concat(Object.FindObjectsOfType<TextMesh>().Where(t => !string.IsNullOrEmpty(t.text)).Select(t => t.name + ": " + t.text))
+				.Concat(Object.FindObjectsOfType<UnityEngine.UI.Text>().Where(t => t.enabled && !string.IsNullOrEmpty(t.text)).Select(t => t.name + ": " + t.text))
+				.ToArray();
+		}
+	}
+}
