@@ -189,25 +189,38 @@ namespace Example
 				bars.Add(bar);
 			}
 
-			var drive = car.AddComponent<Car>();
-			drive.antiRollBars = bars.ToArray();
-			drive.centerOfMass = centre;
-			drive.gearRatio = new[] { 4.0f, 2.5f, 1.8f, 1.3f, 1.0f };
-			drive.engineRatio = new[] { 1.0f, 0.9f, 0.8f, 0.7f, 0.6f };
-			drive.topSpeed = 50;
-
+			// The player drives a Car through the input transmitter; an AI car is a CarArcade that CarPhys steers
+			// while it is near the player, and its CarAI's agent drives it elsewhere.
 			var ai = car.AddComponent<CarAI>();
 			ai.difficultySpeeds = new[] { 12f, 16f, 20f };
+			ai.enabled = false;
 			var agent = car.GetComponent<NavMeshAgent>();
 			agent.speed = 20; agent.acceleration = 8; agent.angularSpeed = 120;
+			body.isKinematic = true;
 			if (player)
 			{
+				var drive = car.AddComponent<Car>();
+				drive.antiRollBars = bars.ToArray();
+				drive.centerOfMass = centre;
+				drive.gearRatio = new[] { 4.0f, 2.5f, 1.8f, 1.3f, 1.0f };
+				drive.engineRatio = new[] { 1.0f, 0.9f, 0.8f, 0.7f, 0.6f };
+				drive.topSpeed = 50;
+				drive.playerCar = true;
 				ai.isComputerControlled = false;
-				ai.enabled = false;
+				agent.enabled = false;
+				var nitro = car.AddComponent<Nitrous>();
+				nitro.nitrousFX = Make("NOS flame left", car.transform).AddComponent<ParticleSystem>();
+				nitro.nitrousFX1 = Make("NOS flame right", car.transform).AddComponent<ParticleSystem>();
+				nitro.pickupFX = Make("NOS pickup", car.transform).AddComponent<ParticleSystem>();
+				nitro.progressBarEmpty = Blank("NOS gauge empty");
+				nitro.progressBarFull = Blank("NOS gauge full");
+				nitro.progressBarActive = Blank("NOS gauge active");
+				nitro.difficultyMultipliers = new[] { 0.8f, 1f, 1.2f };
+				nitro.difficultyRefillRates = new[] { 0.03f, 0.02f, 0.01f };
 			}
 			else
 			{
-				ai.enabled = false;
+				car.AddComponent<CarArcade>().centerOfMass = centre;
 				car.AddComponent<CarPhys>();
 			}
 			return car.transform;

@@ -10,4 +10,10 @@ public class SepiaToneEffect : ImageEffectBase {
 	{		
 		Graphics.Blit (source, destination, material);
 	}
+
+	// Nitrous turns the colour effect on while boosting and off after.
+	void TurnCCOnOff (bool on)
+	{
+		enabled = on;
+	}
 }

@@ -83,6 +83,7 @@ float steer;	//Поворот колеса
 	//GUI отображение на экране
 	public GUIText uiSpeed;//Скорость машины
 	public GUIText uiMotorRpm;//Скорость двигателя
+	public ParticleSystem sandFX;//Sand kicked up by the wheels inside a SandZone
 	string debugInfo;//Информация выводимые для дебага
 float velDirDot;//Отклоняется ли от своего курса
 	
@@ -457,6 +458,11 @@ float velDirDot;//Отклоняется ли от своего курса
 		// Trails begin only when sideways slip exceeds 2 and are full length at 4.
 		cWheel.skidMarks.time = Mathf.Clamp01(0.5f * ( Mathf.Abs( hit.sidewaysSlip ) - 2.0f ));
 		}
+	}
+	
+	void SandKickup(bool inSand) //SandZone: on when entering, off when leaving
+	{
+		if(sandFX) sandFX.enableEmission = inSand;
 	}
 	
 	void OnGUI() //Интерфейс

@@ -17,10 +17,10 @@ public class CarPhys : MonoBehaviour
 	void Start()
 	{
 		// The input is passed as a spare transform whose position carries the values. Whatever
-		// handles SetInputControl reads that position every frame.
+		// handles SetPlayerControl (CarArcade) reads that position every frame.
 		inputTransform = new GameObject(name + "_input").transform;
 		inputTransform.position = Vector3.zero;
-		SendMessage("SetInputControl", inputTransform);
+		SendMessage("SetPlayerControl", inputTransform);
 		posTrack = GetComponent<PositionTracker>();
 		myCarAI = GetComponent<CarAI>();
 		// Seeded with the spawn position so the stuck timer measures from the start.
@@ -95,7 +95,7 @@ public class CarPhys : MonoBehaviour
 
 		if (myCarAI.waitForCatchup == false && catchupSpeedDiff < 0)
 		{
-			input.y = Mathf.Clamp((catchupSpeedDiff + 5) * 0.2f, 0, -1);
+			input.y = Mathf.Clamp((catchupSpeedDiff + 5) * 0.2f, -1, 0);
 		}
 		else
 		{

@@ -3,7 +3,7 @@ using UnityEngine;
 /// <summary>
 /// Checkpoints form a ring. The start line measures the lap and fills the static totals.
 /// </summary>
-public class Checkpoint : MonoBehaviour
+public partial class Checkpoint : MonoBehaviour
 {
 	public bool startLine;
 	public bool autoAssignCheckpoints;
@@ -83,6 +83,7 @@ public class Checkpoint : MonoBehaviour
 	// Use this for initialization
 	void Start ()
 	{
+		lapsScript = (Laps)GetComponent(typeof(Laps));
 		if(startLine)
 		{
 			var searchCheckpoint = this;
@@ -143,6 +144,8 @@ public class Checkpoint : MonoBehaviour
 
 	void OnTriggerExit(Collider other)
 	{
+		// Online cars (Carposition) are counted by the 003 half.
+		CountCarposition(other);
 		var npt = other.transform.root.GetComponentInChildren<PositionTracker>();
 		if (!npt)
 			return;

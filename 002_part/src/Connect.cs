@@ -8,7 +8,7 @@ using System.Collections.Generic;
 public class Connect : MonoBehaviour
 {
 	/// <summary>
-	/// Player car prefabs, indexed by UI_ChangeModel.changeModel; SpawnPlayers reads entries 0 to
+	/// Player car prefabs, indexed by ChangeModel.changemodel; SpawnPlayers reads entries 0 to
 	/// 5, so six are required.
 	/// </summary>
 	public Transform[] newplayerPrefab;	
@@ -103,11 +103,11 @@ public class Connect : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Spawns the car chosen by UI_ChangeModel.changeModel; any value outside 0 to 5 spawns nothing
+	/// Spawns the car chosen by ChangeModel.changemodel; any value outside 0 to 5 spawns nothing
 	/// and leaves playerCar null. Each branch differs only in the prefab index.
 	/// </summary>
 	private void SpawnPlayers(){
-		if (UI_ChangeModel.changeModel == 0) {
+		if (ChangeModel.changemodel == 0) {
 			playerCar = singlePlayerMode ? (Transform)Instantiate (newplayerPrefab [0], playerPosition.position, playerPosition.rotation) : (Transform)Network.Instantiate (newplayerPrefab [0], playerPosition.position, playerPosition.rotation, 0);
 			CamFollow.currCam.target = playerCar;
 			if (playerCar.GetComponent<Car> ()) {
@@ -151,7 +151,7 @@ public class Connect : MonoBehaviour
 	            touchInput.myCar = playerCar;
 			}	
 
-		} else if (UI_ChangeModel.changeModel == 1) {
+		} else if (ChangeModel.changemodel == 1) {
 			playerCar = singlePlayerMode ? (Transform)Instantiate (newplayerPrefab [1], playerPosition.position, playerPosition.rotation) : (Transform)Network.Instantiate (newplayerPrefab [1], playerPosition.position, playerPosition.rotation, 0);
 			CamFollow.currCam.target = playerCar;
 			if (playerCar.GetComponent<Car> ()) {
@@ -187,7 +187,7 @@ public class Connect : MonoBehaviour
 	            touchInput.myCar = playerCar;
 			}	
 
-		} else if (UI_ChangeModel.changeModel == 2) {
+		} else if (ChangeModel.changemodel == 2) {
 			playerCar = singlePlayerMode ? (Transform)Instantiate (newplayerPrefab [2], playerPosition.position, playerPosition.rotation) : (Transform)Network.Instantiate (newplayerPrefab [2], playerPosition.position, playerPosition.rotation, 0);
 			CamFollow.currCam.target = playerCar;
 			if (playerCar.GetComponent<Car> ()) {
@@ -223,7 +223,7 @@ public class Connect : MonoBehaviour
 	            touchInput.myCar = playerCar;
 			}	
 
-		} else if (UI_ChangeModel.changeModel == 3) {
+		} else if (ChangeModel.changemodel == 3) {
 			playerCar = singlePlayerMode ? (Transform)Instantiate (newplayerPrefab [3], playerPosition.position, playerPosition.rotation) : (Transform)Network.Instantiate (newplayerPrefab [3], playerPosition.position, playerPosition.rotation, 0);
 			CamFollow.currCam.target = playerCar;
 			if (playerCar.GetComponent<Car> ()) {
@@ -259,7 +259,7 @@ public class Connect : MonoBehaviour
 	            touchInput.myCar = playerCar;
 			}	
 
-		} else if (UI_ChangeModel.changeModel == 4) {
+		} else if (ChangeModel.changemodel == 4) {
 			playerCar = singlePlayerMode ? (Transform)Instantiate (newplayerPrefab [4], playerPosition.position, playerPosition.rotation) : (Transform)Network.Instantiate (newplayerPrefab [4], playerPosition.position, playerPosition.rotation, 0);
 			CamFollow.currCam.target = playerCar;
 			if (playerCar.GetComponent<Car> ()) {
@@ -295,7 +295,7 @@ public class Connect : MonoBehaviour
 	            touchInput.myCar = playerCar;
 			}	
 
-		} else if (UI_ChangeModel.changeModel == 5) {
+		} else if (ChangeModel.changemodel == 5) {
 			playerCar = singlePlayerMode ? (Transform)Instantiate (newplayerPrefab [5], playerPosition.position, playerPosition.rotation) : (Transform)Network.Instantiate (newplayerPrefab [5], playerPosition.position, playerPosition.rotation, 0);
 			CamFollow.currCam.target = playerCar;
 			if (playerCar.GetComponent<Car> ()) {
@@ -340,10 +340,9 @@ public class Connect : MonoBehaviour
 	/// </summary>
 	void Update(){
 		if ( raceStarted ){
-			posCars = new SortedList<float, PositionTracker>();
+			// Ties never compare equal, so cars at exactly equal distance both keep a place.
+			posCars = new SortedList<float, PositionTracker>( Comparer<float>.Create( (a, b) => a < b ? -1 : 1 ) );
 			foreach ( PositionTracker pos in posTracks.Values ){
-				// SortedList throws on duplicate keys, so two cars with exactly equal distance in
-				// the same frame would throw.
 				if ( !posCars.ContainsValue( pos ) ){
 					posCars.Add( pos.trackLengthTraversed, pos );
 				}

@@ -173,7 +173,7 @@ public class Carposition : MonoBehaviour
                 // Removes control from every car. An exception is printed so the finish still goes
                 // ahead.
                 for (int i = 0; i < carList.Count; i++)
-                    ((CarSettings)carList[i].GetComponent(typeof(CarSettings))).SetPlayerControl(null);
+                    ((CarArcade)carList[i].GetComponent(typeof(CarArcade))).SetPlayerControl(null);
             }
             catch (System.Exception e)
             {
@@ -305,6 +305,14 @@ public class Carposition : MonoBehaviour
             if (lastPosition != position)
                 networkView.RPC("SetPosition", RPCMode.Others, position);
         }
+    }
+
+    // Sent by the wrong-way check: after the delay, back on the last checkpoint facing the next.
+    public virtual IEnumerator ResetTheCar(float delay)
+    {
+        yield return new WaitForSeconds(delay);
+        ResetToLastCheckpoint();
+        ResetDirection();
     }
 
     public virtual void ResetDirection()

@@ -1,21 +1,15 @@
 using UnityEngine;
 
 [System.Serializable]
-public class Checkpoint : MonoBehaviour {
+public partial class Checkpoint : MonoBehaviour {
 	
 	public float pastDistance;
-	public Transform previousCheckpoint;
-	public Transform nextCheckpoint;
 	public bool checkX = true;
 	public bool checkZ = true;
 	public Laps lapsScript;
 	
 	
-	public void Start () {
-		lapsScript = (Laps)GetComponent(typeof(Laps));
-	}
-	
-	public void OnTriggerExit (Collider other) {
+	void CountCarposition (Collider other) {
 		var cp = other.transform.root
 		 .GetComponentInChildren(typeof(Carposition)) as Carposition;
 		if (cp == null) return;
@@ -26,7 +20,7 @@ public class Checkpoint : MonoBehaviour {
 		// From the first lap on, a crossing only counts if the car's last checkpoint fits the
 		// direction, which stops skipped or repeated checkpoints from counting.
 		if (cp.laps >= 1) {
-			var expectedCheckpoint = increasingLaps ? previousCheckpoint : transform;
+			var expectedCheckpoint = increasingLaps ? lastCheckpoint.transform : transform;
 			if (cp.previousCheckpoint != expectedCheckpoint) {
 				return;
 			}
@@ -37,11 +31,11 @@ public class Checkpoint : MonoBehaviour {
 			pastDistance = cp.pastDistance;
 			cp.pastDistance = cp.distanceCovered;
 			cp.previousCheckpoint = transform;
-			cp.nextCheckpoint = nextCheckpoint;
+			cp.nextCheckpoint = nextCheckpoint.transform;
 		}
 		else {
 			cp.pastDistance = pastDistance;
-			cp.previousCheckpoint = previousCheckpoint;
+			cp.previousCheckpoint = lastCheckpoint.transform;
 			cp.nextCheckpoint = transform;
 		}
 	}
