@@ -15,12 +15,57 @@ namespace Example
 		public static void Register()
 		{
 			prefabs = null;
-			Engine.RegisterLevel("Download", () => { });
-			Engine.RegisterLevel("Language", () => { });
-			Engine.RegisterLevel("Menu", () => { });
-			Engine.RegisterLevel("Level loader", () => { });
+			Engine.RegisterLevel("Download", () => Download());
+			Engine.RegisterLevel("Language", () => Language());
+			Engine.RegisterLevel("Menu", () => { Services(true); MenuAccount(); MenuOnline(); MenuScreens(); MenuLoading(); MenuEffects(); });
+			Engine.RegisterLevel("Level loader", () => LevelLoader());
 			Engine.RegisterLevel("Track 2", () => Track(2));
 			Engine.RegisterLevel("Track 3", () => Track(3));
+		}
+
+		// Each job's part of the levels lives in its own file (Levels.<Job>.cs); a part not written leaves its hook empty.
+		static partial void Download();
+		static partial void Language();
+		static partial void LevelLoader();
+		static partial void MenuAccount();
+		static partial void MenuOnline();
+		static partial void MenuScreens();
+		static partial void MenuLoading();
+		static partial void MenuEffects();
+		static partial void TrackPlay(Race race);
+		static partial void TrackAccount(Race race);
+		static partial void TrackOnline(Race race);
+		static partial void TrackScreens(Race race);
+		static partial void TrackLoading(Race race);
+		static partial void TrackEffects(Race race);
+		static partial void PlayerCarParts(GameObject car);
+		static partial void AiCarParts(GameObject car);
+
+		/// <summary>What a track level holds that the other parts of the level build on.</summary>
+		public class Race
+		{
+			public int number;
+			public Transform checkpoints, playerSpawn, route, mainCamera;
+			public Connect connect;
+			public CamFollow camera;
+		}
+
+		/// <summary>The GUI skin that GUIsetup copies: the styles the game looks up by name and button art.</summary>
+		public static GUISkin Skin()
+		{
+			var skin = new GUISkin { name = "Game skin" };
+			skin.button.normal.background = Blank("Button");
+			skin.button.active.background = Blank("Button pressed");
+			skin.customStyles = new[] { new GUIStyle { name = "Big button" }, new GUIStyle { name = "Back button" }, new GUIStyle { name = "Track select" } };
+			return skin;
+		}
+
+		/// <summary>GUIsetup with the skin, in the menu and the tracks (a track keeps an online connection).</summary>
+		static void Services(bool disconnectOnStart)
+		{
+			var setup = Make("GUI setup").AddComponent<GUIsetup>();
+			setup.guiSkin = Skin();
+			setup.disconnectOnStart = disconnectOnStart;
 		}
 
 		// ---- small builders ----
@@ -66,6 +111,7 @@ namespace Example
 		static void Track(int number)
 		{
 			Prefabs p = GetPrefabs();
+			Services(false);
 
 			GameObject ground = Make("Ground", null, new Vector3(40, -0.5f, 75));
 			ground.layer = GroundLayer;
@@ -144,6 +190,9 @@ namespace Example
 			connect.positionDisplay = new GUIStyle { name = "Position", fontSize = 24 };
 			connect.totalLaps = 3;
 			connect.numOpponents = 3;
+
+			var race = new Race { number = number, checkpoints = checkpoints.transform, playerSpawn = playerSpawn, route = route.transform, mainCamera = mainCamera.transform, connect = connect, camera = follow };
+			TrackPlay(race); TrackAccount(race); TrackOnline(race); TrackScreens(race); TrackLoading(race); TrackEffects(race);
 		}
 
 		// ---- prefabs ----
@@ -223,6 +272,7 @@ namespace Example
 				car.AddComponent<CarArcade>().centerOfMass = centre;
 				car.AddComponent<CarPhys>();
 			}
+			if (player) PlayerCarParts(car); else AiCarParts(car);
 			return car.transform;
 		}
 
