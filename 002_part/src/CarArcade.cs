@@ -25,7 +25,7 @@ public class CarArcade : MonoBehaviour
 		// The transmitter is sent SetMyCar with this car, so it can link back; FixedUpdate needs
 		// this set first.
 		inputTransmitter = inputTrans;
-		inputTransmitter.SendMessage("SetMyCar", this.transform, SendMessageOptions.DontRequireReceiver);
+		inputTransmitter.SendMessage("SetMyCar", this.transform);
 	}
 	
 	void OnGUI()

@@ -4,6 +4,7 @@ using UnityEngine;
 public partial class Checkpoint : MonoBehaviour {
 	
 	public float pastDistance;
+	public Transform previousCheckpoint;
 	public bool checkX = true;
 	public bool checkZ = true;
 	public Laps lapsScript;
