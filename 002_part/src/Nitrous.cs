@@ -54,6 +54,7 @@ public class Nitrous : MonoBehaviour {
         // Both emitters start from the second system's speed, since this overwrites the first
         // value.
         nosFXspeed = nitrousFX1.startSpeed;
+        cmb = Camera.main.GetComponent<MotionBlur>();
 	}
 	
     
@@ -161,8 +162,7 @@ public class Nitrous : MonoBehaviour {
             nosAmount += Time.deltaTime * refillRate;
         }
 
-		// Motion blur is used only above VFX level 1 and fades at 1 per second. cmb is never set
-		// here, so this block needs it to be set elsewhere.
+		// Motion blur (the main camera's) is used only above VFX level 1 and fades at 1 per second.
 		if(cmb && PlayerPrefs.GetInt("Settings_VFX", 1) > 1) {
 			// motion blur
 			if(usingNitrous && nosAmount >= gaugeStartsAt && cmb.blurAmount < 0.7f) {

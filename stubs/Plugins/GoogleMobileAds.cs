@@ -26,6 +26,7 @@ namespace GoogleMobileAds.Api
 		string adUnitId;
 		public void LoadAd(AdRequest request, string adUnitId) { this.adUnitId = adUnitId; }
 		public bool IsLoaded() { return adUnitId != null; }
-		public void Show() { Debug.Log("RewardBasedVideoAd.Show: " + adUnitId); }
+		// A shown ad is used up until the next load.
+		public void Show() { Debug.Log("RewardBasedVideoAd.Show: " + adUnitId); adUnitId = null; }
 	}
 }

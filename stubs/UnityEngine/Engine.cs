@@ -129,6 +129,7 @@ namespace UnityEngine
 			RunInvokes();
 			RunCoroutines();
 			foreach (Behaviour b in Live<Behaviour>()) if (Started(b)) Call(b, "LateUpdate");
+			foreach (Behaviour b in Live<Behaviour>()) if (Started(b) && b is Camera cam) cam.RenderEffects();
 			GUI.BeginFrame();
 			foreach (Behaviour b in Live<Behaviour>()) if (Started(b)) Call(b, "OnGUI");
 			GUI.EndFrame();

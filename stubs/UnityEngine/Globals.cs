@@ -139,7 +139,7 @@ namespace UnityEngine
 		UpArrow = 273, DownArrow, RightArrow, LeftArrow, LeftShift = 304, Menu = 319
 	}
 
-	public struct Resolution { public int width { get; set; } public int height { get; set; } public int refreshRate { get; set; } }
+	public struct Resolution { public int width { get; set; } public int height { get; set; } public int refreshRate { get; set; } public override string ToString() { return width + " x " + height + " @ " + refreshRate + "Hz"; } }
 	public static class SleepTimeout { public const int NeverSleep = -1; public const int SystemSetting = -2; }
 
 	public static class Screen

@@ -1,5 +1,6 @@
 // Engine stand-in (UnityEngine): Camera (Camera.main, field of view, ScreenPointToRay as a pinhole), written from this game's calls.
 using System;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -38,6 +39,19 @@ namespace UnityEngine
 					if (go.activeInHierarchy && go.CompareTag("MainCamera"))
 						foreach (Camera c in go.GetComponents<Camera>()) if (c.enabled) return c;
 				return null;
+			}
+		}
+
+		// Nothing is drawn; each frame the camera's image passes through its image effects (OnRenderImage) in order.
+		internal void RenderEffects()
+		{
+			RenderTexture frame = RenderTexture.GetTemporary(Screen.width, Screen.height, 24);
+			var effects = gameObject.GetComponents<MonoBehaviour>().Where(b => b.enabled && Engine.FindMethod(b.GetType(), "OnRenderImage", 2) != null).ToList();
+			for (int i = 0; i < effects.Count; i++)
+			{
+				RenderTexture next = i == effects.Count - 1 ? targetTexture : RenderTexture.GetTemporary(Screen.width, Screen.height, 0);
+				Engine.Invoke(effects[i], Engine.FindMethod(effects[i].GetType(), "OnRenderImage", 2), frame, next);
+				frame = next;
 			}
 		}
 
