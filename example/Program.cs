@@ -35,7 +35,8 @@ namespace Example
 		/// <summary>Runs one action line; false on quit.</summary>
 		public static bool Act(string line, Action<string> print)
 		{
-			string[] w = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
+			// Words split at spaces; a name with spaces goes in double quotes.
+			string[] w = System.Text.RegularExpressions.Regex.Matches(line.Trim(), "\"([^\"]*)\"|(\\S+)").Select(m => m.Groups[1].Success ? m.Groups[1].Value : m.Value).ToArray();
 			if (w.Length == 0 || w[0].StartsWith("#")) return true;
 			string rest = w.Length > 1 ? line.Trim().Substring(w[0].Length).Trim() : "";
 			switch (w[0])
@@ -54,6 +55,7 @@ namespace Example
 					else PlayerPrefs.SetString(w[1], value);
 					break;
 				case "screen": foreach (string s in Screen()) print("  " + s); break;
+				case "show": foreach (string s in Show(w[1])) print("  " + s); break;
 				case "prefs": foreach (var p in PlayerPrefs.All) print("  " + p.Key + " = " + Convert.ToString(p.Value, CultureInfo.InvariantCulture)); break;
 				case "quit": return false;
 				default: print("unknown action: " + line); break;
@@ -68,6 +70,28 @@ namespace Example
 			if (go == null) { Debug.Log("call: no object named " + objectName); return; }
 			object value = arg == null ? null : int.TryParse(arg, out int i) ? i : float.TryParse(arg, NumberStyles.Float, CultureInfo.InvariantCulture, out float f) ? f : (object)arg;
 			go.SendMessage(method, value);
+		}
+
+		/// <summary>The public fields and properties of every component of that type, or of the named object's components.</summary>
+		public static string[] Show(string name)
+		{
+			var lines = new System.Collections.Generic.List<string>();
+			foreach (GameObject go in Object.FindObjectsOfType<Transform>().Select(t => t.gameObject))
+				foreach (Component c in go.GetComponents<Component>().Where(c => go.name == name || c.GetType().Name == name))
+				{
+					var type = c.GetType();
+					var values = type.GetFields().Where(f => !f.IsStatic).Select(f => f.Name + "=" + Text(f.GetValue(c)))
+						.Concat(type.GetProperties().Where(p => p.DeclaringType == type && p.GetIndexParameters().Length == 0 && p.CanRead)
+							.Select(p => { try { return p.Name + "=" + Text(p.GetValue(c)); } catch (Exception) { return null; } }).Where(v => v != null));
+					lines.Add(go.name + " " + type.Name + ": " + string.Join(", ", values));
+				}
+			return lines.ToArray();
+		}
+		static string Text(object v)
+		{
+			if (v is Object o) return o ? o.name : "null";
+			if (v is System.Collections.IEnumerable e && !(v is string)) return "[" + string.Join(" ", e.Cast<object>().Select(Text)) + "]";
+			return Convert.ToString(v, CultureInfo.InvariantCulture) ?? "null";
 		}
 
 		/// <summary>What OnGUI drew in the last frame, then the active GUIText, TextMesh and UI texts.</summary>
