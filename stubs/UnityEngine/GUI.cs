@@ -69,7 +69,7 @@ namespace UnityEngine
 		public static bool Button(Rect position, Texture image) { return Hit(Record(null, image), position); }
 		public static bool Button(Rect position, Texture image, GUIStyle style) { return Hit(Record(null, image), position); }
 		public static bool Toggle(Rect position, bool value, string text, GUIStyle style) { return Hit(Record(text, null), position) ? !value : value; }
-		public static void DrawTexture(Rect position, Texture image) { }
+		public static void DrawTexture(Rect position, Texture image) { Record(null, image); }
 		public static void BeginGroup(Rect position) { Push(position); }
 		public static void EndGroup() { Pop(); }
 	}

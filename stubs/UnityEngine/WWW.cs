@@ -20,6 +20,7 @@ namespace UnityEngine
 		readonly string address;
 		readonly CancellationTokenSource cancel = new CancellationTokenSource();
 		volatile bool done;
+		bool paced; // a remote request runs in the background and paces the frames; a file:// read is done at once
 		volatile float received;
 		byte[] data = new byte[0];
 		string failure;
@@ -31,6 +32,7 @@ namespace UnityEngine
 		WWW(string url, byte[] post, Dictionary<string, string> headers, Action<byte[]> store)
 		{
 			address = url;
+			if (!(paced = !url.StartsWith("file://", StringComparison.OrdinalIgnoreCase))) { _ = Fetch(post, headers, store); return; }
 			Interlocked.Increment(ref Engine.wwwInFlight);
 			Task.Run(() => Fetch(post, headers, store));
 		}
@@ -82,7 +84,7 @@ namespace UnityEngine
 				if (failure == null) store?.Invoke(data);
 			}
 			catch (Exception e) { failure = e.Message; }
-			finally { done = true; Interlocked.Decrement(ref Engine.wwwInFlight); }
+			finally { done = true; if (paced) Interlocked.Decrement(ref Engine.wwwInFlight); }
 		}
 
 		public string url { get { return address; } }
