@@ -80,7 +80,7 @@ namespace Example
 			smoke.AddComponent<ParticleSystem>();
 			smoke.AddComponent<DestroyTimerScript>().secondsToDestroy = 5;
 			// A debugging aid that logs every frame: left off, as a developer leaves it in a scene.
-			var billboard = Make("Billboard", null, new Vector3(90, 5, 75));
+			var billboard = Make("Sign board", null, new Vector3(90, 5, 75));
 			billboard.AddComponent<Renderer>();
 			billboard.AddComponent<CheckVisibility>().enabled = false;
 

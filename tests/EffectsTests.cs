@@ -130,13 +130,13 @@ public class EffectsTests
 		Assert.Equal(flash.g, On<TextMesh>("Flashing text").color.g, 3);
 		Assert.Equal(flash.b, On<TextMesh>("Flashing text").color.b, 3);
 
-		On<CheckVisibility>("Billboard").enabled = true;
+		On<CheckVisibility>("Sign board").enabled = true;
 		Play.Act("wait 4.5");
-		Assert.True(Play.Logged("Billboard (UnityEngine.GameObject) visibility : True"));
+		Assert.True(Play.Logged("Sign board (UnityEngine.GameObject) visibility : True"));
 		Assert.Null(GameObject.Find("Start smoke"));
 		Assert.True(On<TextMesh>("Flashing text").color.b < 0.5f);
 
-		var setting = new MaterialSetting { mesh = On<Renderer>("Billboard"), vfxOn = new Material(Shader.Find("Diffuse")) { name = "VFX on" }, vfxOff = new Material(Shader.Find("Diffuse")) { name = "VFX off" } };
+		var setting = new MaterialSetting { mesh = On<Renderer>("Sign board"), vfxOn = new Material(Shader.Find("Diffuse")) { name = "VFX on" }, vfxOff = new Material(Shader.Find("Diffuse")) { name = "VFX off" } };
 		setting.SetVFX(true);
 		Assert.Equal("VFX on", setting.mesh.sharedMaterial.name);
 		setting.SetVFX(false);
