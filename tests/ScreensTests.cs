@@ -1,0 +1,219 @@
+// The language choice, the main menu's screens, the track picker, dialogs and links, and the in-race tutorials.
+using System;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class ScreensTests : IDisposable
+{
+	// The game keeps these in statics across levels; each test starts and leaves them as a fresh start would.
+	public ScreensTests() { Dispose(); }
+	public void Dispose()
+	{
+		ChangeModel.changemodel = 0; MutliplayerRaycastHolder.mpButtonClicked = 0; MutliplayerRaycastHolder.sp_clicked = 10;
+		TimeSlowCoin.coinTimeTrigger = 0; coinTriggerT3.cointrack3 = 0; LapDisplay.displayFlag = 0; Time.timeScale = 1;
+	}
+
+	static int Pref(string key) { return PlayerPrefs.GetInt(key); }
+	static bool On(string path) { return GameObject.Find(path) != null; }
+	static Transform Car() { return Play.All<PositionTracker>().Single(t => t.isPlayerCar).transform; }
+	// Runs until the condition holds (or 30 s), for the driver reaching a trigger.
+	static void Until(Func<bool> condition) { for (int i = 0; i < 300 && !condition(); i++) Play.Act("wait 0.1"); Assert.True(condition()); }
+	// Puts the (held) car before, on and past a trigger, a physics step or more each.
+	static void Cross(GameObject trigger)
+	{
+		Transform t = trigger.transform, car = Car();
+		car.GetComponent<Rigidbody>().isKinematic = true;
+		foreach (float z in new[] { -4f, 0f, 4f }) { car.position = new Vector3(t.position.x, 0.5f, t.position.z) + t.forward * z; Play.Act("wait 0.5"); }
+	}
+
+	[Fact]
+	public void LanguageChoiceIsSavedAndPicksTheMenuAndTrackObjects()
+	{
+		Play.Level("Language");
+		Play.Act("wait 0.5", "call LanguageManager OnClickToHindi", "wait 0.5");
+		Assert.Equal("Menu", Application.loadedLevelName);
+		Assert.Equal(new[] { 2, 0, 1, 1 }, new[] { "hindiClicked", "englishClicked", "langPrefSet", "skpLanguage" }.Select(Pref));
+		Assert.True(On("MenuLanguage/HindiMenu") && !On("MenuLanguage/EnglishMenu"));
+		Play.Act("call SceneLoader LoadScene Track 2", "wait 0.5");
+		Assert.True(On("DummyFake/HindiDummy") && !On("DummyFake/EnglishDummy"));
+		var pick = Play.Find<DisableGameObjects>();
+		Assert.True(pick.triggerCoinHindi.activeSelf && pick.triggerNosHindi.activeSelf && !pick.coinTrigger.activeSelf && !pick.nosTrigger.activeSelf);
+		Assert.True(On("TutorialTriggers/TutorialHindi/TutTriggerHindi") && !On("TutorialTriggers/TutorialEnglish"));
+	}
+
+	[Fact]
+	public void MenuButtonsSetTheModeHelpAndCar()
+	{
+		Play.Level("Menu");
+		var help = Play.Find<tutorialManagerScript>();
+		Play.Act("wait 0.5", "tap 880 150");
+		Assert.Equal(1, MutliplayerRaycastHolder.mpButtonClicked);
+		Assert.Equal(1, Pref("buttonMPClicked"));
+		Assert.True(Play.Logged("LogScreen: Multiplayer button") && help.spPanel.activeSelf);
+		Play.Act("tap 400 150");
+		Assert.Equal(1, MutliplayerRaycastHolder.sp_clicked);
+		Assert.True(Play.Logged("LogScreen: Singleplayer button") && Play.Find<SPButtonClicked>().spButtonClickCheck == 1);
+		Assert.True(!help.spPanel.activeSelf && help.colorPanel.activeSelf && Pref("saveData") == 1);
+		Assert.True(Play.Find<BelvaroCarChangeBack>().changeToBelvaroCar.activeSelf);
+
+		var mp = Play.Find<NewMpMenu>();
+		Play.Act("pref MPActive 1", "wait 0.2");
+		Assert.True(On("MPMenu") && mp.mpText.activeSelf && !mp.mainBG.activeSelf && Pref("MPActive") == 2);
+
+		Play.Act("call ChangeModel OnClick", "call SceneLoader LoadScene Menu", "wait 0.2");
+		Assert.False(Play.Find<tutorialManagerScript>().spPanel.activeSelf);
+		Play.Act("call SceneLoader LoadScene Track 2", "wait 0.5");
+		Assert.Equal("Player car 1(Clone)", Car().name);
+	}
+
+	[Fact]
+	public void TrackPickerStepsTracksAndClosesOnTheTouchUI()
+	{
+		Play.Level("Menu");
+		var picker = Play.Find<UI_TrackSelect>();
+		Play.Act("wait 2.5");
+		Assert.Equal(new[] { "Track 2 picture", "Next arrow" }, Play.Screen().Where(s => s.Contains("picture") || s.Contains("arrow")).OrderByDescending(s => s));
+		Play.Act("tap 1100 360");
+		Assert.Equal(new[] { "Track 3 picture", "Previous arrow" }, Play.Screen().Where(s => s.Contains("picture") || s.Contains("arrow")).OrderByDescending(s => s));
+		Assert.True(picker.bg1.activeSelf && !picker.bg2.activeSelf && PlayerPrefs.GetString("Track") == "Track 3");
+		Play.Act("call TrackSelect ShowPrevTrackNow", "call TrackSelect ShowPrevTrackNow");
+		Assert.True(picker.selectedTrack == 0 && picker.track2NotSelected.activeSelf && !picker.track3NotSelected.activeSelf);
+		Play.Act("tap 640 600", "call TrackSelect ChangeTrackNow");
+		Assert.DoesNotContain(Play.Screen(), s => s.Contains("picture"));
+		Assert.Equal("Track 2", PlayerPrefs.GetString("Track"));
+	}
+
+	[Fact]
+	public void UImasterFitsTheViewAndIgnoresTouchesUnderTheAchievementList()
+	{
+		Play.Level("Menu");
+		Play.Act("wait 2.5");
+		Screen.SetResolution(1024, 768, true);
+		var list = new GameObject("List").AddComponent<AchievementTracker>();
+		list.achievementDetails = new AchievementDetails[0];
+		list.showAchievements = true;
+		Play.Act("wait 0.1", "tap 640 600");
+		Assert.Equal(76f, Camera.main.fieldOfView, 1);
+		Assert.Contains(Play.Screen(), s => s.Contains("Track 2 picture"));
+	}
+
+	[Fact]
+	public void DialogsAndLinksInTheMenu()
+	{
+		Play.Level("Menu");
+		var rate = Play.Find<CheckIfFifthTime>();
+		Play.Act("pref whichtime 5", "wait 0.2", "call ExitMeYo ExitTheApp", "wait 0.1");
+		Assert.True(rate.RateUsDialog.activeSelf);
+		Assert.Contains("Exit Belvaro Racing?", Play.Screen());
+		Play.Act("click No");
+		Assert.DoesNotContain("Exit Belvaro Racing?", Play.Screen());
+		Play.Act("call ExitMeYo ExitTheApp", "wait 0.1", "click Yes", "call RateCheck TakeUsToReview", "call PittShop GoToPittShop",
+			"call Links DirectDownload", "call Share shareText", "call SPButton jackAss", "call Swoosh PlaySwooshSFX", "call SceneLoader PlaySwoosh");
+		Assert.True(new[] { "Application.Quit", "OpenURL: https://play.google.com", "OpenURL: http://www.pitstop-games.example", "OpenURL: http://downloads.example/R2S.apk",
+			"Call(startActivity", "ij;oijp9,8hp,mo08" }.All(Play.Logged));
+		Assert.True(!rate.RateUsDialog.activeSelf && Play.Find<PlaySwoosh>().GetComponent<AudioSource>().isPlaying && Play.Find<SceneLoader>().thisSource.lastOneShot);
+		Play.Act("click Pit shop button");
+		Assert.Contains("Pit shop 1", Play.Screen());
+		Play.Act("wait 5.1");
+		Assert.Contains("Pit shop 2", Play.Screen());
+
+		Play.Act("call NetworkOn OnClickToNetwork", "call NetworkTitle DisableAnimationsOnceAndForAll", "call TextCloser OnClickToDisable");
+		Assert.False(On("NetworkHolder") || On("GrayOverlay"));
+		Play.Act("call NetworkOn OnClickToNetwork", "call ButtonAnim DisableAnimationsOnceAndForAll", "call DialogClose ExitDialogBox");
+		Assert.False(Play.Find<Rough>().GetComponent<Animator>().enabled || On("PitShopDialog"));
+		Play.Act("pref whichtime 9", "call SceneLoader LoadScene Menu", "wait 0.2");
+		Assert.False(Play.Find<CheckIfFifthTime>().RateUsDialog.activeSelf || Play.Find<ButtonAnimationScript>().GetComponent<Animator>().enabled);
+	}
+
+	[Fact]
+	public void FakedOnlineRaceShowsNamesAndTheBannerPlaysOnQ()
+	{
+		Play.Level("Track 2");
+		Play.Act("pref networkFaked 1", "pref playerName Asha", "wait 0.5", "key Q");
+		var fake = Play.Find<DummyFake>();
+		Assert.True(fake.pickup_MP.activeSelf && !fake.pickup_SP.activeSelf && !Play.Find<CoinHolder>().enabled);
+		Assert.Equal("Asha", fake.playerName.text);
+		Assert.Equal(fake.namesList.Skip(Array.IndexOf(fake.namesList, fake.aiName1.text)).Take(3), new[] { fake.aiName1, fake.aiName2, fake.aiName3 }.Select(t => t.text));
+		var banner = Play.Find<StartAnimation>();
+		Assert.True(banner.animationComponent.IsPlaying("Cheer") && banner.animatorComponent.lastTrigger == "Start");
+	}
+
+	[Fact]
+	public void TrackTwoTutorialsLapBannersAndFinishOnTheDriversWay()
+	{
+		Play.Level("Track 2");
+		Play.Act("pref englishClicked 1", "wait 3", "call Countdown StartGame");
+		var lesson = Play.Find<TutorialTriggerScript>();
+		Until(() => Time.timeScale == 0.05f);
+		Assert.True(lesson.tutHolder.activeSelf && lesson.tutAnimator.lastPlayed == "TutorialAnimation");
+		var steps = Play.Find<ShowInstructionAnimation>();
+		bool right = false, left = false, brakes = false;
+		Until(() => { right |= steps.showThumbR.gameObject.activeSelf; left |= steps.StLeft.gameObject.activeSelf; brakes |= steps.showThumbBrakeR.gameObject.activeSelf; return !steps.gameObject.activeSelf; });
+		Assert.True(right && left && brakes && !lesson.tutTrigger.activeSelf && Pref("ShowAnimation") == 1);
+		var coin = Play.Find<TimeSlowCoin>();
+		Until(() => Time.timeScale == 0.1f);
+		Assert.True(coin.coinText.gameObject.activeSelf && coin.coinText.lastPlayed == "CoinPickupTextAnimation");
+		Until(() => !coin.gameObject.activeSelf);
+		Assert.True(Pref("coinSlow") == 1 && Time.timeScale == 1 && Play.Logged("Playing animation") && Play.Find<TriggerActivation>().component.enabled);
+
+		var last = Play.Find<LastTriger>();
+		Cross(last.gameObject);
+		var swap = Play.Find<Track2EndGameMenu>();
+		GameObject lap2 = swap.firstTriggerOff, finish = swap.secondTriggerOn;
+		Cross(lap2);
+		Assert.True(Play.Find<Lap2ImageStay>().lap2Display.gameObject.activeSelf && !last.gameObject.activeSelf);
+		Cross(Play.Find<SecondDisplayTriggerT2>().gameObject);
+		Assert.True(Play.Find<SecondDisplayTriggerT2>() == null && On("TutorialUI/Lap2English") && !On("TutorialUI/Lap2Hindi"));
+		Cross(swap.gameObject);
+		Assert.True(!swap.gameObject.activeSelf && !lap2.activeSelf && finish.activeSelf);
+		Cross(finish);
+		var end = finish.GetComponent<Track4End>();
+		Assert.Equal(new[] { 1, 1, 0 }, new[] { "EndOfRace", "DisplayForPos", "ForMulti" }.Select(Pref));
+		Assert.True(end.endGame.lastPlayed == "EndGame" && !end.dummyFake.activeSelf && !end.steeringWheelUI.activeSelf);
+	}
+
+	[Fact]
+	public void TrackThreeCoinLessonArmsTheLapOneBannerWhichArmsTheFinish()
+	{
+		Play.Level("Track 3");
+		Play.Act("pref englishClicked 1", "wait 3", "call Countdown StartGame");
+		var coin = Play.Find<coinTriggerT3>();
+		Until(() => Time.timeScale == 0.1f);
+		Assert.True(coin.lapDisplay.activeSelf && !coin.tutorialHolder.activeSelf);
+		Until(() => !coin.gameObject.activeSelf);
+		var banner = Play.Find<LapDisplay>();
+		Cross(banner.gameObject);
+		Assert.True(banner.displayLapImage.gameObject.activeSelf && !banner.gameObject.activeSelf && banner.secondTrigger.activeSelf);
+		Assert.True(Pref("Track3Time") == 1 && Pref("DisplayLap") == 1);
+	}
+
+	[Fact]
+	public void NonPCBuildSkipsTheLanguageAndMultiplayerHidesTheTriggers()
+	{
+		Play.Level("Language");
+		Play.Find<SceneSkipper>().ifPC = false;
+		Play.Act("wait 0.1");
+		Assert.Equal("Menu", Application.loadedLevelName);
+		Play.Level("Track 3");
+		Play.Act("pref buttonMPClicked 1", "pref englishClicked 1", "wait 0.1");
+		var pick = Play.Find<DisableGameObjectsT3>();
+		Assert.False(pick.nosTrigger.activeSelf || pick.coinTrigger.activeSelf || pick.tutTrigger.activeSelf);
+	}
+
+	[Fact]
+	public void TapThroughTutorialShowsTheImageByInputAndSkipsWhenSeen()
+	{
+		Play.Level("Track 2");
+		Play.Act("pref InputType 1", "wait 0.1");
+		var first = Play.Find<UI_Tutorial>();
+		Assert.Equal("Tutorial tilt", first.guiTexture.texture.name);
+		Play.Act("tap 640 360", "wait 0.1");
+		Assert.True(!first.gameObject.activeSelf && On("Tutorial2") && On("TutorialUI/SteerTutorial"));
+		Play.Act("tap 640 360");
+		Assert.True(On("HUD") && !On("Tutorial2"));
+		Play.Level("Track 2");
+		Play.Act("pref InputType 1", "pref TutorialShown_InputType_1 0", "wait 0.1");
+		Assert.True(On("HUD") && !On("Tutorial1") && !On("Tutorial2"));
+	}
+}
