@@ -82,7 +82,7 @@ public class EffectsTests
 		Assert.Equal(0.4f, Graphics.lastBlitMaterial.GetFloat("_RadiusX"));
 
 		FreshGame("Track 2");
-		Play.Act("wait 1", "call Countdown StartGame", "wait 4");
+		Play.Act("pref ShowAnimation 1", "pref coinSlow 1", "wait 1", "call Countdown StartGame", "wait 4");
 		var nitro = Play.Find<Nitrous>();
 		var blur = Camera.main.GetComponent<MotionBlur>();
 		var sepia = Camera.main.GetComponent<SepiaToneEffect>();
