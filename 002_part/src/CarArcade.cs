@@ -14,6 +14,8 @@ public class CarArcade : MonoBehaviour
 	
 	void FixedUpdate()
 	{
+		// No input transmitter: control was taken away (SetPlayerControl(null) at the end of an online race).
+		if (!inputTransmitter) return;
 		//Сила движения двигателя при этом добавляется время
 		rigidbody.AddRelativeForce( Vector3.forward * inputTransmitter.position.y * Time.deltaTime * 20.0f, ForceMode.VelocityChange );
 		
@@ -22,10 +24,10 @@ public class CarArcade : MonoBehaviour
 	}
  public void SetPlayerControl(Transform inputTrans) //Контроллер управления машиной
 	{
-		// The transmitter is sent SetMyCar with this car, so it can link back; FixedUpdate needs
-		// this set first.
+		// The transmitter is sent SetMyCar with this car, so it can link back; null takes the
+		// control away.
 		inputTransmitter = inputTrans;
-		inputTransmitter.SendMessage("SetMyCar", this.transform, SendMessageOptions.DontRequireReceiver);
+		if (inputTransmitter) inputTransmitter.SendMessage("SetMyCar", this.transform, SendMessageOptions.DontRequireReceiver);
 	}
 	
 	void OnGUI()

@@ -64,7 +64,7 @@ public class Connect : MonoBehaviour
 	/// Each car is added once when spawned; adding the same car twice would throw.
 	/// </summary>
 	private Dictionary<Transform, PositionTracker> posTracks = new Dictionary<Transform, PositionTracker>();
-	private CarAI[] opponents;
+	private CarAI[] opponents = new CarAI[0];
 	private bool raceStarted, raceEnded;
 	public Transform playerCar { get; private set; }
 	/// <summary>
@@ -397,6 +397,7 @@ public class Connect : MonoBehaviour
 			if ( timerReset > 0 ){
 				label += " | Server active for " + (Time.timeSinceLevelLoad - timerReset).ToString("f1") + " seconds";
 			}
+			GUI.Label( labelRect, label );
 		}
 	}
 	

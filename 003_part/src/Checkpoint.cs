@@ -32,6 +32,8 @@ public partial class Checkpoint : MonoBehaviour {
 			cp.pastDistance = cp.distanceCovered;
 			cp.previousCheckpoint = transform;
 			cp.nextCheckpoint = nextCheckpoint.transform;
+			// The last checkpoint before the line arms the photo finish.
+			if (nextCheckpoint.startLine) cp.CrossedLastCheckpoint ();
 		}
 		else {
 			cp.pastDistance = pastDistance;

@@ -155,8 +155,9 @@ public class GameLobby : MonoBehaviour
 		{
 			foreach (NetworkPlayer player in Network.connections)
 				GUILayout.Label(player.ipAddress);
-			// A hosting player may start before the lobby is full.
-			if (!isTheServer && !raceStarted && GUILayout.Button("Start race"))
+			// A hosting player may start before the lobby is full, though not alone (the track
+			// would run offline).
+			if (!isTheServer && !raceStarted && Network.connections.Length > 0 && GUILayout.Button("Start race"))
 				StartRace();
 		}
 		GUILayout.EndArea();

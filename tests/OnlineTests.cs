@@ -1,0 +1,186 @@
+// Online play on the one-peer network stand-in: the menus, browser, dedicated server and lobby of "Menu", and the
+// online race, Connect's LAN mode and the sync in "Track 2". Where another peer would act, the test calls the RPC.
+using System;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class OnlineTests : IDisposable
+{
+	// The game keeps these in statics that outlive a level.
+	public void Dispose() { StartGlobalServer.isGlobalServer = false; JoinMenu.receivedName = ""; natTester.filterNATHosts = false; MainMenu.localPlay = false; DBhandler.displayLeaderboards = false; }
+
+	static HostData Host(string name, int players, int limit, string comment, string ip = "127.0.0.2", string password = null)
+	{
+		return MasterServer.HostRegister(new HostData { gameType = "MobileGlobal", gameName = name, connectedPlayers = players, playerLimit = limit, comment = comment, ip = new[] { ip }, port = 23466 }, password);
+	}
+	static bool Shows(string text) { return Play.Screen().Any(s => s.Contains(text)); }
+	static void Browser(params string[] before) { Play.Act(before); Play.Act("pref serverType MobileGlobal", "wait 3", "call Menu OpenMenu multiplayer-join", "wait 0.1"); }
+
+	[Fact]
+	public void ServerTypeMenuOpensTheBrowserShowsHelpAndLogsOut()
+	{
+		Play.Level("Menu");
+		Play.Act("pref playerName Bob", "pref Password pw", "wait 3", "call Menu OpenMenu server type", "click ?");
+		Assert.True(Shows("MivoLia(C$) are the principal currency"));
+		Assert.False(Shows("Log out"));
+		Play.Act("click ?", "click evtedex Race of CHAMPIONS", "wait 0.1");
+		Assert.Equal("MobileGlobal", PlayerPrefs.GetString("serverType"));
+		Assert.True(Play.Logged("LogScreen: Play For MivoLia"));
+		Assert.True(GameObject.Find("Share button") && GameObject.Find("Online background"));
+		Assert.True(Shows("Create Your Own Race") && !Shows("Log out"));
+		Play.Act("click Back arrow", "click Log out");
+		Assert.False(PlayerPrefs.HasKey("playerName") || PlayerPrefs.HasKey("Password"));
+		Assert.True(Shows("Back arrow") && !Shows("evtedex"));
+	}
+
+	[Fact]
+	public void BrowserListsFiltersAndJoinsHosts()
+	{
+		Play.Level("Menu");
+		Host("Alice", 2, 3, "50 RB C$   Track 2");
+		Host("EMPTY", 1, 4, "empty", "127.0.0.3");
+		Host("Far", 2, 3, "10 RB C$   Track 9", "127.0.0.4");
+		Host("Rich", 3, 4, "250 RB C$   Track 3", "127.0.0.5");
+		Host("Nat", 1, 3, "10 RB C$   Track 3", "127.0.0.6").useNat = true;
+		Browser("pref TotalRuns 60");
+		string[] s = Play.Screen();
+		Assert.Equal(new[] { "Alice ", "Rich ", "Nat " }, s.Where(t => t.EndsWith(" ") && !t.Contains("/")));
+		Assert.Contains("1/2 players", s);
+		Assert.Contains("<color=red>250 RB C$</color>", s);
+		Assert.Equal(6, s.Count(t => t.EndsWith("Player Racing")));
+		natTester.filterNATHosts = true;
+		Play.Act("click 3 players");
+		s = Play.Screen();
+		Assert.True(s.Contains("Alice ") && !s.Contains("Rich ") && !s.Contains("Nat "));
+		Assert.Equal(2, s.Count(t => t == "3 Player Racing"));
+		Play.Act("click Race", "wait 0.1");
+		Assert.True(Network.isClient);
+		Assert.Equal("Track 2", PlayerPrefs.GetString("Track"));
+		Assert.True(Shows("RACE LOBBY") && Play.Logged("RPC ResetServerSettings to Server"));
+	}
+
+	[Fact]
+	public void FailedConnectionsShowTheErrorAndQuickplayMovesOn()
+	{
+		Play.Level("Menu");
+		Host("Locked", 1, 2, "10 RB C$   Track 2", "127.0.0.2", "secret");
+		Browser();
+		Play.Act("click Race", "wait 0.1");
+		Assert.True(Shows("Failed to connect to 127.0.0.2:23466\nYou used the wrong password"));
+		Play.Act("click Back");
+		Assert.False(Shows("ERROR"));
+		Host("EMPTY", 0, 4, "empty", "127.0.0.3");
+		Host("EMPTY", 0, 4, "empty", "127.0.0.4");
+		Play.Act("call Menu EnableMenu 1");
+		Assert.True(Play.Logged("Trying to connect to game nr 0 & 0"));
+		// The network: the first host does not answer.
+		Network.Disconnect();
+		Play.Find<JoinMenu>().SendMessage("OnFailedToConnect", NetworkConnectionError.ConnectionFailed);
+		Play.Act("wait 0.1");
+		Assert.True(Network.isClient && Play.Logged("Trying to connect to game nr 1 & 1"));
+		Assert.Equal(new[] { 0, 1 }, MasterServer.HostList.Skip(1).Select(h => h.connectedPlayers));
+	}
+
+	[Fact]
+	public void DedicatedServerHostsAnEmptyGameAndTakesAClientsSettings()
+	{
+		Play.Level("Menu");
+		Play.Find<GameLobby>().isTheServer = true;
+		Play.Act("wait 3");
+		Assert.Equal(30, Application.targetFrameRate);
+		Assert.Null(GameObject.Find("Main background"));
+		HostData empty = MasterServer.HostList.Single();
+		Assert.Equal(("MobileGlobal", "EMPTY", "empty"), (empty.gameType, empty.gameName, empty.comment));
+		Network.HostAddPlayer();
+		NetworkView view = Play.Find<JoinMenu>().networkView;
+		view.RPC("ResetServerSettings", RPCMode.Server, 4, 3, "Bob", "Track 3");
+		Assert.True(Play.Logged("RB value out of range"));
+		view.RPC("ResetServerSettings", RPCMode.Server, 1, 3, "Bob", "Track 3");
+		Play.Act("wait 2.1");
+		HostData game = MasterServer.HostList.Single();
+		Assert.Equal(("Bob", "50 RB C$   Track 3", 3), (game.gameName, game.comment, game.playerLimit));
+		Assert.Contains(game, MasterServer.PollHostList());
+	}
+
+	[Fact]
+	public void LobbyOnAFreeServerShowsTheSettingsAndLoadsTheRace()
+	{
+		Play.Level("Menu");
+		Host("EMPTY", 0, 4, "empty");
+		Browser("pref TotalRuns 60", "pref playerName Bob");
+		Play.Act("click Race", "wait 0.2");
+		Assert.Equal((0, 2, "Bob"), (PlayerPrefs.GetInt("RaceBucks"), PlayerPrefs.GetInt("Players"), PlayerPrefs.GetString("GameName")));
+		Assert.True(Network.isClient && Play.Logged("RPC ResetServerSettings to Server"));
+		Play.Find<GameLobby>().networkView.RPC("SetLobbyInfo", RPCMode.All, 1, 3, "Track 3", 2);
+		Play.Act("wait 0.1");
+		Assert.True(Shows("Track: Track 3") && Shows("Stake: 50 RB C$") && Shows("Racers: 2 / 3"));
+		Play.Act("call Menu LoadRace Track 3", "wait 0.2");
+		Assert.Equal("Track 3", Application.loadedLevelName);
+		Assert.True(Play.Find<Carposition>().networkView.isMine);
+	}
+
+	// A local game hosted here, a client joins and the host starts the race.
+	static Carposition OnlineRace()
+	{
+		Play.Level("Menu");
+		Play.Act("pref serverType MobileLocal", "pref playerName Bob", "pref WinStreak 2", "wait 3", "call Menu OpenMenu multiplayer-join", "wait 0.1", "click Create Your Own Race", "wait 0.2");
+		Network.HostAddPlayer();
+		Play.Act("wait 0.1", "click Start race", "wait 0.2");
+		Carposition me = Play.Find<Carposition>();
+		me.rigidbody.isKinematic = true;
+		return me;
+	}
+	static void Pass(Carposition car, int checkpoint, float from = -5, float to = 5)
+	{
+		Transform cp = GameObject.Find("Checkpoints").transform.Find(checkpoint.ToString());
+		foreach (float z in new[] { from, 0, to }) { car.transform.position = cp.position + cp.forward * z; Play.Act("wait 0.1"); }
+	}
+
+	[Fact]
+	public void OnlineRaceCountsLapsPositionsWrongWayAndTheWin()
+	{
+		Carposition me = OnlineRace();
+		Assert.Equal("Track 2", Application.loadedLevelName);
+		var other = (Transform)Network.Instantiate(Play.Find<Nonauthoritative_Spawnscript>().playerPrefab, new Vector3(5, 0.5f, 16), Quaternion.identity, 0);
+		other.networkView.HostSetOwner(Network.connections[0]);
+		other.rigidbody.isKinematic = true;
+		Play.Act("wait 0.1");
+		other.networkView.RPC("SetPrefs", RPCMode.All, "Ann", 2);
+		Assert.True(Play.Logged("Cars ready: 1 / 2"));
+		Assert.Equal("Ann", other.GetComponent<Carposition>().playerName);
+
+		Pass(me, 0, -5, 10);
+		Play.Act("wait 1.1");
+		Assert.True(Shows("Pos  1 / 2\nLap  1 / 2") && Shows("Missile display: 5"));
+		int logged = Engine.log.Count;
+		Pass(other.GetComponent<Carposition>(), 0, -5, 40);
+		Play.Act("wait 1.1");
+		Pass(me, 1, -5, 25);
+		Play.Act("wait 1.1");
+		Assert.Equal(new[] { "Was overtaken 1 to 2", "Overtook2 to 1" }, Engine.log.Skip(logged).Where(l => l.Contains("vert")).Select(l => l.Substring(l.IndexOf(' ') + 1)));
+		// Back towards checkpoint 1: the warning after 3 s, the reset after 6 s.
+		Animation countdown = GameObject.FindWithTag("Countdown").animation;
+		for (int i = 0; i < 185; i++) { me.transform.position -= me.transform.forward * 0.1f; Engine.Step(); if (i == 100) Assert.Equal("wrong_way_start", countdown.lastPlayed); }
+		Assert.Equal("wrong_way_end", countdown.lastPlayed);
+		Play.Act("wait 0.6");
+		Transform cp1 = GameObject.Find("Checkpoints").transform.Find("1");
+		Assert.Equal(cp1.position + Vector3.up, me.transform.position);
+
+		for (int i = 2; i <= 12; i++) Pass(me, i % 12);
+		// The final lap: past the last checkpoint, a late overtake is a photo finish.
+		for (int i = 1; i <= 11; i++) Pass(me, i);
+		other.GetComponent<Carposition>().pastDistance = 1e5f;
+		Play.Act("wait 1.1");
+		other.GetComponent<Carposition>().pastDistance = 0;
+		Play.Act("wait 1.1");
+		Pass(me, 0);
+		Assert.Equal(3, me.laps);
+		Assert.True(Play.Logged("Winstreak 3") && Play.Logged("Photo finish achieved") && Play.Logged("Bob finished in place 1") && Shows("Race Complete"));
+		Assert.Equal(3, PlayerPrefs.GetInt("WinStreak"));
+		Assert.DoesNotContain(Engine.log, l => l.Contains("Exception"));
+		Play.Act("wait 5");
+		Assert.True(DBhandler.displayLeaderboards);
+		Assert.Equal(NetworkPeerType.Disconnected, Network.peerType);
+	}
+}
