@@ -183,4 +183,46 @@ public class OnlineTests : IDisposable
 		Assert.True(DBhandler.displayLeaderboards);
 		Assert.Equal(NetworkPeerType.Disconnected, Network.peerType);
 	}
+
+	[Fact]
+	public void LanModeShowsTheConnectionAndSpawnsOrFollowsACar()
+	{
+		OnlineRace();
+		Assert.True(Shows("Server: 127.0.0.1  Connections: 1") && Shows("Disconnect"));
+		Play.Act("click Disconnect", "wait 0.1");
+		Assert.Empty(Play.All<Carposition>());
+		Assert.True(Shows("Start server") && Shows("Join server"));
+		Play.Act("click Start server", "wait 0.1");
+		Car car = Play.All<Car>().Single();
+		Assert.True(car.networkView.isMine && CamFollow.currCam.target == car.transform && Shows("Server: 127.0.0.1  Connections: 0"));
+		Play.Act("click Disconnect", "wait 0.1");
+		// The network: a LAN server at Connect's address, whose car is here on joining.
+		MasterServer.HostRegister(new HostData { ip = new[] { "127.0.0.1" }, port = 56040 });
+		var theirs = (Transform)UnityEngine.Object.Instantiate(Play.Find<Connect>().newplayerPrefab[1]);
+		Play.Act("click Join server", "wait 0.1");
+		Assert.True(Shows("Client! Connected to 127.0.0.1"));
+		Assert.Same(theirs, CamFollow.currCam.target);
+		Assert.DoesNotContain(Engine.log, l => l.Contains("Exception"));
+	}
+
+	[Fact]
+	public void CarStateAndBoostAreSentOnlineOnly()
+	{
+		Play.Level("Track 2");
+		Play.Act("wait 0.1");
+		Assert.False(Play.Find<CarSynch>().enabled);
+		Carposition me = OnlineRace();
+		var synch = me.GetComponent<CarSynch>();
+		Assert.True(synch.enabled);
+		var serialize = typeof(CarSynch).GetMethod("OnSerializeNetworkView", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+		BitStream written = BitStream.HostWriting();
+		serialize.Invoke(synch, new object[] { written, default(NetworkMessageInfo) });
+		Assert.Equal(new object[] { me.rigidbody.position, me.rigidbody.velocity, me.rigidbody.rotation }, written.HostValues);
+		me.rigidbody.isKinematic = false;
+		serialize.Invoke(synch, new object[] { BitStream.HostReading(new Vector3(1, 2, 3), new Vector3(0, 0, 9), Quaternion.identity), default(NetworkMessageInfo) });
+		Assert.Equal((new Vector3(1, 2, 3), new Vector3(0, 0, 9)), (me.transform.position, me.rigidbody.velocity));
+		// A tap on the gauge boosts for 1 s: one start and one stop go to the others.
+		Play.Act("tap 640 700", "wait 2");
+		Assert.Equal(new[] { "RPC NitroStartSync to Others", "RPC NitroStopSync to Others" }, Engine.log.Where(l => l.Contains("Nitro")).Select(l => l.Substring(l.IndexOf(' ') + 1)));
+	}
 }

@@ -23,19 +23,10 @@ public class Nonauthoritative_Spawnscript : MonoBehaviour
 
 	void Start()
 	{
-		// A race level loaded from the lobby starts already connected.
+		// A race level loaded from the lobby starts already connected. Connections made later in
+		// the level are Connect's LAN mode, which spawns its own car.
 		if (Network.isServer || Network.isClient)
 			SpawnPlayer();
-	}
-
-	void OnServerInitialized()
-	{
-		SpawnPlayer();
-	}
-
-	void OnConnectedToServer()
-	{
-		SpawnPlayer();
 	}
 
 	void SpawnPlayer()
