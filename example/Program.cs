@@ -57,6 +57,18 @@ namespace Example
 				case "screen": foreach (string s in Screen()) print("  " + s); break;
 				case "show": foreach (string s in Show(w[1])) print("  " + s); break;
 				case "prefs": foreach (var p in PlayerPrefs.All) print("  " + p.Key + " = " + Convert.ToString(p.Value, CultureInfo.InvariantCulture)); break;
+				case "host":
+					// Another machine's game on the master server: host NAME PLAYERS/LIMIT COMMENT
+					string[] counts = w[2].Split('/');
+					MasterServer.HostRegister(new HostData { gameType = PlayerPrefs.GetString("serverType", "MobileGlobal"), gameName = w[1], connectedPlayers = int.Parse(counts[0]), playerLimit = int.Parse(counts[1]), comment = string.Join(" ", w.Skip(3)), ip = new[] { "127.0.0." + (MasterServer.HostList.Count + 2) }, port = 23466 });
+					break;
+				case "hosts": foreach (HostData h in MasterServer.HostList) print("  " + h.gameType + " | " + h.gameName + " | " + h.connectedPlayers + "/" + h.playerLimit + " | " + h.comment); break;
+				case "join": Network.HostAddPlayer(); Engine.Run(Engine.frameStep * 2); break;
+				case "rpc":
+					// An RPC from the other peer with several arguments: rpc OBJECT METHOD ARG|ARG|...
+					GameObject.Find(w[1]).networkView.RPC(w[2], RPCMode.All, string.Join(" ", w.Skip(3)).Split('|').Select(a => int.TryParse(a, out int n) ? n : (object)a).ToArray());
+					Engine.Step();
+					break;
 				case "quit": return false;
 				default: print("unknown action: " + line); break;
 			}
