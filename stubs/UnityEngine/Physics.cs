@@ -111,7 +111,7 @@ namespace UnityEngine
 				if (c.destroyed || !c.gameObject.activeInHierarchy) continue;
 				// An enabled agent holds its object's position, as in Unity: the body goes with the agent.
 				NavMeshAgent holder = c is Rigidbody ? c.GetComponent<NavMeshAgent>() : null;
-				if (holder && holder.enabled) ((Rigidbody)c).velocity = holder.velocity;
+				if (holder && holder.enabled) ((Rigidbody)c).Hold(holder.velocity);
 				else if (c is Rigidbody rb) rb.Step(dt, wheels.TryGetValue(rb, out var w) ? w : null);
 				else if (c is NavMeshAgent agent && agent.enabled) agent.Step(dt);
 			}

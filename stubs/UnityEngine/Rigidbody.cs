@@ -16,10 +16,12 @@ namespace UnityEngine
 		public bool useGravity { get; set; } = true;
 		public Vector3 centerOfMass { get; set; }
 		Vector3 pendingVelocity, pendingSpin;
+		Vector3? moveTo;
 
 		public Vector3 position { get { return transform.position; } set { transform.position = value; } }
 		public Quaternion rotation { get { return transform.rotation; } set { transform.rotation = value; } }
-		public void MovePosition(Vector3 position) { transform.position = position; }
+		// As in Unity, the move happens in the next physics step.
+		public void MovePosition(Vector3 position) { moveTo = position; }
 		public void MoveRotation(Quaternion rot) { transform.rotation = rot; }
 
 		// Forces are gathered and applied at the next fixed step; only their horizontal part (and a torque's y) counts.
@@ -49,12 +51,15 @@ namespace UnityEngine
 		}
 
 		static Vector3 Flat(Vector3 v) { v.y = 0f; return v; }
+		// An enabled NavMeshAgent on the object moves it: the body takes the agent's velocity, and forces meanwhile come to nothing.
+		internal void Hold(Vector3 agentVelocity) { velocity = agentVelocity; pendingVelocity = pendingSpin = Vector3.zero; }
 
 		// One fixed step: forces, then the wheels (drive, brakes, steering, side grip), drag, and the move.
 		internal void Step(float dt, List<WheelCollider> wheels)
 		{
 			Vector3 v = velocity + pendingVelocity, w = angularVelocity + pendingSpin;
 			pendingVelocity = pendingSpin = Vector3.zero;
+			if (moveTo.HasValue) { transform.position = moveTo.Value; moveTo = null; }
 			if (isKinematic) { UpdateWheels(wheels, Vector3.zero); return; }
 			Vector3 fwd = Flat(transform.forward).normalized;
 			if (wheels != null && wheels.Count > 0)
