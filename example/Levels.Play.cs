@@ -16,6 +16,7 @@ namespace Example
 			race.checkpoints.Find("1").GetComponent<Checkpoint>().getMissiles = 1;
 
 			var nitro = Trigger("Nitro pickup", 70, new Vector3(3, 2, 3)).AddComponent<NitroPickup>();
+			nitro.gameObject.AddComponent<NetworkView>();
 			nitro.pickupDisplay = Make("NOS canister", nitro.transform);
 			nitro.pickupDisplay.AddComponent<Renderer>();
 			// A second pickup left with no missiles takes itself away.
@@ -23,6 +24,7 @@ namespace Example
 			{
 				var pickup = Trigger("Missile pickup " + missiles, missiles > 0 ? 85 : 95, new Vector3(3, 2, 3)).AddComponent<MissilePickup>();
 				pickup.numMissiles = missiles;
+				pickup.gameObject.AddComponent<NetworkView>();
 				pickup.pickupDisplay = Make("Missile crate", pickup.transform);
 				pickup.pickupDisplay.AddComponent<Renderer>();
 			}

@@ -55,7 +55,7 @@ namespace Example
 					else PlayerPrefs.SetString(w[1], value);
 					break;
 				case "screen": foreach (string s in Screen()) print("  " + s); break;
-				case "show": foreach (string s in Show(w[1])) print("  " + s); break;
+				case "show": foreach (string s in Show(w[1], w.Length > 2 ? w[2] : null)) print("  " + s); break;
 				case "prefs": foreach (var p in PlayerPrefs.All) print("  " + p.Key + " = " + Convert.ToString(p.Value, CultureInfo.InvariantCulture)); break;
 				case "host":
 					// Another machine's game on the master server: host NAME PLAYERS/LIMIT COMMENT
@@ -78,32 +78,51 @@ namespace Example
 		/// <summary>SendMessage to the named object, as a UI button's OnClick or an animation event would.</summary>
 		public static void Call(string objectName, string method, string arg)
 		{
-			GameObject go = GameObject.Find(objectName) ?? Object.FindObjectsOfType<Transform>().Select(t => t.gameObject).FirstOrDefault(g => g.name == objectName);
+			GameObject go = Named(objectName);
 			if (go == null) { Debug.Log("call: no object named " + objectName); return; }
 			object value = arg == null ? null : int.TryParse(arg, out int i) ? i : float.TryParse(arg, NumberStyles.Float, CultureInfo.InvariantCulture, out float f) ? f : (object)arg;
 			go.SendMessage(method, value);
 		}
 
-		/// <summary>The public fields and properties of every component of that type, or of the named object's components.</summary>
-		public static string[] Show(string name)
+		// An object's name; a * in it stands for any characters (the first object that matches).
+		static GameObject Named(string name)
 		{
-			var lines = new System.Collections.Generic.List<string>();
-			foreach (GameObject go in Object.FindObjectsOfType<Transform>().Select(t => t.gameObject))
-				foreach (Component c in go.GetComponents<Component>().Where(c => go.name == name || c.GetType().Name == name))
-				{
-					var type = c.GetType();
-					var values = type.GetFields().Where(f => !f.IsStatic).Select(f => f.Name + "=" + Text(f.GetValue(c)))
-						.Concat(type.GetProperties().Where(p => p.DeclaringType == type && p.GetIndexParameters().Length == 0 && p.CanRead)
-							.Select(p => { try { return p.Name + "=" + Text(p.GetValue(c)); } catch (Exception) { return null; } }).Where(v => v != null));
-					lines.Add(go.name + " " + type.Name + ": " + string.Join(", ", values));
-				}
-			return lines.ToArray();
+			string[] parts = name.Split('*');
+			return GameObject.Find(name) ?? Object.FindObjectsOfType<Transform>().Select(t => t.gameObject)
+				.FirstOrDefault(g => g.name == name || parts.Length == 2 && g.name.StartsWith(parts[0]) && g.name.EndsWith(parts[1]));
+		}
+
+		/// <summary>show TYPE: that component of every object; show OBJECT: where it is, how it moves and its
+		/// components; show OBJECT TYPE: the public values of one of its components.</summary>
+		public static string[] Show(string name, string component)
+		{
+			GameObject go = Named(name);
+			if (go == null)
+				return Object.FindObjectsOfType<Transform>().SelectMany(t => t.GetComponents<Component>()).Where(c => c.GetType().Name == name)
+					.Select(c => c.name + " " + name + ": " + string.Join(", ", Values(c))).DefaultIfEmpty("no object named " + name).ToArray();
+			if (component == null)
+			{
+				Rigidbody body = go.GetComponent<Rigidbody>();
+				return new[] { go.name + ": at " + go.transform.position + ", facing " + go.transform.forward + (body ? ", velocity " + body.velocity + (body.isKinematic ? " (kinematic)" : "") : ""),
+					"components: " + string.Join(", ", go.GetComponents<Component>().Select(k => k.GetType().Name + (k is Behaviour b && !b.enabled ? " (off)" : ""))) };
+			}
+			Component c = go.GetComponents<Component>().FirstOrDefault(k => k.GetType().Name == component);
+			return c == null ? new[] { go.name + " has no " + component } : Values(c).ToArray();
+		}
+		static System.Collections.Generic.IEnumerable<string> Values(Component c)
+		{
+			var members = c.GetType().GetMembers(System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance)
+				.Where(k => k.DeclaringType.IsSubclassOf(typeof(Component)) && k.DeclaringType != typeof(MonoBehaviour) || k.Name == "enabled");
+			return members.OfType<System.Reflection.FieldInfo>().Select(f => f.Name + " = " + Text(f.GetValue(c)))
+				.Concat(members.OfType<System.Reflection.PropertyInfo>().Where(p => p.GetIndexParameters().Length == 0 && !p.Name.StartsWith("material"))
+					.Select(p => { try { return p.Name + " = " + Text(p.GetValue(c)); } catch (Exception) { return p.Name + " = ?"; } }));
 		}
 		static string Text(object v)
 		{
+			if (v is Material m) return m.name + " showing " + Text(m.mainTexture);
 			if (v is Object o) return o ? o.name : "null";
-			if (v is System.Collections.IEnumerable e && !(v is string)) return "[" + string.Join(" ", e.Cast<object>().Select(Text)) + "]";
-			return Convert.ToString(v, CultureInfo.InvariantCulture) ?? "null";
+			if (v is System.Collections.IEnumerable e && !(v is string)) return "[" + string.Join(", ", e.Cast<object>().Select(Text)) + "]";
+			return v == null ? "null" : Convert.ToString(v, CultureInfo.InvariantCulture);
 		}
 
 		/// <summary>What OnGUI drew in the last frame, then the active GUIText, TextMesh and UI texts.</summary>

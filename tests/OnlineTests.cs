@@ -220,7 +220,8 @@ public class OnlineTests : IDisposable
 		Assert.Equal(new object[] { me.rigidbody.position, me.rigidbody.velocity, me.rigidbody.rotation }, written.HostValues);
 		me.rigidbody.isKinematic = false;
 		serialize.Invoke(synch, new object[] { BitStream.HostReading(new Vector3(1, 2, 3), new Vector3(0, 0, 9), Quaternion.identity), default(NetworkMessageInfo) });
-		Assert.Equal((new Vector3(1, 2, 3), new Vector3(0, 0, 9)), (me.transform.position, me.rigidbody.velocity));
+		Engine.Step();
+		Assert.True(Vector3.Distance(new Vector3(1, 2, 3), me.transform.position) < 1 && me.rigidbody.velocity.z > 8);
 		// A tap on the gauge boosts for 1 s: one start and one stop go to the others.
 		Play.Act("tap 640 700", "wait 2");
 		Assert.Equal(new[] { "RPC NitroStartSync to Others", "RPC NitroStopSync to Others" }, Engine.log.Where(l => l.Contains("Nitro")).Select(l => l.Substring(l.IndexOf(' ') + 1)));

@@ -9,7 +9,7 @@ public class PlayTests
 	static Car Race()
 	{
 		Play.Level("Track 2");
-		Play.Act("wait 1", "call Countdown StartGame");
+		Play.Act("pref ShowAnimation 1", "pref coinSlow 1", "wait 1", "call Countdown StartGame");
 		return Play.Find<Car>();
 	}
 	static WheelCollider[] Wheels(Car car, string end) { return car.GetComponentsInChildren<WheelCollider>().Where(w => w.name.StartsWith("WheelC_" + end)).ToArray(); }
@@ -74,7 +74,7 @@ public class PlayTests
 	public void CoinsFromOneRandomLineAreCountedSavedAndShrinkTheFont()
 	{
 		Play.Level("Track 2");
-		Play.Act("pref Coins 999", "wait 1");
+		Play.Act("pref ShowAnimation 1", "pref coinSlow 1", "pref Coins 999", "wait 1");
 		GameObject line = new[] { "Coin line A", "Coin line B" }.Select(GameObject.Find).Single(g => g);
 		Assert.Equal(3, line.GetComponentsInChildren<CoinPickup>().Length);
 		var holder = Play.Find<CoinHolder>();
@@ -116,7 +116,7 @@ public class PlayTests
 	public void MissilesComeFromPickupsAndOnceALapFromACheckpointButNotOnTheLastLap()
 	{
 		Play.Level("Track 2");
-		Play.Act("wait 0.5");
+		Play.Act("pref ShowAnimation 1", "pref coinSlow 1", "wait 0.5");
 		Assert.Null(GameObject.Find("Missile pickup 0"));
 		var player = Play.All<PositionTracker>().Single(t => t.isPlayerCar);
 		var display = Play.Find<Connect>().missileDisplay;
