@@ -60,6 +60,7 @@ public class DBhandler : MonoBehaviour
 		if(Application.isWebPlayer)
 		{
 			userInfoURL = webplayerURL;
+			StartCoroutine(GetPlayerDetailsWeb());
 		}
 		GenerateURLs();
 		
