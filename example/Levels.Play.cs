@@ -57,6 +57,8 @@ namespace Example
 
 		static partial void PlayerCarParts(GameObject car)
 		{
+			// The player's colour counts towards the colour achievements when the car spawns.
+			car.GetComponentInChildren<TextureChanger>().updateAchievementOnSpawn = true;
 			// The rear wheels hold the handbrake that both thumbs pull.
 			foreach (AntiRollBar bar in car.GetComponent<Car>().antiRollBars)
 				if (bar.wheelL.powered) bar.wheelL.handbraked = bar.wheelR.handbraked = true;

@@ -28,6 +28,7 @@ namespace Example
 		public static void Start(string level)
 		{
 			Engine.Reset();
+			Application.isWebPlayer = Environment.GetEnvironmentVariable("WEB_PLAYER") == "1";
 			Levels.Register();
 			Engine.LoadFirstLevel(level);
 		}
@@ -54,6 +55,7 @@ namespace Example
 					else if (float.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out float f)) PlayerPrefs.SetFloat(w[1], f);
 					else PlayerPrefs.SetString(w[1], value);
 					break;
+				case "set": Set(w[1], w[2], string.Join(" ", w.Skip(3))); break;
 				case "screen": foreach (string s in Screen()) print("  " + s); break;
 				case "show": foreach (string s in Show(w[1], w.Length > 2 ? w[2] : null)) print("  " + s); break;
 				case "prefs": foreach (var p in PlayerPrefs.All) print("  " + p.Key + " = " + Convert.ToString(p.Value, CultureInfo.InvariantCulture)); break;
@@ -80,8 +82,21 @@ namespace Example
 		{
 			GameObject go = Named(objectName);
 			if (go == null) { Debug.Log("call: no object named " + objectName); return; }
-			object value = arg == null ? null : int.TryParse(arg, out int i) ? i : float.TryParse(arg, NumberStyles.Float, CultureInfo.InvariantCulture, out float f) ? f : (object)arg;
+			// A receiver taking a string[] or an ArrayList gets the comma-separated list (ints and floats parsed in an ArrayList).
+			object value = arg == null ? null : Takes(go, method, typeof(string[])) ? arg.Split(',')
+				: Takes(go, method, typeof(System.Collections.ArrayList)) ? new System.Collections.ArrayList(arg.Split(',').Select(Value).ToList()) : Value(arg);
 			go.SendMessage(method, value);
+		}
+		static object Value(string s) { return int.TryParse(s, out int i) ? i : float.TryParse(s, NumberStyles.Float, CultureInfo.InvariantCulture, out float f) ? f : (object)s; }
+		static bool Takes(GameObject go, string method, Type type) { return go.GetComponents<MonoBehaviour>().SelectMany(c => c.GetType().GetMethods()).Any(m => m.Name == method && m.GetParameters().Length == 1 && m.GetParameters()[0].ParameterType == type); }
+
+		/// <summary>Sets a public field of a component on the named object, as the inspector would.</summary>
+		public static void Set(string objectName, string field, string value)
+		{
+			var c = Named(objectName)?.GetComponents<Component>().FirstOrDefault(x => x.GetType().GetField(field) != null);
+			if (c == null) { Debug.Log("set: no field " + field + " on " + objectName); return; }
+			var f = c.GetType().GetField(field);
+			f.SetValue(c, Convert.ChangeType(value, f.FieldType, CultureInfo.InvariantCulture));
 		}
 
 		// An object's name; a * in it stands for any characters (the first object that matches).

@@ -236,7 +236,7 @@ public class AccountTests
 		Tracker.showAchievements = true;
 		Play.Act("wait 2.5");
 		string[] screen = Play.Screen();
-		Assert.Equal(new[] { "BOOST PAST", "<size=22> overtook 10 cars on nitro        (0/10)</size>", "CHAMELEON FOREVER" }, screen.Take(3));
+		Assert.Equal(new[] { "BOOST PAST", "<size=22> overtook 10 cars on nitro        (0/10)</size>", "CHAMELEON FOREVER" }, screen.Where(t => !t.StartsWith("Icon") && !t.StartsWith("Progress")).Take(3));
 		Assert.Contains("<size=22> drove a hot lap</size>", screen);
 		float Scroll() { return (float)typeof(AchievementTracker).GetField("scrollPos", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Tracker); }
 		void Drag(float from, float to) { Play.Act("touch 640 " + from + " 0.3", "wait 0.1", "touch 640 " + to + " 0.3", "wait 0.5"); }

@@ -158,7 +158,7 @@ public class OnlineTests : IDisposable
 		Play.Act("wait 1.1");
 		Pass(me, 1, -5, 25);
 		Play.Act("wait 1.1");
-		Assert.Equal(new[] { "Was overtaken 1 to 2", "Overtook2 to 1" }, Engine.log.Skip(logged).Where(l => l.Contains("vert")).Select(l => l.Substring(l.IndexOf(' ') + 1)));
+		Assert.Equal(new[] { "Incrementing Be overtaken", "Was overtaken 1 to 2", "Incrementing Overtake", "Overtook2 to 1" }, Engine.log.Skip(logged).Where(l => l.Contains("vert")).Select(l => l.Substring(l.IndexOf(' ') + 1)));
 		// Back towards checkpoint 1: the warning after 3 s, the reset after 6 s.
 		Animation countdown = GameObject.FindWithTag("Countdown").animation;
 		for (int i = 0; i < 185; i++) { me.transform.position -= me.transform.forward * 0.1f; Engine.Step(); if (i == 100) Assert.Equal("wrong_way_start", countdown.lastPlayed); }
