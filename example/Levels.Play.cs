@@ -41,7 +41,10 @@ namespace Example
 			var gift = box.AddComponent<SetNumberofCoins>();
 			gift.toBeIncremented = 50;
 			gift.valuetoSet = "GiftBoxTrack" + race.number;
-			gift.messagetoShow = Message(canvas, "Gift box message", "You found a gift box!", false);
+			// The box's own message goes with the box (no trigger exit comes once its collider is off).
+			gift.messagetoShow = Make("Gift box message", box.transform, new Vector3(0, 2.5f, 0));
+			gift.messagetoShow.AddComponent<TextMesh>().text = "You found a gift box!";
+			gift.messagetoShow.SetActive(false);
 			gift.goToPittshop = Message(canvas, "Pit shop message", "50 coins! Spend them in the pit shop", false);
 			gift.coinCollectMessage = Make("Coin collect message", box.transform, new Vector3(0, 1.5f, 0));
 			gift.coinCollectMessage.AddComponent<TextMesh>().text = "+50";

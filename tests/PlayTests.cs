@@ -102,10 +102,11 @@ public class PlayTests
 		Assert.Equal(53, PlayerPrefs.GetInt("Coins"));
 		Assert.Equal(1, PlayerPrefs.GetInt("GiftBoxTrack2"));
 		Assert.Equal(1, seen.times);
-		Assert.False(gift.messagetoShow.activeSelf);
+		Assert.True(gift.messagetoShow.activeSelf);
 		Assert.True(gift.goToPittshop.activeSelf && gift && !GameObject.Find("giftBoxMessage"));
 		Play.Act("wait 3");
 		Assert.False(gift);
+		Assert.False(gift.messagetoShow);
 		Assert.Equal(53, holder.numCoins);
 		Application.LoadLevel("Track 2");
 		Play.Act("wait 0.5");

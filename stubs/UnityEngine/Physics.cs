@@ -135,9 +135,12 @@ namespace UnityEngine
 			}
 			var before = touching;
 			touching = now;
-			foreach (var pair in before) if (!now.ContainsKey(pair.Key)) Send(pair.Value, "OnTriggerExit");
+			// As in Unity, a collider disabled, destroyed or deactivated inside a trigger sends no exit.
+			foreach (var pair in before) if (!now.ContainsKey(pair.Key) && Live(pair.Value.Item1) && Live(pair.Value.Item2)) Send(pair.Value, "OnTriggerExit");
 			foreach (var pair in now) Send(pair.Value, before.ContainsKey(pair.Key) ? "OnTriggerStay" : "OnTriggerEnter");
 		}
+
+		static bool Live(Collider c) { return c && c.enabled && c.gameObject.activeInHierarchy; }
 
 		static void Send((Collider, Collider) pair, string message)
 		{
