@@ -68,7 +68,6 @@ namespace UnityEngine
 		public static bool HasKey(string key) { return values.ContainsKey(key); }
 		public static void DeleteKey(string key) { values.Remove(key); }
 		public static void DeleteAll() { values.Clear(); }
-		public static void Save() { }
 	}
 
 	public enum TouchPhase { Began = 0, Moved = 1, Stationary = 2, Ended = 3, Canceled = 4 }
@@ -76,9 +75,7 @@ namespace UnityEngine
 	{
 		public int fingerId { get; internal set; }
 		public Vector2 position { get; internal set; }
-		public Vector2 deltaPosition { get; internal set; }
 		public TouchPhase phase { get; internal set; }
-		public int tapCount { get { return 1; } }
 	}
 
 	public static class Input
@@ -90,7 +87,6 @@ namespace UnityEngine
 		static int nextId;
 		public static Vector3 mousePosition { get; private set; }
 		public static Vector3 acceleration { get; set; } = new Vector3(0f, 0f, -1f);
-		public static bool multiTouchEnabled { get; set; } = true;
 
 		/// <summary>The host: a finger (the mouse) held at a point for some seconds of game time; 0 is a tap.</summary>
 		public static void HostTouch(float x, float y, float seconds)
@@ -124,8 +120,6 @@ namespace UnityEngine
 		public static bool GetMouseButtonDown(int button) { return button == 0 && mouseDown; }
 		public static bool GetMouseButtonUp(int button) { return button == 0 && mouseUp; }
 		public static bool GetKeyDown(KeyCode key) { return keysDown.Contains(key); }
-		public static bool GetKey(KeyCode key) { return keysDown.Contains(key); }
-		public static bool GetKeyUp(KeyCode key) { return false; }
 		public static int touchCount { get { return held.Count; } }
 		public static Touch GetTouch(int index) { Held h = held[index]; return new Touch { fingerId = h.id, position = h.pos, phase = h.phase }; }
 		public static Touch[] touches { get { return Enumerable.Range(0, held.Count).Select(GetTouch).ToArray(); } }

@@ -10,7 +10,6 @@ namespace UnityEngine
 		internal Vector3[] cornerList = new Vector3[0];
 		public Vector3[] corners { get { return (Vector3[])cornerList.Clone(); } }
 		public NavMeshPathStatus status { get; internal set; } = NavMeshPathStatus.PathInvalid;
-		public void ClearCorners() { cornerList = new Vector3[0]; status = NavMeshPathStatus.PathInvalid; }
 	}
 
 	// Moves in Physics.Simulate (each 0.02 s fixed step) at speed toward the path's end, stopping stoppingDistance short;
@@ -30,7 +29,6 @@ namespace UnityEngine
 		public ObstacleAvoidanceType obstacleAvoidanceType { get; set; } = ObstacleAvoidanceType.HighQualityObstacleAvoidance;
 		Vector3 moving;
 		public Vector3 velocity { get { return enabled ? moving : Vector3.zero; } private set { moving = value; } }
-		public bool pathPending { get { return false; } }
 		Vector3[] corners;
 		bool stopped;
 
@@ -61,8 +59,6 @@ namespace UnityEngine
 		}
 		public void ResetPath() { corners = null; velocity = Vector3.zero; }
 		public void Stop() { stopped = true; velocity = Vector3.zero; }
-		public void Resume() { stopped = false; }
-		public bool Warp(Vector3 newPosition) { transform.position = newPosition; velocity = Vector3.zero; return true; }
 
 		internal void Step(float dt)
 		{

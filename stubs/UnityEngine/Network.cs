@@ -20,7 +20,6 @@ namespace UnityEngine
 		public string ipAddress { get { return ip ?? "127.0.0.1"; } }
 		public int port { get { return portValue; } }
 		public string externalIP { get { return ipAddress; } }
-		public int externalPort { get { return portValue; } }
 		public string guid { get { return guidValue ?? "player0"; } }
 		public static bool operator ==(NetworkPlayer a, NetworkPlayer b) { return a.index == b.index; }
 		public static bool operator !=(NetworkPlayer a, NetworkPlayer b) { return a.index != b.index; }
@@ -55,8 +54,6 @@ namespace UnityEngine
 	public sealed class NetworkView : Behaviour
 	{
 		NetworkViewID id;
-		public Component observed;
-		public NetworkStateSynchronization stateSynchronization = NetworkStateSynchronization.ReliableDeltaCompressed;
 		public int group;
 
 		public NetworkViewID viewID { get { if (id.id == 0) id = NetworkViewID.Allocate(); return id; } set { id = value; } }

@@ -33,8 +33,6 @@ namespace UnityEngine
 		public static implicit operator int(LayerMask mask) { return mask.value; }
 		public static implicit operator LayerMask(int mask) { return new LayerMask { value = mask }; }
 
-		public static int NameToLayer(string layerName) { return Array.IndexOf(names, layerName); }
-		public static string LayerToName(int layer) { return layer >= 0 && layer < 32 ? names[layer] ?? "" : ""; }
 		// The host's side: names a user layer (8-31), as the project's tag manager would.
 		public static void SetLayerName(int layer, string layerName) { names[layer] = layerName; }
 	}
@@ -43,7 +41,6 @@ namespace UnityEngine
 	public static class Physics
 	{
 		public const int DefaultRaycastLayers = ~(1 << 2);
-		public const int AllLayers = -1;
 
 		static Dictionary<(int, int), (Collider, Collider)> touching = new Dictionary<(int, int), (Collider, Collider)>();
 

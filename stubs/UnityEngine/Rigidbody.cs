@@ -13,7 +13,6 @@ namespace UnityEngine
 		public float angularDrag { get; set; } = 0.05f;
 		public float maxAngularVelocity { get; set; } = 7f;
 		public bool isKinematic { get; set; }
-		public bool useGravity { get; set; } = true;
 		public Vector3 centerOfMass { get; set; }
 		Vector3 pendingVelocity, pendingSpin;
 		Vector3? moveTo;

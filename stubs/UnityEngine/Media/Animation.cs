@@ -18,15 +18,10 @@ namespace UnityEngine
 		public void Play(string stateName, int layer = -1, float normalizedTime = float.NegativeInfinity) { lastPlayed = stateName; }
 		public void StopPlayback() { }
 		public void SetTrigger(string name) { lastTrigger = name; parameters.Set(name, true); }
-		public void ResetTrigger(string name) { parameters.Set(name, false); }
 		public void SetBool(string name, bool value) { parameters.Set(name, value); }
-		public bool GetBool(string name) { return parameters.Get(name, false); }
-		public void SetInteger(string name, int value) { parameters.Set(name, value); }
-		public int GetInteger(string name) { return parameters.Get(name, 0); }
 		public void SetFloat(string name, float value) { parameters.Set(name, value); }
 		public float GetFloat(string name) { return parameters.Get(name, 0f); }
 		public void SetLayerWeight(int layer, float weight) { while (layerWeights.Count <= layer) layerWeights.Add(0f); layerWeights[layer] = weight; }
-		public float GetLayerWeight(int layer) { return layer < layerWeights.Count ? layerWeights[layer] : 0f; }
 	}
 
 	public class AnimationClip : Object

@@ -24,8 +24,6 @@ namespace UnityEngine
 		public string text { get; set; } = "";
 		public int fontSize { get; set; }
 		public Color color { get; set; } = Color.white;
-		public TextAnchor anchor { get; set; }
-		public Vector2 pixelOffset { get; set; }
 		public Material material { get; set; }
 		public Font font { get; set; }
 	}

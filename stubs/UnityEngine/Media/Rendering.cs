@@ -63,7 +63,6 @@ namespace UnityEngine
 	{
 		Shader() { }
 		public static Shader Find(string name) { return new Shader { name = name }; }
-		public bool isSupported { get { return true; } }
 	}
 
 	public class Material : Object
@@ -102,7 +101,6 @@ namespace UnityEngine
 		internal int texWidth, texHeight;
 		public int width { get { return texWidth; } }
 		public int height { get { return texHeight; } }
-		public FilterMode filterMode { get; set; } = FilterMode.Bilinear;
 		public TextureWrapMode wrapMode { get; set; }
 	}
 
@@ -123,7 +121,6 @@ namespace UnityEngine
 			return pixels[y * texWidth + x];
 		}
 		public Color[] GetPixels() { return (Color[])pixels.Clone(); }
-		public void SetPixel(int x, int y, Color color) { if (x >= 0 && y >= 0 && x < texWidth && y < texHeight) pixels[y * texWidth + x] = color; }
 		public void SetPixels(Color[] colors) { Array.Copy(colors, pixels, Math.Min(colors.Length, pixels.Length)); }
 		public bool Resize(int width, int height) { texWidth = width; texHeight = height; pixels = new Color[width * height]; return true; }
 		public bool Resize(int width, int height, TextureFormat format, bool hasMipMap) { this.format = format; return Resize(width, height); }
@@ -157,7 +154,6 @@ namespace UnityEngine
 		public int depth { get; set; }
 		public static RenderTexture active { get; set; }
 		public static RenderTexture GetTemporary(int width, int height, int depthBuffer = 0) { return new RenderTexture(width, height, depthBuffer); }
-		public static void ReleaseTemporary(RenderTexture temp) { }
 		static RenderTexture() { Engine.ResetHooks += () => active = null; }
 	}
 

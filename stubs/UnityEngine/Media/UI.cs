@@ -14,7 +14,6 @@ namespace UnityEngine.UI
 		float fill = 1f;
 		public Sprite sprite { get; set; }
 		public Color color { get; set; } = Color.white;
-		public float fillAmount { get { return fill; } set { fill = Mathf.Clamp01(value); } }
 	}
 
 	public class Slider : MonoBehaviour
@@ -32,6 +31,5 @@ namespace UnityEngine.UI
 
 	public class Button : MonoBehaviour
 	{
-		public bool interactable { get; set; } = true;
 	}
 }
