@@ -88,8 +88,18 @@ namespace Example
 		}
 
 		// ---- the track: a flat loop of checkpoints with the AI route along it ----
-		// Corners of the loop, driven in this order (the start line is on the first leg).
-		static readonly Vector3[] loop = { new Vector3(0, 0, 0), new Vector3(0, 0, 150), new Vector3(80, 0, 150), new Vector3(80, 0, 0) };
+		// A stadium driven clockwise: up the first straight (x = 0, the start line on it), a right-hand half circle,
+		// down the back straight and round again; its radius is the turn of the player's car at full lock.
+		const float Straight = 100, Radius = 56;
+		static readonly Vector3[] loop = Enumerable.Range(0, 34).Select(j =>
+		{
+			int i = (j + 33) % 34;
+			float a = Mathf.PI * ((i % 17) / 16f);
+			Vector3 centre = i < 17 ? new Vector3(Radius, 0, Straight) : new Vector3(Radius, 0, 0);
+			return centre + (i < 17 ? new Vector3(-Mathf.Cos(a), 0, Mathf.Sin(a)) : new Vector3(Mathf.Cos(a), 0, -Mathf.Sin(a))) * Radius;
+		}).ToArray();
+
+		static float LoopLength { get { return loop.Select((p, i) => Vector3.Distance(p, loop[(i + 1) % loop.Length])).Sum(); } }
 
 		static Vector3 AlongLoop(float t, out Quaternion facing)
 		{
@@ -124,10 +134,10 @@ namespace Example
 			const int numCheckpoints = 12;
 			for (int i = 0; i < numCheckpoints; i++)
 			{
-				Vector3 at = AlongLoop(0.05f + i / (float)numCheckpoints, out Quaternion facing);
+				Vector3 at = AlongLoop(23f / LoopLength + i / (float)numCheckpoints, out Quaternion facing);
 				GameObject cp = Make(i.ToString(), checkpoints.transform, at);
 				cp.transform.rotation = facing;
-				Box(cp, new Vector3(30, 6, 2), true);
+				Box(cp, new Vector3(40, 6, 2), true);
 				var checkpoint = cp.AddComponent<Checkpoint>();
 				checkpoint.activateCoinSets = new GameObject[0];
 				if (i == 0) { checkpoint.startLine = true; checkpoint.autoAssignCheckpoints = true; }

@@ -131,7 +131,7 @@ public class OnlineTests : IDisposable
 		me.rigidbody.isKinematic = true;
 		return me;
 	}
-	static void Pass(Carposition car, int checkpoint, float from = -5, float to = 5)
+	static void Pass(Carposition car, int checkpoint, float from = -25, float to = 25)
 	{
 		Transform cp = GameObject.Find("Checkpoints").transform.Find(checkpoint.ToString());
 		foreach (float z in new[] { from, 0, to }) { car.transform.position = cp.position + cp.forward * z; Play.Act("wait 0.1"); }

@@ -13,7 +13,7 @@ public class RaceTests
 		var trackers = Play.All<PositionTracker>();
 		Assert.Equal(4, trackers.Length);
 		Assert.Equal("Player car 0(Clone)", trackers.Single(t => t.isPlayerCar).name);
-		Play.Act("call Countdown StartGame", "wait 60");
+		Play.Act("call Countdown StartGame", "wait 90");
 		var opponents = trackers.Where(t => !t.isPlayerCar).ToArray();
 		Assert.All(opponents, t => Assert.True(t.numLaps >= 2, t.name + " drove " + t.numLaps + " laps"));
 		Assert.Equal(new[] { 1, 2, 3, 4 }, trackers.OrderByDescending(t => t.trackLengthTraversed).Select(t => t.currentPosition));

@@ -24,7 +24,7 @@ public class ScreensTests : IDisposable
 	{
 		Transform t = trigger.transform, car = Car();
 		car.GetComponent<Rigidbody>().isKinematic = true;
-		foreach (float z in new[] { -4f, 0f, 4f }) { car.position = new Vector3(t.position.x, 0.5f, t.position.z) + t.forward * z; Play.Act("wait 0.5"); }
+		foreach (float z in new[] { -15f, 0f, 15f }) { car.position = new Vector3(t.position.x, 0.5f, t.position.z) + t.forward * z; Play.Act("wait 0.5"); }
 	}
 
 	[Fact]
