@@ -107,7 +107,7 @@ namespace UnityEngine
 			var before = objects.Count;
 			try { levels[index].build(); } finally { building = false; }
 			foreach (GameObject go in objects.ToList()) if (!go.isPrefab && go.transform.parent == null) Activate(go);
-			foreach (GameObject go in objects.ToList()) if (!go.isPrefab && go.activeInHierarchy) SendMessage(go, "OnLevelWasLoaded", index, SendMessageOptions.DontRequireReceiver, false);
+			foreach (GameObject go in objects.ToList()) if (!go.isPrefab && go.activeInHierarchy) SendMessage(go, "OnLevelWasLoaded", index, SendMessageOptions.DontRequireReceiver);
 		}
 
 		/// <summary>Runs one frame of the player loop.</summary>
@@ -244,7 +244,7 @@ namespace UnityEngine
 			if (value is IConvertible && typeof(IConvertible).IsAssignableFrom(type)) return System.Convert.ChangeType(value, type);
 			return value;
 		}
-		internal static bool SendMessage(GameObject go, string name, object value, SendMessageOptions options, bool unused)
+		internal static bool SendMessage(GameObject go, string name, object value, SendMessageOptions options)
 		{
 			bool any = false;
 			if (go && go.activeInHierarchy)

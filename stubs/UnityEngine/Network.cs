@@ -184,7 +184,7 @@ namespace UnityEngine
 			GameObject go = copy as GameObject ?? ((Component)copy).gameObject;
 			NetworkView first = null;
 			foreach (NetworkView view in go.GetComponentsInChildren<NetworkView>(true)) { view.viewID = NetworkViewID.Allocate(); view.group = group; first = first ?? view; }
-			Engine.SendMessage(go, "OnNetworkInstantiate", new NetworkMessageInfo(player, Time.time, first), SendMessageOptions.DontRequireReceiver, false);
+			Engine.SendMessage(go, "OnNetworkInstantiate", new NetworkMessageInfo(player, Time.time, first), SendMessageOptions.DontRequireReceiver);
 			return copy;
 		}
 
@@ -257,7 +257,7 @@ namespace UnityEngine
 		}
 		internal static void ToAll(string message, object arg)
 		{
-			foreach (GameObject go in Engine.SceneObjects()) Engine.SendMessage(go, message, arg, SendMessageOptions.DontRequireReceiver, false);
+			foreach (GameObject go in Engine.SceneObjects()) Engine.SendMessage(go, message, arg, SendMessageOptions.DontRequireReceiver);
 		}
 
 		void Update()

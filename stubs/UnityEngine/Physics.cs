@@ -148,9 +148,9 @@ namespace UnityEngine
 		{
 			GameObject go = to.gameObject;
 			if (!go) return;
-			Engine.SendMessage(go, message, other, SendMessageOptions.DontRequireReceiver, false);
+			Engine.SendMessage(go, message, other, SendMessageOptions.DontRequireReceiver);
 			Rigidbody rb = to.attachedRigidbody;
-			if (rb && rb.gameObject != go) Engine.SendMessage(rb.gameObject, message, other, SendMessageOptions.DontRequireReceiver, false);
+			if (rb && rb.gameObject != go) Engine.SendMessage(rb.gameObject, message, other, SendMessageOptions.DontRequireReceiver);
 		}
 	}
 }
