@@ -127,13 +127,12 @@ namespace Example
 			loader.loadingIcon = Blank("Loading icon");
 		}
 
-		// A trigger across the route, d metres along the loop from its first corner (the start line is at 23); a high
+		// A trigger across the route, d metres along the loop from its start (the start line is at 23); a high
 		// one is reached only by the driver, above the cars' bodies.
 		static GameObject STrigger(string name, Transform parent, float d, bool high = false, bool active = true, float depth = 2)
 		{
-			float lap = loop.Select((p, i) => Vector3.Distance(p, loop[(i + 1) % loop.Length])).Sum();
 			GameObject go = SObj(name, parent, active);
-			go.transform.position = AlongLoop(d / lap, out Quaternion facing) + Vector3.up * (high ? 5 : 0);
+			go.transform.position = AlongLoop(d / LoopLength, out Quaternion facing) + Vector3.up * (high ? 5 : 0);
 			go.transform.rotation = facing;
 			Box(go, new Vector3(30, high ? 2 : 12, depth), true);
 			return go;

@@ -48,7 +48,7 @@ namespace UnityEngine
 		public static float frameStep = 1f / 30f;
 		/// <summary>Receives every log line; the host prints it.</summary>
 		public static Action<string> onLog = line => Console.WriteLine(line);
-		/// <summary>Called once a frame before the loop runs, so the host can set input for the frame.</summary>
+		/// <summary>Every log line so far, with its game time (the tests read it).</summary>
 		public static readonly List<string> log = new List<string>();
 		internal static int wwwInFlight;
 
