@@ -228,9 +228,11 @@ namespace Example
 			GameObject lap1 = null, grey = U("GreyBG");
 			if (two)
 			{
-				// The last trigger of a lap arms the lap-2 banner, the second-lap message and the end-game switch.
+				// The last trigger of a lap arms the lap-2 banner, the second-lap message and the end-game switch,
+				// which arms the finish on the second lap. Both stand on the back straight, the end-game switch
+				// before the last trigger, so neither is entered before the car reaches it.
 				GameObject lap2Triggers = SObj("Lap2Triggers", route, false);
-				GameObject last = STrigger("LastTrigger", route, 420);
+				GameObject last = STrigger("LastTrigger", route, 360);
 				last.AddComponent<LastTriger>().lap2ImageTrigger = lap2Triggers;
 				var lap2 = STrigger("Lap2Trigger", lap2Triggers.transform, 27).AddComponent<Lap2ImageStay>();
 				lap2.lap2Display = I("Lap2Image");
@@ -240,7 +242,7 @@ namespace Example
 				GameObject second = STrigger("SecondDisplayTrigger", lap2Triggers.transform, 29);
 				var message = second.AddComponent<SecondDisplayTriggerT2>();
 				message.secondDisplayTriggerOff = second; message.secoundLapDisplayEnglish = U("Lap2English"); message.secoundLapDisplayHindi = U("Lap2Hindi");
-				GameObject menu = STrigger("EndGameMenuTrigger", lap2Triggers.transform, 400, true);
+				GameObject menu = STrigger("EndGameMenuTrigger", lap2Triggers.transform, 300, true);
 				var swap = menu.AddComponent<Track2EndGameMenu>();
 				swap.firstTriggerOff = lap2.gameObject; swap.secondTriggerOn = finish; swap.endGameTriggerOff = menu;
 			}

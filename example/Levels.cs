@@ -198,7 +198,7 @@ namespace Example
 			connect.mapCam = mapFollow;
 			connect.missileDisplay = missileText;
 			connect.positionDisplay = new GUIStyle { name = "Position", fontSize = 24 };
-			connect.totalLaps = 3;
+			connect.totalLaps = 2;
 			connect.numOpponents = 3;
 
 			var race = new Race { number = number, checkpoints = checkpoints.transform, playerSpawn = playerSpawn, route = route.transform, mainCamera = mainCamera.transform, connect = connect, camera = follow };

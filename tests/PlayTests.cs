@@ -122,14 +122,14 @@ public class PlayTests
 		var player = Play.All<PositionTracker>().Single(t => t.isPlayerCar);
 		var display = Play.Find<Connect>().missileDisplay;
 		Transform giving = GameObject.Find("Checkpoints").transform.Find("1");
-		foreach (int lap in new[] { 1, 1, 2, 3 })
+		foreach (int lap in new[] { 1, 1, 2 })
 		{
 			player.numLaps = lap;
 			foreach (float z in new[] { -5f, 0, 5 }) { player.transform.position = giving.position + giving.forward * z; Play.Act("wait 0.1"); }
 		}
-		Assert.Equal("2", display.text);
+		Assert.Equal("1", display.text);
 		Play.Act("call Countdown StartGame", "wait 2");
-		Assert.Equal("4", display.text);
+		Assert.Equal("3", display.text);
 		Assert.False(Play.Find<MissilePickup>().pickupDisplay.activeSelf);
 
 		var ai = Play.All<CarAI>().First(a => a.isComputerControlled);

@@ -5,20 +5,31 @@ using Xunit;
 
 public class RaceTests
 {
+	static int Pref(string key) { return PlayerPrefs.GetInt(key); }
+
 	[Fact]
-	public void ConnectSpawnsFourCarsThatRaceAndAreRanked()
+	public void PlayerDrivesTwoLapsByTouchPastTheLapTwoBannerToTheFinishAmongRankedCars()
 	{
 		Play.Level("Track 2");
-		Play.Act("wait 3");
+		Play.Act("pref ShowAnimation 1", "pref coinSlow 1", "wait 1");
 		var trackers = Play.All<PositionTracker>();
 		Assert.Equal(4, trackers.Length);
-		Assert.Equal("Player car 0(Clone)", trackers.Single(t => t.isPlayerCar).name);
-		Play.Act("call Countdown StartGame", "wait 90");
-		var opponents = trackers.Where(t => !t.isPlayerCar).ToArray();
-		Assert.All(opponents, t => Assert.True(t.numLaps >= 2, t.name + " drove " + t.numLaps + " laps"));
-		Assert.Equal(new[] { 1, 2, 3, 4 }, trackers.OrderByDescending(t => t.trackLengthTraversed).Select(t => t.currentPosition));
 		var player = trackers.Single(t => t.isPlayerCar);
-		Assert.Contains(Play.Screen(), s => s.Contains("Pos  " + player.currentPosition + " / 4") && s.Contains("Lap  1 / 3"));
+		Assert.Equal("Player car 0(Clone)", player.name);
+		Play.Act("call Countdown StartGame", "wait 5.2");
+		Assert.Contains(Play.Screen(), s => s.Contains("Lap  1 / 2"));
+		Play.Lap();
+		var opponents = trackers.Where(t => !t.isPlayerCar).ToArray();
+		Assert.All(opponents, t => Assert.True(t.numLaps >= 1, t.name + " drove " + t.numLaps + " laps"));
+		Assert.Equal(new[] { 1, 2, 3, 4 }, trackers.OrderByDescending(t => t.trackLengthTraversed).Select(t => t.currentPosition));
+		Assert.Contains(Play.Screen(), s => s.Contains("Pos  " + player.currentPosition + " / 4") && s.Contains("Lap  2 / 2"));
+		var swap = Play.Find<Track2EndGameMenu>();
+		GameObject finish = swap.secondTriggerOn;
+		Assert.True(Play.Find<Lap2ImageStay>().lap2Display.gameObject.activeSelf && Play.Find<LastTriger>() == null && swap.gameObject.activeSelf && !finish.activeSelf && Pref("EndOfRace") == 0);
+		Play.Lap();
+		var end = finish.GetComponent<Track4End>();
+		Assert.Equal(new[] { 1, 1, 0 }, new[] { "EndOfRace", "DisplayForPos", "ForMulti" }.Select(Pref));
+		Assert.True(end.endGame.lastPlayed == "EndGame" && !end.dummyFake.activeSelf && !end.steeringWheelUI.activeSelf);
 	}
 }
 

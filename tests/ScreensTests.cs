@@ -19,13 +19,6 @@ public class ScreensTests : IDisposable
 	static Transform Car() { return Play.All<PositionTracker>().Single(t => t.isPlayerCar).transform; }
 	// Runs until the condition holds (or 30 s), for the driver reaching a trigger.
 	static void Until(Func<bool> condition) { for (int i = 0; i < 300 && !condition(); i++) Play.Act("wait 0.1"); Assert.True(condition()); }
-	// Puts the (held) car before, on and past a trigger, a physics step or more each.
-	static void Cross(GameObject trigger)
-	{
-		Transform t = trigger.transform, car = Car();
-		car.GetComponent<Rigidbody>().isKinematic = true;
-		foreach (float z in new[] { -15f, 0f, 15f }) { car.position = new Vector3(t.position.x, 0.5f, t.position.z) + t.forward * z; Play.Act("wait 0.5"); }
-	}
 
 	[Fact]
 	public void LanguageChoiceIsSavedAndPicksTheMenuAndTrackObjects()
@@ -61,7 +54,8 @@ public class ScreensTests : IDisposable
 		Play.Act("pref MPActive 1", "wait 0.2");
 		Assert.True(On("MPMenu") && mp.mpText.activeSelf && !mp.mainBG.activeSelf && Pref("MPActive") == 2);
 
-		Play.Act("call ChangeModel OnClick", "call SceneLoader LoadScene Menu", "wait 0.2");
+		// Seven clicks go round the six cars to the second.
+		Play.Act(Enumerable.Repeat("call ChangeModel OnClick", 7).Concat(new[] { "call SceneLoader LoadScene Menu", "wait 0.2" }).ToArray());
 		Assert.False(Play.Find<tutorialManagerScript>().spPanel.activeSelf);
 		Play.Act("call SceneLoader LoadScene Track 2", "wait 0.5");
 		Assert.Equal("Player car 1(Clone)", Car().name);
@@ -140,7 +134,7 @@ public class ScreensTests : IDisposable
 	}
 
 	[Fact]
-	public void TrackTwoTutorialsLapBannersAndFinishOnTheDriversWay()
+	public void TrackTwoTutorialsOnTheDriversWay()
 	{
 		Play.Level("Track 2");
 		Play.Act("pref englishClicked 1", "wait 3", "call Countdown StartGame");
@@ -156,36 +150,23 @@ public class ScreensTests : IDisposable
 		Assert.True(coin.coinText.gameObject.activeSelf && coin.coinText.lastPlayed == "CoinPickupTextAnimation");
 		Until(() => !coin.gameObject.activeSelf);
 		Assert.True(Pref("coinSlow") == 1 && Time.timeScale == 1 && Play.Logged("Playing animation") && Play.Find<TriggerActivation>().component.enabled);
-
-		var last = Play.Find<LastTriger>();
-		Cross(last.gameObject);
-		var swap = Play.Find<Track2EndGameMenu>();
-		GameObject lap2 = swap.firstTriggerOff, finish = swap.secondTriggerOn;
-		Cross(lap2);
-		Assert.True(Play.Find<Lap2ImageStay>().lap2Display.gameObject.activeSelf && !last.gameObject.activeSelf);
-		Cross(Play.Find<SecondDisplayTriggerT2>().gameObject);
-		Assert.True(Play.Find<SecondDisplayTriggerT2>() == null && On("TutorialUI/Lap2English") && !On("TutorialUI/Lap2Hindi"));
-		Cross(swap.gameObject);
-		Assert.True(!swap.gameObject.activeSelf && !lap2.activeSelf && finish.activeSelf);
-		Cross(finish);
-		var end = finish.GetComponent<Track4End>();
-		Assert.Equal(new[] { 1, 1, 0 }, new[] { "EndOfRace", "DisplayForPos", "ForMulti" }.Select(Pref));
-		Assert.True(end.endGame.lastPlayed == "EndGame" && !end.dummyFake.activeSelf && !end.steeringWheelUI.activeSelf);
 	}
 
 	[Fact]
-	public void TrackThreeCoinLessonArmsTheLapOneBannerWhichArmsTheFinish()
+	public void TrackThreeCoinLessonArmsTheLapOneBannerWhichArmsTheFinishOnTheSecondLap()
 	{
 		Play.Level("Track 3");
-		Play.Act("pref englishClicked 1", "wait 3", "call Countdown StartGame");
+		Play.Act("pref ShowAnimationTrack3 1", "wait 1", "call Countdown StartGame", "wait 5.2");
 		var coin = Play.Find<coinTriggerT3>();
-		Until(() => Time.timeScale == 0.1f);
-		Assert.True(coin.lapDisplay.activeSelf && !coin.tutorialHolder.activeSelf);
-		Until(() => !coin.gameObject.activeSelf);
-		var banner = Play.Find<LapDisplay>();
-		Cross(banner.gameObject);
+		// The coin lesson slows time on the first curve, so the thumb stays down longer there.
+		Play.Act("touch 1000 300 10.7", "wait 1");
+		Assert.True(Time.timeScale == 0.1f && coin.lapDisplay.activeSelf && coin.textCoinAnimation.lastPlayed == "CoinPickupTextAnimation");
+		Play.Act("wait 14.5", "touch 1000 300 8.2", "wait 13");
+		var banner = coin.lapDisplay.GetComponent<LapDisplay>();
 		Assert.True(banner.displayLapImage.gameObject.activeSelf && !banner.gameObject.activeSelf && banner.secondTrigger.activeSelf);
-		Assert.True(Pref("Track3Time") == 1 && Pref("DisplayLap") == 1);
+		Assert.True(Pref("Track3Time") == 1 && Pref("DisplayLap") == 1 && Pref("EndOfRace") == 0 && !coin.gameObject.activeSelf);
+		Play.Lap();
+		Assert.Equal(1, Pref("EndOfRace"));
 	}
 
 	[Fact]

@@ -1,7 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Counts clicks in a static shared by all instances and across scenes.
+/// The chosen car, a static shared by all instances and across scenes: each click picks the next of the six
+/// player cars, and the click after the last picks the first.
 /// </summary>
 [System.Serializable]
 public class ChangeModel : MonoBehaviour
@@ -19,7 +20,7 @@ public class ChangeModel : MonoBehaviour
 
     public virtual void OnClick()
     {
-        changemodel++;
+        changemodel = (changemodel + 1) % 6;
         Debug.Log(changemodel + "  <<<<<<<<<<<<<<<");
     }
 }
