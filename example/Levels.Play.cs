@@ -9,9 +9,11 @@ namespace Example
 	{
 		static partial void TrackPlay(Race race)
 		{
-			// The start line turns on one of two coin lines ahead of it.
+			// The start line turns on one of two coin lines ahead of it; they and the gift box are the single-player
+			// pickups that a faked online race (DummyFake) turns off.
+			Transform pickups = Make("PickupsSP").transform;
 			var start = race.checkpoints.Find("0").GetComponent<Checkpoint>();
-			start.activateCoinSets = new[] { CoinLine("Coin line A", 38), CoinLine("Coin line B", 50) };
+			start.activateCoinSets = new[] { CoinLine("Coin line A", 38, pickups), CoinLine("Coin line B", 50, pickups) };
 			// The next checkpoint hands the player a missile once a lap.
 			race.checkpoints.Find("1").GetComponent<Checkpoint>().getMissiles = 1;
 
@@ -33,7 +35,7 @@ namespace Example
 			GameObject canvas = Make("Canvas");
 			canvas.AddComponent<AudioSource>().playOnAwake = false;
 			Message(canvas, "giftBoxMessage", "A gift box is hidden on this track", true);
-			GameObject box = Make("Gift box", null, new Vector3(0, 1, 110), "GiftBox");
+			GameObject box = Make("Gift box", pickups, new Vector3(0, 1, 110), "GiftBox");
 			box.AddComponent<SphereCollider>().isTrigger = true;
 			box.AddComponent<Renderer>();
 			box.AddComponent<ParticleSystem>().playOnAwake = false;
@@ -91,9 +93,9 @@ namespace Example
 			return go;
 		}
 
-		static GameObject CoinLine(string name, float z)
+		static GameObject CoinLine(string name, float z, Transform parent)
 		{
-			GameObject line = Make(name);
+			GameObject line = Make(name, parent);
 			line.AddComponent<CoinSet>();
 			for (int i = 0; i < 3; i++)
 			{

@@ -167,7 +167,7 @@ namespace Example
 			// The HUD (shown by the last tutorial step, hidden at the finish) and the fake-online names.
 			GameObject hud = SObj("HUD", null, false), wheel = Make("SteeringWheel", hud.transform), hudBackground = Make("HudBackground", hud.transform);
 			var fake = Make("DummyFake").AddComponent<DummyFake>();
-			fake.pickup_SP = Make("PickupsSP");
+			fake.pickup_SP = GameObject.Find("PickupsSP");
 			fake.pickup_MP = SObj("PickupsMP", null, false);
 			Text Name(string n) { return SAdd<Text>(n, fake.transform); }
 			fake.playerName = Name("PlayerName"); fake.aiName1 = Name("AIName1"); fake.aiName2 = Name("AIName2"); fake.aiName3 = Name("AIName3");

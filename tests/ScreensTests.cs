@@ -137,6 +137,9 @@ public class ScreensTests : IDisposable
 		Assert.Equal(fake.namesList.Skip(Array.IndexOf(fake.namesList, fake.aiName1.text)).Take(3), new[] { fake.aiName1, fake.aiName2, fake.aiName3 }.Select(t => t.text));
 		var banner = Play.Find<StartAnimation>();
 		Assert.True(banner.animationComponent.IsPlaying("Cheer") && banner.animatorComponent.lastTrigger == "Start");
+		// The coin lines and the gift box are single-player pickups: the car passes them by, counting none.
+		Play.Act("pref ShowAnimation 1", "pref coinSlow 1", "call Countdown StartGame", "wait 8");
+		Assert.True(Car().position.z > 115 && !Play.Logged("Exception") && !PlayerPrefs.HasKey("Coins"));
 	}
 
 	[Fact]
