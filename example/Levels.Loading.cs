@@ -44,6 +44,7 @@ namespace Example
 			loader.loadingIcon = Blank("Loading icon");
 			loader.thisSource = go.AddComponent<AudioSource>();
 			loader.thisSource.clip = new AudioClip { name = "Swoosh" };
+			loader.thisSource.playOnAwake = false;
 			Make("ReadFromServer").AddComponent<ReadFromServer>();
 		}
 

@@ -53,11 +53,6 @@ namespace Example
 
 			// A sand trap in the run-off past the first corner.
 			Trigger("Sand trap", 165, new Vector3(30, 3, 10)).AddComponent<SandZone>();
-
-			// The colour correction that Nitrous turns on while boosting.
-			var sepia = race.mainCamera.gameObject.AddComponent<SepiaToneEffect>();
-			sepia.shader = Shader.Find("Hidden/Sepia Tone");
-			sepia.enabled = false;
 		}
 
 		static partial void PlayerCarParts(GameObject car)

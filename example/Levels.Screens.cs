@@ -118,13 +118,6 @@ namespace Example
 			GameObject swoosh = Make("Swoosh");
 			swoosh.AddComponent<AudioSource>().playOnAwake = false;
 			swoosh.AddComponent<PlaySwoosh>();
-			GameObject loaderObject = Make("SceneLoader");
-			var source = loaderObject.AddComponent<AudioSource>();
-			source.playOnAwake = false;
-			source.clip = new AudioClip { name = "Swoosh" };
-			var loader = loaderObject.AddComponent<SceneLoader>();
-			loader.thisSource = source;
-			loader.loadingIcon = Blank("Loading icon");
 		}
 
 		// A trigger across the route, d metres along the loop from its start (the start line is at 23); a high
