@@ -54,7 +54,8 @@ public class Nitrous : MonoBehaviour {
         // Both emitters start from the second system's speed, since this overwrites the first
         // value.
         nosFXspeed = nitrousFX1.startSpeed;
-        cmb = Camera.main.GetComponent<MotionBlur>();
+		if(autoUse == false)
+			cmb = Camera.main.GetComponent<MotionBlur>();
 	}
 	
     
