@@ -6,7 +6,8 @@ using System.Linq;
 namespace UnityEngine
 {
 	// Each call logs e.g. "AndroidJavaObject(android.content.Intent).Call(putExtra, a, b)"; getters of an object
-	// return a new AndroidJavaObject named after the member ("com.unity3d.player.UnityPlayer.currentActivity"), others default(T).
+	// return a new AndroidJavaObject named after the member ("com.unity3d.player.UnityPlayer.currentActivity"), Intent's
+	// ACTION_ and EXTRA_ strings their Android values ("android.intent.action.SEND"), others default(T).
 	public class AndroidJavaObject : IDisposable
 	{
 		internal readonly string className;
@@ -30,6 +31,7 @@ namespace UnityEngine
 		{
 			if (typeof(T) == typeof(AndroidJavaClass)) return (T)(object)new AndroidJavaClass(className + "." + member, true);
 			if (typeof(T) == typeof(AndroidJavaObject)) return (T)(object)new AndroidJavaObject(className + "." + member, true);
+			if (typeof(T) == typeof(string) && className == "android.content.Intent") return (T)(object)("android.intent." + member.Replace("ACTION_", "action.").Replace("EXTRA_", "extra."));
 			return default(T);
 		}
 		static string Args(object[] args)
