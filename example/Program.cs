@@ -82,13 +82,16 @@ namespace Example
 		{
 			GameObject go = Named(objectName);
 			if (go == null) { Debug.Log("call: no object named " + objectName); return; }
-			// A receiver taking a string[] or an ArrayList gets the comma-separated list (ints and floats parsed in an ArrayList).
-			object value = arg == null ? null : Takes(go, method, typeof(string[])) ? arg.Split(',')
-				: Takes(go, method, typeof(System.Collections.ArrayList)) ? new System.Collections.ArrayList(arg.Split(',').Select(Value).ToList()) : Value(arg);
+			// A receiver taking a string[] or an ArrayList gets the comma-separated list (ints and floats parsed in an ArrayList),
+			// one taking an enum the value of that name.
+			Type type = Takes(go, method);
+			object value = arg == null ? null : type == typeof(string[]) ? arg.Split(',')
+				: type == typeof(System.Collections.ArrayList) ? new System.Collections.ArrayList(arg.Split(',').Select(Value).ToList())
+				: type != null && type.IsEnum && Enum.TryParse(type, arg, out object named) ? named : Value(arg);
 			go.SendMessage(method, value);
 		}
 		static object Value(string s) { return int.TryParse(s, out int i) ? i : float.TryParse(s, NumberStyles.Float, CultureInfo.InvariantCulture, out float f) ? f : (object)s; }
-		static bool Takes(GameObject go, string method, Type type) { return go.GetComponents<MonoBehaviour>().SelectMany(c => c.GetType().GetMethods()).Any(m => m.Name == method && m.GetParameters().Length == 1 && m.GetParameters()[0].ParameterType == type); }
+		static Type Takes(GameObject go, string method) { return go.GetComponents<MonoBehaviour>().SelectMany(c => c.GetType().GetMethods(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic)).Where(m => m.Name == method && m.GetParameters().Length == 1).Select(m => m.GetParameters()[0].ParameterType).FirstOrDefault(); }
 
 		/// <summary>Sets a public field of a component on the named object, as the inspector would.</summary>
 		public static void Set(string objectName, string field, string value)
@@ -96,7 +99,8 @@ namespace Example
 			var c = Named(objectName)?.GetComponents<Component>().FirstOrDefault(x => x.GetType().GetField(field) != null);
 			if (c == null) { Debug.Log("set: no field " + field + " on " + objectName); return; }
 			var f = c.GetType().GetField(field);
-			f.SetValue(c, Convert.ChangeType(value, f.FieldType, CultureInfo.InvariantCulture));
+			try { f.SetValue(c, Convert.ChangeType(value, f.FieldType, CultureInfo.InvariantCulture)); }
+			catch (Exception e) { Debug.LogError("set: " + field + " can't take " + value + ": " + e.Message); }
 		}
 
 		// An object's name; a * in it stands for any characters (the first object that matches).

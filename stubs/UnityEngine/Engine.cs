@@ -233,10 +233,14 @@ namespace UnityEngine
 		{
 			var ps = m.GetParameters();
 			object[] values = new object[ps.Length];
-			for (int i = 0; i < ps.Length; i++) values[i] = i < args.Length ? Convert(args[i], ps[i].ParameterType) : ps[i].ParameterType.IsValueType ? Activator.CreateInstance(ps[i].ParameterType) : null;
-			// As in Unity, an exception in a message is logged and the loop goes on.
-			try { return m.Invoke(target, values); }
+			// As in Unity, an exception in a message is logged and the loop goes on; so is a value the method can't take.
+			try
+			{
+				for (int i = 0; i < ps.Length; i++) values[i] = i < args.Length ? Convert(args[i], ps[i].ParameterType) : ps[i].ParameterType.IsValueType ? Activator.CreateInstance(ps[i].ParameterType) : null;
+				return m.Invoke(target, values);
+			}
 			catch (TargetInvocationException e) { LogException(e.InnerException); return null; }
+			catch (Exception e) { Debug.LogError(m.DeclaringType.Name + "." + m.Name + " can't take " + string.Join(", ", args) + ": " + e.Message); return null; }
 		}
 		static object Convert(object value, Type type)
 		{
