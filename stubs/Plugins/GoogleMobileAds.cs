@@ -15,7 +15,7 @@ namespace GoogleMobileAds.Api
 		public InterstitialAd(string adUnitId) { this.adUnitId = adUnitId; }
 		public void LoadAd(AdRequest request) { loaded = true; }
 		public bool IsLoaded() { return loaded; }
-		public void Show() { Debug.Log("InterstitialAd.Show: " + adUnitId); }
+		public void Show() { Debug.Log("InterstitialAd.Show: " + adUnitId); loaded = false; }
 	}
 
 	public class RewardBasedVideoAd
