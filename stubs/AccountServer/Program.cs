@@ -201,8 +201,7 @@ static class Program
 		string body;
 		using (StreamReader reader = new StreamReader(request.InputStream, Encoding.UTF8))
 			body = reader.ReadToEnd();
-		Dictionary<string, string> form = (request.ContentType ?? "").StartsWith("multipart/form-data")
-			? ParseMultipart(body, request.ContentType) : ParseFields(body);
+		Dictionary<string, string> form = ParseFields(body);
 		if (!form.ContainsKey("achievements"))
 			return "Fail";
 		account.Achievements = form["achievements"];
@@ -233,27 +232,6 @@ static class Program
 			string key = WebUtility.UrlDecode(eq < 0 ? pair : pair.Substring(0, eq));
 			if (!fields.ContainsKey(key))
 				fields[key] = eq < 0 ? "" : WebUtility.UrlDecode(pair.Substring(eq + 1));
-		}
-		return fields;
-	}
-
-	// Text fields of a multipart/form-data body, in case the form comes that way.
-	static Dictionary<string, string> ParseMultipart(string body, string contentType)
-	{
-		Dictionary<string, string> fields = new Dictionary<string, string>();
-		int b = contentType.IndexOf("boundary=");
-		if (b < 0)
-			return fields;
-		string boundary = "--" + contentType.Substring(b + 9).Split(';')[0].Trim('"', ' ');
-		foreach (string part in body.Split(boundary))
-		{
-			int headerEnd = part.IndexOf("\r\n\r\n");
-			int n = part.IndexOf("name=");
-			if (headerEnd < 0 || n < 0 || n > headerEnd)
-				continue;
-			string name = part.Substring(n + 5).Split(';', '\r')[0].Trim('"');
-			string value = part.Substring(headerEnd + 4);
-			fields[name] = value.EndsWith("\r\n") ? value.Substring(0, value.Length - 2) : value;
 		}
 		return fields;
 	}
