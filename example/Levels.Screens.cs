@@ -71,7 +71,7 @@ namespace Example
 			help.changeInput = P("InputPanel", false); help.bgOnCeling = P("BGCeiling", false); help.bgFrontOfCar = P("BGFrontOfCar", false); help.bgForFloor = P("BGFloor", false);
 
 			Make("ChangeModel").AddComponent<ChangeModel>();
-			Make("CarChangeBack").AddComponent<BelvaroCarChangeBack>().changeToBelvaroCar = SObj("BelvaroCar", null, false);
+			Make("CarChangeBack").AddComponent<BelvaroCarChangeBack>().changeToBelvaroCar = SObj("FirstCar", null, false);
 
 			// The track picker, open while active; its own collider is the 3D button that closes it.
 			Make("UImaster").AddComponent<UImaster>().cameras = new Camera[0];

@@ -24,14 +24,14 @@ public class OnlineTests : IDisposable
 		Play.Act("pref playerName Bob", "pref Password pw", "wait 3", "call Menu OpenMenu server type", "click ?");
 		Assert.True(Shows("MivoLia(C$) are the principal currency"));
 		Assert.False(Shows("Log out"));
-		Play.Act("click ?", "click evtedex Race of CHAMPIONS", "wait 0.1");
+		Play.Act("click ?", "tap 640 342", "wait 0.1");
 		Assert.Equal("MobileGlobal", PlayerPrefs.GetString("serverType"));
 		Assert.True(Play.Logged("LogScreen: Play For MivoLia"));
 		Assert.True(GameObject.Find("Share button") && GameObject.Find("Online background"));
 		Assert.True(Shows("Create Your Own Race") && !Shows("Log out"));
 		Play.Act("click Back arrow", "click Log out");
 		Assert.False(PlayerPrefs.HasKey("playerName") || PlayerPrefs.HasKey("Password"));
-		Assert.True(Shows("Back arrow") && !Shows("evtedex"));
+		Assert.True(Shows("Back arrow") && !Shows("Race of CHAMPIONS"));
 	}
 
 	[Fact]

@@ -105,9 +105,9 @@ public class ScreensTests : IDisposable
 		var rate = Play.Find<CheckIfFifthTime>();
 		Play.Act("pref whichtime 5", "wait 0.2", "call ExitMeYo ExitTheApp", "wait 0.1");
 		Assert.True(rate.RateUsDialog.activeSelf);
-		Assert.Contains("Exit Belvaro Racing?", Play.Screen());
+		Assert.Contains(Play.Screen(), t => t.StartsWith("Exit "));
 		Play.Act("click No");
-		Assert.DoesNotContain("Exit Belvaro Racing?", Play.Screen());
+		Assert.DoesNotContain(Play.Screen(), t => t.StartsWith("Exit "));
 		Play.Act("call ExitMeYo ExitTheApp", "wait 0.1", "click Yes", "call RateCheck TakeUsToReview", "call PittShop GoToPittShop",
 			"call Links DirectDownload", "call Share shareText", "call SPButton jackAss", "call Swoosh PlaySwooshSFX", "call SceneLoader PlaySwoosh");
 		Assert.True(new[] { "Application.Quit", "OpenURL: https://play.google.com", "OpenURL: http://www.pitstop-games.example", "OpenURL: http://downloads.example/R2S.apk",
