@@ -71,7 +71,7 @@ namespace Example
 			help.changeInput = P("InputPanel", false); help.bgOnCeling = P("BGCeiling", false); help.bgFrontOfCar = P("BGFrontOfCar", false); help.bgForFloor = P("BGFloor", false);
 
 			Make("ChangeModel").AddComponent<ChangeModel>();
-			Make("CarChangeBack").AddComponent<BelvaroCarChangeBack>().changeToBelvaroCar = SObj("BelvaroCar", null, false);
+			Make("CarChangeBack").AddComponent<BelvaroCarChangeBack>().changeToBelvaroCar = SObj("FirstCar", null, false);
 
 			// The track picker, open while active; its own collider is the 3D button that closes it.
 			Make("UImaster").AddComponent<UImaster>().cameras = new Camera[0];
@@ -118,13 +118,6 @@ namespace Example
 			GameObject swoosh = Make("Swoosh");
 			swoosh.AddComponent<AudioSource>().playOnAwake = false;
 			swoosh.AddComponent<PlaySwoosh>();
-			GameObject loaderObject = Make("SceneLoader");
-			var source = loaderObject.AddComponent<AudioSource>();
-			source.playOnAwake = false;
-			source.clip = new AudioClip { name = "Swoosh" };
-			var loader = loaderObject.AddComponent<SceneLoader>();
-			loader.thisSource = source;
-			loader.loadingIcon = Blank("Loading icon");
 		}
 
 		// A trigger across the route, d metres along the loop from its start (the start line is at 23); a high
@@ -167,7 +160,7 @@ namespace Example
 			// The HUD (shown by the last tutorial step, hidden at the finish) and the fake-online names.
 			GameObject hud = SObj("HUD", null, false), wheel = Make("SteeringWheel", hud.transform), hudBackground = Make("HudBackground", hud.transform);
 			var fake = Make("DummyFake").AddComponent<DummyFake>();
-			fake.pickup_SP = Make("PickupsSP");
+			fake.pickup_SP = GameObject.Find("PickupsSP");
 			fake.pickup_MP = SObj("PickupsMP", null, false);
 			Text Name(string n) { return SAdd<Text>(n, fake.transform); }
 			fake.playerName = Name("PlayerName"); fake.aiName1 = Name("AIName1"); fake.aiName2 = Name("AIName2"); fake.aiName3 = Name("AIName3");

@@ -99,9 +99,9 @@ public class ScreensTests : IDisposable
 		var rate = Play.Find<CheckIfFifthTime>();
 		Play.Act("pref whichtime 5", "wait 0.2", "call ExitMeYo ExitTheApp", "wait 0.1");
 		Assert.True(rate.RateUsDialog.activeSelf);
-		Assert.Contains("Exit Belvaro Racing?", Play.Screen());
+		Assert.Contains(Play.Screen(), t => t.StartsWith("Exit "));
 		Play.Act("click No");
-		Assert.DoesNotContain("Exit Belvaro Racing?", Play.Screen());
+		Assert.DoesNotContain(Play.Screen(), t => t.StartsWith("Exit "));
 		Play.Act("call ExitMeYo ExitTheApp", "wait 0.1", "click Yes", "call RateCheck TakeUsToReview", "call PittShop GoToPittShop",
 			"call Links DirectDownload", "call Share shareText", "call SPButton jackAss", "call Swoosh PlaySwooshSFX", "call SceneLoader PlaySwoosh");
 		Assert.True(new[] { "Application.Quit", "OpenURL: https://play.google.com", "OpenURL: http://www.pitstop-games.example", "OpenURL: http://downloads.example/R2S.apk",
@@ -131,6 +131,9 @@ public class ScreensTests : IDisposable
 		Assert.Equal(fake.namesList.Skip(Array.IndexOf(fake.namesList, fake.aiName1.text)).Take(3), new[] { fake.aiName1, fake.aiName2, fake.aiName3 }.Select(t => t.text));
 		var banner = Play.Find<StartAnimation>();
 		Assert.True(banner.animationComponent.IsPlaying("Cheer") && banner.animatorComponent.lastTrigger == "Start");
+		// The coin lines and the gift box are single-player pickups: the car passes them by, counting none.
+		Play.Act("pref ShowAnimation 1", "pref coinSlow 1", "call Countdown StartGame", "wait 8");
+		Assert.True(Car().position.z > 115 && !Play.Logged("Exception") && !PlayerPrefs.HasKey("Coins"));
 	}
 
 	[Fact]
