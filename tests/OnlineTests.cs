@@ -31,7 +31,7 @@ public class OnlineTests : IDisposable
 		Assert.True(Shows("Create Your Own Race") && !Shows("Log out"));
 		Play.Act("click Back arrow", "click Log out");
 		Assert.False(PlayerPrefs.HasKey("playerName") || PlayerPrefs.HasKey("Password"));
-		Assert.True(Shows("Back arrow") && !Shows("Race of CHAMPIONS"));
+		Assert.True(Shows("Back arrow") && !Play.Screen().Contains("?"));
 	}
 
 	[Fact]
