@@ -1,5 +1,6 @@
 // Online play on the one-peer network stand-in: the menus, browser, dedicated server and lobby of "Menu", and the
-// online race, Connect's LAN mode and the sync in "Track 2". Where another peer would act, the test calls the RPC.
+// online race, Connect's LAN mode and the sync in "Track 2". Where another peer would act, the test plays the network:
+// its RPCs and its car's positions.
 using System;
 using System.Linq;
 using UnityEngine;
@@ -124,58 +125,52 @@ public class OnlineTests : IDisposable
 	static Carposition OnlineRace()
 	{
 		Play.Level("Menu");
-		Play.Act("pref serverType MobileLocal", "pref playerName Bob", "pref WinStreak 2", "wait 3", "call Menu OpenMenu multiplayer-join", "wait 0.1", "click Create Your Own Race", "wait 0.2");
-		Network.HostAddPlayer();
-		Play.Act("wait 0.1", "click Start race", "wait 0.2");
-		Carposition me = Play.Find<Carposition>();
-		me.rigidbody.isKinematic = true;
-		return me;
+		Play.Act("pref serverType MobileLocal", "pref playerName Bob", "pref WinStreak 2", "wait 3", "call Menu OpenMenu multiplayer-join", "wait 0.1", "click Create Your Own Race", "wait 0.2", "join", "wait 0.1", "click Start race", "wait 0.2");
+		return Play.Find<Carposition>();
 	}
-	static void Pass(Carposition car, int checkpoint, float from = -25, float to = 25)
+	// A thumb on the right for a half circle: a short touch each second.
+	static string[] Curve(int touches) { return Enumerable.Range(0, touches).SelectMany(_ => new[] { "touch 1000 300 0.3", "wait 1" }).ToArray(); }
+	// The other racer's car as the network brings it: from point to point of its route at 13 m/s, to a stop at the last.
+	class Rival : MonoBehaviour
 	{
-		Transform cp = GameObject.Find("Checkpoints").transform.Find(checkpoint.ToString());
-		foreach (float z in new[] { from, 0, to }) { car.transform.position = cp.position + cp.forward * z; Play.Act("wait 0.1"); }
+		public Vector3[] route;
+		int next;
+		void Update()
+		{
+			transform.position = Vector3.MoveTowards(transform.position, route[next], 13 * Time.deltaTime);
+			if (transform.position == route[next] && next < route.Length - 1) next++;
+		}
 	}
 
 	[Fact]
-	public void OnlineRaceCountsLapsPositionsWrongWayAndTheWin()
+	public void OnlineRaceDrivenByTouchCountsLapsPositionsWrongWayAndAPhotoFinish()
 	{
 		Carposition me = OnlineRace();
 		Assert.Equal("Track 2", Application.loadedLevelName);
-		var other = (Transform)Network.Instantiate(Play.Find<Nonauthoritative_Spawnscript>().playerPrefab, new Vector3(5, 0.5f, 16), Quaternion.identity, 0);
+		// The network: the other racer's car arrives on the next spawn point and goes two laps through the checkpoints,
+		// to a stop on the last half circle.
+		var spawn = Play.Find<Nonauthoritative_Spawnscript>();
+		Transform[] cps = Enumerable.Range(0, 12).Select(i => GameObject.Find("Checkpoints").transform.Find(i.ToString())).ToArray();
+		var other = (Transform)Network.Instantiate(spawn.playerPrefab, spawn.spawnPoints[1].position, Quaternion.identity, 0);
 		other.networkView.HostSetOwner(Network.connections[0]);
 		other.rigidbody.isKinematic = true;
-		Play.Act("wait 0.1");
+		other.gameObject.AddComponent<Rival>().route = cps.Concat(cps.Take(11)).Select(c => c.position).Append(Vector3.Lerp(cps[10].position, cps[11].position, 0.25f)).Select(p => p + Vector3.up * 0.5f).ToArray();
+
+		// The README's drive: over the line (behind the other car), past checkpoint 1 off to the left and back the wrong
+		// way, the reset on checkpoint 1, then two laps, each half circle 13 or 14 touches; past the other car after the
+		// last checkpoint, a photo finish.
+		Play.Act("wait 6");
 		other.networkView.RPC("SetPrefs", RPCMode.All, "Ann", 2);
-		Assert.True(Play.Logged("Cars ready: 1 / 2"));
-		Assert.Equal("Ann", other.GetComponent<Carposition>().playerName);
-
-		Pass(me, 0, -5, 10);
-		Play.Act("wait 1.1");
-		Assert.True(Shows("Pos  1 / 2\nLap  1 / 2") && Shows("Missile display: 5"));
-		int logged = Engine.log.Count;
-		Pass(other.GetComponent<Carposition>(), 0, -5, 40);
-		Play.Act("wait 1.1");
-		Pass(me, 1, -5, 25);
-		Play.Act("wait 1.1");
-		Assert.Equal(new[] { "Incrementing Be overtaken", "Was overtaken 1 to 2", "Incrementing Overtake", "Overtook2 to 1" }, Engine.log.Skip(logged).Where(l => l.Contains("vert")).Select(l => l.Substring(l.IndexOf(' ') + 1)));
-		// Back towards checkpoint 1: the warning after 3 s, the reset after 6 s.
+		Assert.True(Play.Logged("Cars ready: 1 / 2") && Shows("Pos  2 / 2\nLap  1 / 2") && Shows("Missile display: 5"));
+		Play.Act("touch 200 300 0.5", "wait 5", "touch 1000 300 1", "wait 6");
 		Animation countdown = GameObject.FindWithTag("Countdown").animation;
-		for (int i = 0; i < 185; i++) { me.transform.position -= me.transform.forward * 0.1f; Engine.Step(); if (i == 100) Assert.Equal("wrong_way_start", countdown.lastPlayed); }
+		Assert.Equal("wrong_way_start", countdown.lastPlayed);
+		Play.Act("wait 3");
 		Assert.Equal("wrong_way_end", countdown.lastPlayed);
-		Play.Act("wait 0.6");
-		Transform cp1 = GameObject.Find("Checkpoints").transform.Find("1");
-		Assert.Equal(cp1.position + Vector3.up, me.transform.position);
-
-		for (int i = 2; i <= 12; i++) Pass(me, i % 12);
-		// The final lap: past the last checkpoint, a late overtake is a photo finish.
-		for (int i = 1; i <= 11; i++) Pass(me, i);
-		other.GetComponent<Carposition>().pastDistance = 1e5f;
-		Play.Act("wait 1.1");
-		other.GetComponent<Carposition>().pastDistance = 0;
-		Play.Act("wait 1.1");
-		Pass(me, 0);
+		Assert.True(Vector3.Distance(cps[1].position, me.transform.position) < 10 && me.laps == 1);
+		Play.Act(new[] { "wait 2.6" }.Concat(Curve(13)).Append("wait 7").Concat(Curve(13)).Append("wait 7").Concat(Curve(14)).Append("wait 6").Concat(Curve(13)).Append("wait 3").ToArray());
 		Assert.Equal(3, me.laps);
+		Assert.Equal(new[] { "Incrementing Be overtaken", "Was overtaken 1 to 2", "Incrementing Overtake", "Overtook2 to 1" }, Engine.log.Where(l => l.Contains("vert")).Select(l => l.Substring(l.IndexOf(' ') + 1)));
 		Assert.True(Play.Logged("Winstreak 3") && Play.Logged("Photo finish achieved") && Play.Logged("Bob finished in place 1") && Shows("Race Complete"));
 		Assert.Equal(3, PlayerPrefs.GetInt("WinStreak"));
 		Assert.DoesNotContain(Engine.log, l => l.Contains("Exception"));

@@ -109,7 +109,7 @@ namespace UnityEngine
 				// An enabled agent holds its object's position, as in Unity: the body goes with the agent.
 				NavMeshAgent holder = c is Rigidbody ? c.GetComponent<NavMeshAgent>() : null;
 				if (holder && holder.enabled) ((Rigidbody)c).Hold(holder.velocity);
-				else if (c is Rigidbody rb) rb.Step(dt, wheels.TryGetValue(rb, out var w) ? w : null);
+				else if (c is Rigidbody rb) rb.Step(dt, wheels.TryGetValue(rb, out var w) ? w : null, () => OnGround(rb, colliders));
 				else if (c is NavMeshAgent agent && agent.enabled) agent.Step(dt);
 			}
 
@@ -135,6 +135,13 @@ namespace UnityEngine
 			// As in Unity, a collider disabled, destroyed or deactivated inside a trigger sends no exit.
 			foreach (var pair in before) if (!now.ContainsKey(pair.Key) && Live(pair.Value.Item1) && Live(pair.Value.Item2)) Send(pair.Value, "OnTriggerExit");
 			foreach (var pair in now) Send(pair.Value, before.ContainsKey(pair.Key) ? "OnTriggerStay" : "OnTriggerEnter");
+		}
+
+		// A solid collider of something else under the body: the flat stand-in keeps a body at its height, where Unity's gravity rests it on that ground.
+		static bool OnGround(Rigidbody body, List<Collider> colliders)
+		{
+			var down = new Ray(body.position, Vector3.down);
+			return colliders.Any(c => !c.isTrigger && !(c is WheelCollider) && c.attachedRigidbody != body && c.Hit(down, out float d, out _) && d >= 0f);
 		}
 
 		static bool Live(Collider c) { return c && c.enabled && c.gameObject.activeInHierarchy; }

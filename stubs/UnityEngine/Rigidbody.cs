@@ -53,8 +53,8 @@ namespace UnityEngine
 		// An enabled NavMeshAgent on the object moves it: the body takes the agent's velocity, and forces meanwhile come to nothing.
 		internal void Hold(Vector3 agentVelocity) { velocity = agentVelocity; pendingVelocity = pendingSpin = Vector3.zero; }
 
-		// One fixed step: forces, then the wheels (drive, brakes, steering, side grip), drag, and the move.
-		internal void Step(float dt, List<WheelCollider> wheels)
+		// One fixed step: forces, then the wheels (drive, brakes, steering, side grip) or, with none on the ground, contact friction, drag, and the move.
+		internal void Step(float dt, List<WheelCollider> wheels, Func<bool> onGround)
 		{
 			Vector3 v = velocity + pendingVelocity, w = angularVelocity + pendingSpin;
 			pendingVelocity = pendingSpin = Vector3.zero;
@@ -86,6 +86,13 @@ namespace UnityEngine
 				// Yaw rate of a car turning with its wheels, no more than the side grip (friction value times stiffness, per wheel) can hold.
 				float turn = steered > 0 ? along * tanSteer / steered / wheelbase : 0f, most = grip / Math.Max(Math.Abs(along), 0.1f);
 				w = new Vector3(0f, Mathf.Clamp(turn, -most, most), 0f);
+			}
+			else if (onGround())
+			{
+				// The default material's friction (0.6) slows the flat speed and the turn, never past zero.
+				float slow = 0.6f * gravity * dt, speed = Flat(v).magnitude;
+				if (speed > 0f) v -= Flat(v) * (Math.Min(speed, slow) / speed);
+				w.y -= Math.Sign(w.y) * Math.Min(Math.Abs(w.y), slow);
 			}
 			v *= Math.Max(0f, 1f - drag * dt);
 			w *= Math.Max(0f, 1f - angularDrag * dt);
