@@ -67,8 +67,8 @@ namespace Example
 				case "hosts": foreach (HostData h in MasterServer.HostList) print("  " + h.gameType + " | " + h.gameName + " | " + h.connectedPlayers + "/" + h.playerLimit + " | " + h.comment); break;
 				case "join": Network.HostAddPlayer(); Engine.Run(Engine.frameStep * 2); break;
 				case "rpc":
-					// An RPC from the other peer with several arguments: rpc OBJECT METHOD ARG|ARG|...
-					GameObject.Find(w[1]).networkView.RPC(w[2], RPCMode.All, string.Join(" ", w.Skip(3)).Split('|').Select(a => int.TryParse(a, out int n) ? n : (object)a).ToArray());
+					// An RPC from the other peer with no argument or several: rpc OBJECT METHOD [ARG|ARG|...]
+					GameObject.Find(w[1]).networkView.RPC(w[2], RPCMode.All, w.Length < 4 ? new object[0] : string.Join(" ", w.Skip(3)).Split('|').Select(a => int.TryParse(a, out int n) ? n : (object)a).ToArray());
 					Engine.Step();
 					break;
 				case "quit": return false;

@@ -220,5 +220,8 @@ public class OnlineTests : IDisposable
 		// A tap on the gauge boosts for 1 s: one start and one stop go to the others.
 		Play.Act("tap 640 700", "wait 2");
 		Assert.Equal(new[] { "RPC NitroStartSync to Others", "RPC NitroStopSync to Others" }, Engine.log.Where(l => l.Contains("Nitro")).Select(l => l.Substring(l.IndexOf(' ') + 1)));
+		// The other peer took the nitro pickup: an RPC with no argument hides it here.
+		Play.Act("rpc \"Nitro pickup\" Disappear");
+		Assert.False(Play.Find<NitroPickup>().pickupDisplay.activeSelf);
 	}
 }
