@@ -73,9 +73,10 @@ namespace Example
 			Make("ChangeModel").AddComponent<ChangeModel>();
 			Make("CarChangeBack").AddComponent<BelvaroCarChangeBack>().changeToBelvaroCar = SObj("BelvaroCar", null, false);
 
-			// The track picker, open while active; its own collider is the 3D button that closes it.
+			// The track picker, open while active, among the main menu's parts that the multiplayer menu hides (so the
+			// online menus keep the track joined or hosted); its own collider is the 3D button that closes it.
 			Make("UImaster").AddComponent<UImaster>().cameras = new Camera[0];
-			GameObject picker = Make("TrackSelect", null, new Vector3(0, 4.85f, 0));
+			GameObject picker = Make("TrackSelect", mp.disableActiveMP.transform, new Vector3(0, 4.85f, 0));
 			Box(picker, new Vector3(4, 1.5f, 0.5f), false);
 			picker.AddComponent<UIobject>();
 			picker.AddComponent<UI_TrackSelectButton>();

@@ -16,7 +16,7 @@ public class OnlineTests : IDisposable
 		return MasterServer.HostRegister(new HostData { gameType = "MobileGlobal", gameName = name, connectedPlayers = players, playerLimit = limit, comment = comment, ip = new[] { ip }, port = 23466 }, password);
 	}
 	static bool Shows(string text) { return Play.Screen().Any(s => s.Contains(text)); }
-	static void Browser(params string[] before) { Play.Act(before); Play.Act("pref serverType MobileGlobal", "wait 3", "call Menu OpenMenu multiplayer-join", "wait 0.1"); }
+	static void Browser(params string[] before) { Play.Act(before); Play.Act("pref serverType MobileGlobal", "pref MPActive 1", "wait 3", "call Menu OpenMenu multiplayer-join", "wait 0.1"); }
 
 	[Fact]
 	public void ServerTypeMenuOpensTheBrowserShowsHelpAndLogsOut()
@@ -39,7 +39,7 @@ public class OnlineTests : IDisposable
 	public void BrowserListsFiltersAndJoinsHosts()
 	{
 		Play.Level("Menu");
-		Host("Alice", 2, 3, "50 RB C$   Track 2");
+		Host("Alice", 2, 3, "50 RB C$   Track 3");
 		Host("EMPTY", 1, 4, "empty", "127.0.0.3");
 		Host("Far", 2, 3, "10 RB C$   Track 9", "127.0.0.4");
 		Host("Rich", 3, 4, "250 RB C$   Track 3", "127.0.0.5");
@@ -57,7 +57,7 @@ public class OnlineTests : IDisposable
 		Assert.Equal(2, s.Count(t => t == "3 Player Racing"));
 		Play.Act("click Race", "wait 0.1");
 		Assert.True(Network.isClient);
-		Assert.Equal("Track 2", PlayerPrefs.GetString("Track"));
+		Assert.Equal("Track 3", PlayerPrefs.GetString("Track"));
 		Assert.True(Shows("RACE LOBBY") && Play.Logged("RPC ResetServerSettings to Server"));
 	}
 
