@@ -82,6 +82,13 @@ namespace Example
 			spawn.playerPrefab = OnlineCar();
 			spawn.spawnPoints = race.playerSpawn.parent.Cast<Transform>().ToArray();
 			spawn.missileDisplay = race.connect.missileDisplay;
+			// A LAN server this level's Connect joins ("Join server"): the car that server's own Connect spawned arrives on joining.
+			Network.HostJoined = () =>
+			{
+				if (!race.connect) return;
+				Transform theirs = (Transform)Network.Instantiate(race.connect.newplayerPrefab[0], race.connect.playerPosition.position, race.connect.playerPosition.rotation, 0);
+				theirs.networkView.HostSetOwner(Network.connections[0]);
+			};
 			if (Object.FindObjectOfType<AchievementTracker>() == null)
 				Make("Achievements").AddComponent<AchievementTracker>().achievementDetails = new AchievementDetails[0];
 		}

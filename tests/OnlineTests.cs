@@ -191,12 +191,10 @@ public class OnlineTests : IDisposable
 		Car car = Play.All<Car>().Single();
 		Assert.True(car.networkView.isMine && CamFollow.currCam.target == car.transform && Shows("Server: 127.0.0.1  Connections: 0"));
 		Play.Act("click Disconnect", "wait 0.1");
-		// The network: a LAN server at Connect's address, whose car is here on joining.
-		MasterServer.HostRegister(new HostData { ip = new[] { "127.0.0.1" }, port = 56040 });
-		var theirs = (Transform)UnityEngine.Object.Instantiate(Play.Find<Connect>().newplayerPrefab[1]);
-		Play.Act("click Join server", "wait 0.1");
-		Assert.True(Shows("Client! Connected to 127.0.0.1"));
-		Assert.Same(theirs, CamFollow.currCam.target);
+		// Another machine's LAN game, at the address Connect is given: its car arrives on joining and the camera follows it.
+		Play.Act("host LAN 1/4 lan race", "set Countdown ipAddress 127.0.0.2", "set Countdown listenPort 23466", "click Join server", "wait 0.1");
+		Assert.True(Shows("Client! Connected to 127.0.0.2"));
+		Assert.False(CamFollow.currCam.target.networkView.isMine);
 		Assert.DoesNotContain(Engine.log, l => l.Contains("Exception"));
 	}
 

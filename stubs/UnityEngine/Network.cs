@@ -116,7 +116,7 @@ namespace UnityEngine
 		static void Reset()
 		{
 			peer = NetworkPeerType.Disconnected; self = new NetworkPlayer(0, "127.0.0.1", 0); peers.Clear(); nextPlayer = 0; useNat = false; joined = null;
-			maxConnections = 32; sendRate = 15f; incomingPassword = "";
+			maxConnections = 32; sendRate = 15f; incomingPassword = ""; HostJoined = null;
 		}
 
 		public static NetworkPeerType peerType { get { return peer; } }
@@ -160,6 +160,7 @@ namespace UnityEngine
 				peer = NetworkPeerType.Client; joined = host; host.connectedPlayers++;
 				self = new NetworkPlayer(++nextPlayer, "127.0.0.1", 0);
 				peers.Clear(); peers.Add(new NetworkPlayer(0, host.ip.FirstOrDefault(), host.port));
+				HostJoined?.Invoke();
 				NetworkMessages.ToAll("OnConnectedToServer", null);
 			});
 			return NetworkConnectionError.NoError;
@@ -187,6 +188,9 @@ namespace UnityEngine
 			Engine.SendMessage(go, "OnNetworkInstantiate", new NetworkMessageInfo(player, Time.time, first), SendMessageOptions.DontRequireReceiver);
 			return copy;
 		}
+
+		// Host side: run as this peer joins a server, before OnConnectedToServer: what that server made over the network arrives here.
+		public static Action HostJoined;
 
 		// Host side: a client of this server joins (OnPlayerConnected next frame) or leaves (OnPlayerDisconnected).
 		public static NetworkPlayer HostAddPlayer(string ip = "192.168.0.2")
