@@ -71,16 +71,12 @@ public class OnlineTests : IDisposable
 		Assert.True(Shows("Failed to connect to 127.0.0.2:23466\nYou used the wrong password"));
 		Play.Act("click Back");
 		Assert.False(Shows("ERROR"));
-		Host("EMPTY", 0, 4, "empty", "127.0.0.3");
+		// Quickplay: the first empty game is full and refuses, the next takes us.
+		Host("EMPTY", 4, 4, "empty", "127.0.0.3");
 		Host("EMPTY", 0, 4, "empty", "127.0.0.4");
-		Play.Act("call Menu EnableMenu 1");
-		Assert.True(Play.Logged("Trying to connect to game nr 0 & 0"));
-		// The network: the first host does not answer.
-		Network.Disconnect();
-		Play.Find<JoinMenu>().SendMessage("OnFailedToConnect", NetworkConnectionError.ConnectionFailed);
-		Play.Act("wait 0.1");
-		Assert.True(Network.isClient && Play.Logged("Trying to connect to game nr 1 & 1"));
-		Assert.Equal(new[] { 0, 1 }, MasterServer.HostList.Skip(1).Select(h => h.connectedPlayers));
+		Play.Act("call Menu EnableMenu 1", "wait 0.1");
+		Assert.True(Play.Logged("Failed To Connect info: TooManyConnectedPlayers") && Network.isClient && Play.Logged("Trying to connect to game nr 1 & 1"));
+		Assert.Equal(new[] { 4, 1 }, MasterServer.HostList.Skip(1).Select(h => h.connectedPlayers));
 	}
 
 	[Fact]

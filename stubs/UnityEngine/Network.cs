@@ -9,7 +9,7 @@ namespace UnityEngine
 {
 	public enum NetworkPeerType { Disconnected = 0, Server, Client, Connecting }
 	public enum RPCMode { Server, Others, OthersBuffered, All, AllBuffered }
-	public enum NetworkConnectionError { NoError = 0, AlreadyConnectedToAnotherServer, ConnectionFailed, InvalidPassword }
+	public enum NetworkConnectionError { NoError = 0, AlreadyConnectedToAnotherServer, ConnectionFailed, InvalidPassword, TooManyConnectedPlayers }
 	public enum NetworkDisconnection { LostConnection, Disconnected }
 	public enum NetworkStateSynchronization { Off, ReliableDeltaCompressed, Unreliable }
 
@@ -151,10 +151,13 @@ namespace UnityEngine
 			NetworkMessages.Queue(() =>
 			{
 				if (peer != NetworkPeerType.Connecting) return;
-				if (host == null || (MasterServer.PasswordOf(host) ?? "") != (password ?? ""))
+				// As Unity does: an unknown host fails, a wrong password or a full host refuses.
+				NetworkConnectionError refused = host == null ? NetworkConnectionError.ConnectionFailed : (MasterServer.PasswordOf(host) ?? "") != (password ?? "") ? NetworkConnectionError.InvalidPassword
+					: host.connectedPlayers >= host.playerLimit ? NetworkConnectionError.TooManyConnectedPlayers : NetworkConnectionError.NoError;
+				if (refused != NetworkConnectionError.NoError)
 				{
 					peer = NetworkPeerType.Disconnected;
-					NetworkMessages.ToAll("OnFailedToConnect", host == null ? NetworkConnectionError.ConnectionFailed : NetworkConnectionError.InvalidPassword);
+					NetworkMessages.ToAll("OnFailedToConnect", refused);
 					return;
 				}
 				peer = NetworkPeerType.Client; joined = host; host.connectedPlayers++;
