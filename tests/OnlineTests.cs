@@ -150,7 +150,7 @@ public class OnlineTests : IDisposable
 		var other = (Transform)Network.Instantiate(spawn.playerPrefab, spawn.spawnPoints[1].position, Quaternion.identity, 0);
 		other.networkView.HostSetOwner(Network.connections[0]);
 		other.rigidbody.isKinematic = true;
-		other.gameObject.AddComponent<Rival>().route = cps.Concat(cps.Take(11)).Select(c => c.position).Append(Vector3.Lerp(cps[10].position, cps[11].position, 0.25f)).Select(p => p + Vector3.up * 0.5f).ToArray();
+		other.gameObject.AddComponent<Rival>().route = cps.Concat(cps.Take(11)).Select(c => c.position).Append(Vector3.Lerp(cps[10].position, cps[11].position, 0.4f)).Select(p => p + Vector3.up * 0.5f).ToArray();
 
 		// The README's drive: over the line (behind the other car), past checkpoint 1 off to the left and back the wrong
 		// way, the reset on checkpoint 1, then two laps, each half circle 13 or 14 touches; past the other car after the
@@ -164,7 +164,7 @@ public class OnlineTests : IDisposable
 		Play.Act("wait 3");
 		Assert.Equal("wrong_way_end", countdown.lastPlayed);
 		Assert.True(Vector3.Distance(cps[1].position, me.transform.position) < 10 && me.laps == 1);
-		Play.Act(new[] { "wait 2.6" }.Concat(Curve(13)).Append("wait 7").Concat(Curve(13)).Append("wait 7").Concat(Curve(14)).Append("wait 6").Concat(Curve(13)).Append("wait 3").ToArray());
+		Play.Act(new[] { "wait 2.6" }.Concat(new[] { 13, 13, 14, 13 }.SelectMany(n => Curve(n).Append("wait 7"))).ToArray());
 		Assert.Equal(3, me.laps);
 		Assert.Equal(new[] { "Incrementing Be overtaken", "Was overtaken 1 to 2", "Incrementing Overtake", "Overtook2 to 1" }, Engine.log.Where(l => l.Contains("vert")).Select(l => l.Substring(l.IndexOf(' ') + 1)));
 		Assert.True(Play.Logged("Winstreak 3") && Play.Logged("Photo finish achieved") && Play.Logged("Bob finished in place 1") && Shows("Race Complete"));
