@@ -9,7 +9,7 @@ namespace UnityEngine
 {
 	public enum NetworkPeerType { Disconnected = 0, Server, Client, Connecting }
 	public enum RPCMode { Server, Others, OthersBuffered, All, AllBuffered }
-	public enum NetworkConnectionError { NoError = 0, AlreadyConnectedToAnotherServer, ConnectionFailed, InvalidPassword }
+	public enum NetworkConnectionError { NoError = 0, AlreadyConnectedToAnotherServer, ConnectionFailed, InvalidPassword, TooManyConnectedPlayers }
 	public enum NetworkDisconnection { LostConnection, Disconnected }
 	public enum NetworkStateSynchronization { Off, ReliableDeltaCompressed, Unreliable }
 
@@ -116,7 +116,7 @@ namespace UnityEngine
 		static void Reset()
 		{
 			peer = NetworkPeerType.Disconnected; self = new NetworkPlayer(0, "127.0.0.1", 0); peers.Clear(); nextPlayer = 0; useNat = false; joined = null;
-			maxConnections = 32; sendRate = 15f; incomingPassword = "";
+			maxConnections = 32; sendRate = 15f; incomingPassword = ""; HostJoined = null;
 		}
 
 		public static NetworkPeerType peerType { get { return peer; } }
@@ -151,15 +151,19 @@ namespace UnityEngine
 			NetworkMessages.Queue(() =>
 			{
 				if (peer != NetworkPeerType.Connecting) return;
-				if (host == null || (MasterServer.PasswordOf(host) ?? "") != (password ?? ""))
+				// As Unity does: an unknown host fails, a wrong password or a full host refuses.
+				NetworkConnectionError refused = host == null ? NetworkConnectionError.ConnectionFailed : (MasterServer.PasswordOf(host) ?? "") != (password ?? "") ? NetworkConnectionError.InvalidPassword
+					: host.connectedPlayers >= host.playerLimit ? NetworkConnectionError.TooManyConnectedPlayers : NetworkConnectionError.NoError;
+				if (refused != NetworkConnectionError.NoError)
 				{
 					peer = NetworkPeerType.Disconnected;
-					NetworkMessages.ToAll("OnFailedToConnect", host == null ? NetworkConnectionError.ConnectionFailed : NetworkConnectionError.InvalidPassword);
+					NetworkMessages.ToAll("OnFailedToConnect", refused);
 					return;
 				}
 				peer = NetworkPeerType.Client; joined = host; host.connectedPlayers++;
 				self = new NetworkPlayer(++nextPlayer, "127.0.0.1", 0);
 				peers.Clear(); peers.Add(new NetworkPlayer(0, host.ip.FirstOrDefault(), host.port));
+				HostJoined?.Invoke();
 				NetworkMessages.ToAll("OnConnectedToServer", null);
 			});
 			return NetworkConnectionError.NoError;
@@ -187,6 +191,9 @@ namespace UnityEngine
 			Engine.SendMessage(go, "OnNetworkInstantiate", new NetworkMessageInfo(player, Time.time, first), SendMessageOptions.DontRequireReceiver);
 			return copy;
 		}
+
+		// Host side: run as this peer joins a server, before OnConnectedToServer: what that server made over the network arrives here.
+		public static Action HostJoined;
 
 		// Host side: a client of this server joins (OnPlayerConnected next frame) or leaves (OnPlayerDisconnected).
 		public static NetworkPlayer HostAddPlayer(string ip = "192.168.0.2")
