@@ -92,5 +92,42 @@ namespace Example
 			if (Object.FindObjectOfType<AchievementTracker>() == null)
 				Make("Achievements").AddComponent<AchievementTracker>().achievementDetails = new AchievementDetails[0];
 		}
+
+		/// <summary>The host: another machine's car in this online race, as the network brings it. It arrives on the next
+		/// spawn point with its racer's name and goes through the checkpoints at the given speed, to a stop after that many
+		/// (a fraction stops between two).</summary>
+		public static void Rival(string name, float speed, float checkpoints)
+		{
+			var spawn = Object.FindObjectOfType<Nonauthoritative_Spawnscript>();
+			if (!spawn || Network.connections.Length == 0) { Debug.Log("rival: no online race with another machine here"); return; }
+			Transform ring = GameObject.Find("Checkpoints").transform;
+			Vector3 At(int i) { return ring.Find((i % ring.childCount).ToString()).position + Vector3.up * 0.5f; }
+			int whole = Mathf.FloorToInt(checkpoints);
+			Transform at = spawn.spawnPoints[Object.FindObjectsOfType<Carposition>().Length % spawn.spawnPoints.Length];
+			var car = (Transform)Network.Instantiate(spawn.playerPrefab, at.position, at.rotation, 0);
+			car.networkView.HostSetOwner(Network.connections[0]);
+			car.rigidbody.isKinematic = true;
+			var rival = car.gameObject.AddComponent<RivalCar>();
+			rival.racer = name;
+			rival.speed = speed;
+			rival.route = Enumerable.Range(0, whole + 1).Select(At).Append(Vector3.Lerp(At(whole), At(whole + 1), checkpoints - whole)).ToArray();
+		}
+
+		// The other machine's car: its racer's name and colour arrive in its first frame, then its positions, from point to
+		// point of its route, to a stop at the last.
+		class RivalCar : MonoBehaviour
+		{
+			public string racer;
+			public float speed;
+			public Vector3[] route;
+			int next;
+			void Update()
+			{
+				if (racer != null) networkView.RPC("SetPrefs", RPCMode.All, racer, 2);
+				racer = null;
+				transform.position = Vector3.MoveTowards(transform.position, route[next], speed * Time.deltaTime);
+				if (transform.position == route[next] && next < route.Length - 1) next++;
+			}
+		}
 	}
 }

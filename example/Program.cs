@@ -71,6 +71,7 @@ namespace Example
 					GameObject.Find(w[1]).networkView.RPC(w[2], RPCMode.All, w.Length < 4 ? new object[0] : string.Join(" ", w.Skip(3)).Split('|').Select(a => int.TryParse(a, out int n) ? n : (object)a).ToArray());
 					Engine.Step();
 					break;
+				case "rival": Levels.Rival(w[1], F(w[2]), F(w[3])); break;
 				case "quit": return false;
 				default: print("unknown action: " + line); break;
 			}

@@ -126,17 +126,6 @@ public class OnlineTests : IDisposable
 	}
 	// A thumb on the right for a half circle: a short touch each second.
 	static string[] Curve(int touches) { return Enumerable.Range(0, touches).SelectMany(_ => new[] { "touch 1000 300 0.3", "wait 1" }).ToArray(); }
-	// The other racer's car as the network brings it: from point to point of its route at 13 m/s, to a stop at the last.
-	class Rival : MonoBehaviour
-	{
-		public Vector3[] route;
-		int next;
-		void Update()
-		{
-			transform.position = Vector3.MoveTowards(transform.position, route[next], 13 * Time.deltaTime);
-			if (transform.position == route[next] && next < route.Length - 1) next++;
-		}
-	}
 
 	[Fact]
 	public void OnlineRaceDrivenByTouchCountsLapsPositionsWrongWayAndAPhotoFinish()
@@ -145,18 +134,13 @@ public class OnlineTests : IDisposable
 		Assert.Equal("Track 2", Application.loadedLevelName);
 		// The network: the other racer's car arrives on the next spawn point and goes two laps through the checkpoints,
 		// to a stop on the last half circle.
-		var spawn = Play.Find<Nonauthoritative_Spawnscript>();
+		Play.Act("rival Ann 13 22.4");
 		Transform[] cps = Enumerable.Range(0, 12).Select(i => GameObject.Find("Checkpoints").transform.Find(i.ToString())).ToArray();
-		var other = (Transform)Network.Instantiate(spawn.playerPrefab, spawn.spawnPoints[1].position, Quaternion.identity, 0);
-		other.networkView.HostSetOwner(Network.connections[0]);
-		other.rigidbody.isKinematic = true;
-		other.gameObject.AddComponent<Rival>().route = cps.Concat(cps.Take(11)).Select(c => c.position).Append(Vector3.Lerp(cps[10].position, cps[11].position, 0.4f)).Select(p => p + Vector3.up * 0.5f).ToArray();
 
 		// The README's drive: over the line (behind the other car), past checkpoint 1 off to the left and back the wrong
 		// way, the reset on checkpoint 1, then two laps, each half circle 13 or 14 touches; past the other car after the
 		// last checkpoint, a photo finish.
 		Play.Act("wait 6");
-		other.networkView.RPC("SetPrefs", RPCMode.All, "Ann", 2);
 		Assert.True(Play.Logged("Cars ready: 1 / 2") && Shows("Pos  2 / 2\nLap  1 / 2") && Shows("Missile display: 5"));
 		Play.Act("touch 200 300 0.5", "wait 5", "touch 1000 300 1", "wait 6");
 		Animation countdown = GameObject.FindWithTag("Countdown").animation;
