@@ -5,7 +5,6 @@ using Xunit;
 
 public class RaceTests
 {
-	static int Pref(string key) { return PlayerPrefs.GetInt(key); }
 
 	[Fact]
 	public void PlayerDrivesTwoLapsByTouchPastTheLapTwoBannerToTheFinishAmongRankedCars()
@@ -25,10 +24,10 @@ public class RaceTests
 		Assert.Contains(Play.Screen(), s => s.Contains("Pos  " + player.currentPosition + " / 4") && s.Contains("Lap  2 / 2"));
 		var swap = Play.Find<Track2EndGameMenu>();
 		GameObject finish = swap.secondTriggerOn;
-		Assert.True(Play.Find<Lap2ImageStay>().lap2Display.gameObject.activeSelf && Play.Find<LastTriger>() == null && swap.gameObject.activeSelf && !finish.activeSelf && Pref("EndOfRace") == 0);
+		Assert.True(Play.Find<Lap2ImageStay>().lap2Display.gameObject.activeSelf && Play.Find<LastTriger>() == null && swap.gameObject.activeSelf && !finish.activeSelf && Play.Pref("EndOfRace") == 0);
 		Play.Lap();
 		var end = finish.GetComponent<Track4End>();
-		Assert.Equal(new[] { 1, 1, 0 }, new[] { "EndOfRace", "DisplayForPos", "ForMulti" }.Select(Pref));
+		Assert.Equal(new[] { 1, 1, 0 }, new[] { "EndOfRace", "DisplayForPos", "ForMulti" }.Select(Play.Pref));
 		Assert.True(end.endGame.lastPlayed == "EndGame" && !end.dummyFake.activeSelf && !end.steeringWheelUI.activeSelf);
 	}
 }

@@ -14,7 +14,6 @@ public class ScreensTests : IDisposable
 		TimeSlowCoin.coinTimeTrigger = 0; coinTriggerT3.cointrack3 = 0; LapDisplay.displayFlag = 0; Time.timeScale = 1;
 	}
 
-	static int Pref(string key) { return PlayerPrefs.GetInt(key); }
 	static bool On(string path) { return GameObject.Find(path) != null; }
 	static Transform Car() { return Play.All<PositionTracker>().Single(t => t.isPlayerCar).transform; }
 	// Runs until the condition holds (or 30 s), for the driver reaching a trigger.
@@ -26,7 +25,7 @@ public class ScreensTests : IDisposable
 		Play.Level("Language");
 		Play.Act("wait 0.5", "call LanguageManager OnClickToHindi", "wait 0.5");
 		Assert.Equal("Menu", Application.loadedLevelName);
-		Assert.Equal(new[] { 2, 0, 1, 1 }, new[] { "hindiClicked", "englishClicked", "langPrefSet", "skpLanguage" }.Select(Pref));
+		Assert.Equal(new[] { 2, 0, 1, 1 }, new[] { "hindiClicked", "englishClicked", "langPrefSet", "skpLanguage" }.Select(Play.Pref));
 		Assert.True(On("MenuLanguage/HindiMenu") && !On("MenuLanguage/EnglishMenu"));
 		Play.Act("call SceneLoader LoadScene Track 2", "wait 0.5");
 		Assert.True(On("DummyFake/HindiDummy") && !On("DummyFake/EnglishDummy"));
@@ -42,17 +41,17 @@ public class ScreensTests : IDisposable
 		var help = Play.Find<tutorialManagerScript>();
 		Play.Act("wait 0.5", "tap 880 150");
 		Assert.Equal(1, MutliplayerRaycastHolder.mpButtonClicked);
-		Assert.Equal(1, Pref("buttonMPClicked"));
+		Assert.Equal(1, Play.Pref("buttonMPClicked"));
 		Assert.True(Play.Logged("LogScreen: Multiplayer button") && help.spPanel.activeSelf);
 		Play.Act("tap 400 150");
 		Assert.Equal(1, MutliplayerRaycastHolder.sp_clicked);
 		Assert.True(Play.Logged("LogScreen: Singleplayer button") && Play.Find<SPButtonClicked>().spButtonClickCheck == 1);
-		Assert.True(!help.spPanel.activeSelf && help.colorPanel.activeSelf && Pref("saveData") == 1);
+		Assert.True(!help.spPanel.activeSelf && help.colorPanel.activeSelf && Play.Pref("saveData") == 1);
 		Assert.True(Play.Find<BelvaroCarChangeBack>().changeToBelvaroCar.activeSelf);
 
 		var mp = Play.Find<NewMpMenu>();
 		Play.Act("pref MPActive 1", "wait 0.2");
-		Assert.True(On("MPMenu") && mp.mpText.activeSelf && !mp.mainBG.activeSelf && Pref("MPActive") == 2);
+		Assert.True(On("MPMenu") && mp.mpText.activeSelf && !mp.mainBG.activeSelf && Play.Pref("MPActive") == 2);
 
 		// Seven clicks go round the six cars to the second.
 		Play.Act(Enumerable.Repeat("call ChangeModel OnClick", 7).Concat(new[] { "call SceneLoader LoadScene Menu", "wait 0.2" }).ToArray());
@@ -147,12 +146,12 @@ public class ScreensTests : IDisposable
 		var steps = Play.Find<ShowInstructionAnimation>();
 		bool right = false, left = false, brakes = false;
 		Until(() => { right |= steps.showThumbR.gameObject.activeSelf; left |= steps.StLeft.gameObject.activeSelf; brakes |= steps.showThumbBrakeR.gameObject.activeSelf; return !steps.gameObject.activeSelf; });
-		Assert.True(right && left && brakes && !lesson.tutTrigger.activeSelf && Pref("ShowAnimation") == 1);
+		Assert.True(right && left && brakes && !lesson.tutTrigger.activeSelf && Play.Pref("ShowAnimation") == 1);
 		var coin = Play.Find<TimeSlowCoin>();
 		Until(() => Time.timeScale == 0.1f);
 		Assert.True(coin.coinText.gameObject.activeSelf && coin.coinText.lastPlayed == "CoinPickupTextAnimation");
 		Until(() => !coin.gameObject.activeSelf);
-		Assert.True(Pref("coinSlow") == 1 && Time.timeScale == 1 && Play.Logged("Playing animation") && Play.Find<TriggerActivation>().component.enabled);
+		Assert.True(Play.Pref("coinSlow") == 1 && Time.timeScale == 1 && Play.Logged("Playing animation") && Play.Find<TriggerActivation>().component.enabled);
 	}
 
 	[Fact]
@@ -167,9 +166,9 @@ public class ScreensTests : IDisposable
 		Play.Act("wait 14.5", "touch 1000 300 8.2", "wait 13");
 		var banner = coin.lapDisplay.GetComponent<LapDisplay>();
 		Assert.True(banner.displayLapImage.gameObject.activeSelf && !banner.gameObject.activeSelf && banner.secondTrigger.activeSelf);
-		Assert.True(Pref("Track3Time") == 1 && Pref("DisplayLap") == 1 && Pref("EndOfRace") == 0 && !coin.gameObject.activeSelf);
+		Assert.True(Play.Pref("Track3Time") == 1 && Play.Pref("DisplayLap") == 1 && Play.Pref("EndOfRace") == 0 && !coin.gameObject.activeSelf);
 		Play.Lap();
-		Assert.Equal(1, Pref("EndOfRace"));
+		Assert.Equal(1, Play.Pref("EndOfRace"));
 	}
 
 	[Fact]
