@@ -5,7 +5,6 @@ using Xunit;
 
 public class RaceTests
 {
-
 	[Fact]
 	public void PlayerDrivesTwoLapsByTouchPastTheLapTwoBannerToTheFinishAmongRankedCars()
 	{
