@@ -62,14 +62,6 @@ public class AccountTests
 	static string Status { get { return PlayerPrefs.GetString("LoginStatus"); } }
 
 	// A fresh process for the tracker's statics too (progress, pending increments, notifications), then the level.
-	static void Fresh(string level)
-	{
-		foreach (string f in new[] { "currentAchievements", "toBeIncremented", "achLookup" })
-			((IDictionary)typeof(AchievementTracker).GetField(f, BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
-		((Queue<string>)typeof(AchievementTracker).GetField("notifications", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
-		DBhandler.displayLeaderboards = false;
-		Play.Level(level);
-	}
 	static void Reload() { Application.LoadLevel("Menu"); Settle(); }
 	static void Register(string name) { Db.RegisterAccount(new[] { name, "pw", name + "@example.com", "555", "Pet?", "a cat" }); Settle(); }
 	static void LogIn(string name, string password = "pw") { Db.LoginWithUsername(new[] { name, password }); Settle(); }
@@ -83,7 +75,7 @@ public class AccountTests
 	[Fact]
 	public void RegisterAndLogInSaveTheAccountAndTheNextLevelLogsInByItself()
 	{
-		Fresh("Menu");
+		Play.Level("Menu");
 		Register("ann");
 		Assert.Equal("Account created. You can now log in.", PlayerPrefs.GetString("Registration"));
 		Register("ann");
@@ -105,7 +97,7 @@ public class AccountTests
 	[Fact]
 	public void LoginKeepsTheLargerCoinsOfTheSamePlayerAndMergesItsAchievements()
 	{
-		Fresh("Menu");
+		Play.Level("Menu");
 		Register("ben"); Register("cat");
 		LogIn("ben");
 		Tracker.UnlockAchievement("Hot lap");
@@ -125,7 +117,7 @@ public class AccountTests
 	[Fact]
 	public void LoginGivesUpWhenTheServerDoesNotAnswerInTime()
 	{
-		Fresh("Menu");
+		Play.Level("Menu");
 		Register("dan");
 		Db.attemptLoginForSeconds = 1;
 		using (AccountServer.Stall("dan"))
@@ -141,7 +133,7 @@ public class AccountTests
 	[Fact]
 	public void WebPlayerLogsInByTheNameThePageGivesAndAGuestStaysOut()
 	{
-		Fresh("Menu");
+		Play.Level("Menu");
 		Register("eve");
 		Application.isWebPlayer = true;
 		Reload();
@@ -158,7 +150,7 @@ public class AccountTests
 	[Fact]
 	public void CoinsRunsAndRaceLogsChangeWhatTheServerHolds()
 	{
-		Fresh("Menu");
+		Play.Level("Menu");
 		Register("fay"); Register("gus");
 		LogIn("fay");
 		Db.SetCoins(new ArrayList { "fay", 125 });
@@ -181,7 +173,7 @@ public class AccountTests
 	[Fact]
 	public void KeyLShowsTheRankedLeaderboardsInTwoColumnsUntilClosed()
 	{
-		Fresh("Menu");
+		Play.Level("Menu");
 		for (int i = 0; i < 11; i++) { Register("lb" + i); Db.ModifyRuns(new ArrayList { 1000 + i, "lb" + i }); }
 		Play.Act("wait 2.5");
 		using (AccountServer.Stall("lb0"))
@@ -201,7 +193,7 @@ public class AccountTests
 	[Fact]
 	public void AchievementsCountInBatchesPayOnceNotifyAndAreSaved()
 	{
-		Fresh("Menu");
+		Play.Level("Menu");
 		Register("hal");
 		LogIn("hal");
 		PlayerPrefs.SetString("Achievements", "{\"nos-10\":7}");
@@ -232,7 +224,7 @@ public class AccountTests
 	[Fact]
 	public void TheAchievementListIsSortedAndScrollsWithinItsBounds()
 	{
-		Fresh("Menu");
+		Play.Level("Menu");
 		Tracker.showAchievements = true;
 		Play.Act("wait 2.5");
 		string[] screen = Play.Screen();
