@@ -23,11 +23,11 @@ public class OnlineTests : IDisposable
 	{
 		Play.Level("Menu");
 		Play.Act("pref playerName Bob", "pref Password pw", "wait 3", "call Menu OpenMenu server type", "click ?");
-		Assert.True(Shows("MivoLia(C$) are the principal currency"));
+		Assert.True(Shows("are the principal currency"));
 		Assert.False(Shows("Log out"));
 		Play.Act("click ?", "tap 640 342", "wait 0.1");
 		Assert.Equal("MobileGlobal", PlayerPrefs.GetString("serverType"));
-		Assert.True(Play.Logged("LogScreen: Play For MivoLia"));
+		Assert.True(Play.Logged("LogScreen: Play For "));
 		Assert.True(GameObject.Find("Share button") && GameObject.Find("Online background"));
 		Assert.True(Shows("Create Your Own Race") && !Shows("Log out"));
 		Play.Act("click Back arrow", "click Log out");

@@ -24,8 +24,9 @@ public class RaceTests
 		var swap = Play.Find<Track2EndGameMenu>();
 		GameObject finish = swap.secondTriggerOn;
 		Assert.True(Play.Find<Lap2ImageStay>().lap2Display.gameObject.activeSelf && Play.Find<LastTriger>() == null && swap.gameObject.activeSelf && !finish.activeSelf && Play.Pref("EndOfRace") == 0);
-		Play.Lap();
+		Play.Lap(flying: true);
 		var end = finish.GetComponent<Track4End>();
+		Assert.Equal(3, player.numLaps);
 		Assert.Equal(new[] { 1, 1, 0 }, new[] { "EndOfRace", "DisplayForPos", "ForMulti" }.Select(Play.Pref));
 		Assert.True(end.endGame.lastPlayed == "EndGame" && !end.dummyFake.activeSelf && !end.steeringWheelUI.activeSelf);
 	}

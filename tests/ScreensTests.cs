@@ -167,8 +167,8 @@ public class ScreensTests : IDisposable
 		var banner = coin.lapDisplay.GetComponent<LapDisplay>();
 		Assert.True(banner.displayLapImage.gameObject.activeSelf && !banner.gameObject.activeSelf && banner.secondTrigger.activeSelf);
 		Assert.True(Play.Pref("Track3Time") == 1 && Play.Pref("DisplayLap") == 1 && Play.Pref("EndOfRace") == 0 && !coin.gameObject.activeSelf);
-		Play.Lap();
-		Assert.Equal(1, Play.Pref("EndOfRace"));
+		Play.Lap(flying: true);
+		Assert.Equal((1, 3), (Play.Pref("EndOfRace"), Play.All<PositionTracker>().Single(t => t.isPlayerCar).numLaps));
 	}
 
 	[Fact]
