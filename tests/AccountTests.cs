@@ -61,7 +61,6 @@ public class AccountTests
 	static AchievementTracker Tracker { get { return Play.Find<AchievementTracker>(); } }
 	static string Status { get { return PlayerPrefs.GetString("LoginStatus"); } }
 
-	// A fresh process for the tracker's statics too (progress, pending increments, notifications), then the level.
 	static void Reload() { Application.LoadLevel("Menu"); Settle(); }
 	static void Register(string name) { Db.RegisterAccount(new[] { name, "pw", name + "@example.com", "555", "Pet?", "a cat" }); Settle(); }
 	static void LogIn(string name, string password = "pw") { Db.LoginWithUsername(new[] { name, password }); Settle(); }
