@@ -91,6 +91,12 @@ public class AccountTests
 		PlayerPrefs.SetInt("TotalRuns", 1);
 		Reload();
 		Assert.Equal(100, PlayerPrefs.GetInt("TotalRuns"));
+		// A name and a password holding the query's separators.
+		Db.RegisterAccount(new[] { "ann&co", "p=w&1", "co@example.com", "555", "Pet?", "a dog" });
+		Settle();
+		Assert.Equal("Account created. You can now log in.", PlayerPrefs.GetString("Registration"));
+		LogIn("ann&co", "p=w&1");
+		Assert.Equal(("ann&co", "p=w&1"), (PlayerPrefs.GetString("playerName"), PlayerPrefs.GetString("Password")));
 	}
 
 	[Fact]

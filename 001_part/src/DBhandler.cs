@@ -243,7 +243,7 @@ public class DBhandler : MonoBehaviour
 	IEnumerator SendAccountInfo(string playerName, string password, string email, string phone, string question, string answer)
 	{
 		string registerURL = userInfoURL + registerSuffix + "?name={0}&password={1}&email={2}&phone={3}&question={4}&answer={5}&" + superSecretCode;
-		WWW www = new WWW(string.Format(registerURL,playerName,password,email,phone,question,answer.Replace(" ","_;")));
+		WWW www = new WWW(string.Format(registerURL,Uri.EscapeDataString(playerName),Uri.EscapeDataString(password),Uri.EscapeDataString(email),Uri.EscapeDataString(phone),Uri.EscapeDataString(question),Uri.EscapeDataString(answer.Replace(" ","_;"))));
 		while(!www.isDone) yield return null;
 		PlayerPrefs.SetString("Registration",(www.error==null || www.error==string.Empty)? www.text : "An error occurred while creating your account.");
 	}
@@ -276,7 +276,7 @@ public class DBhandler : MonoBehaviour
 		PlayerPrefs.SetString("LoginStatus","Logging in");
 		
 		WWW www = new WWW(string.IsNullOrEmpty(password)?
-		                  			string.Format(getDetailsURLalt,username) : string.Format(getDetailsURL,username,password));
+		                  			string.Format(getDetailsURLalt,Uri.EscapeDataString(username)) : string.Format(getDetailsURL,Uri.EscapeDataString(username),Uri.EscapeDataString(password)));
 		// logging in:
 		// - if connected within the attempt time, login successful
 		// - login fail message corresponds to fail reason
@@ -322,7 +322,7 @@ public class DBhandler : MonoBehaviour
 	
 	IEnumerator SetCoinsForUser(string username, int numCoins)
 	{
-		WWW www = new WWW(string.Format(setCoinsURL,username,numCoins.ToString()));
+		WWW www = new WWW(string.Format(setCoinsURL,Uri.EscapeDataString(username),numCoins.ToString()));
 		while(!www.isDone) yield return null;
 	}
 	
@@ -332,7 +332,7 @@ public class DBhandler : MonoBehaviour
 		string usernames = string.Empty;
 		for(int u = 1; u <= users.Length; u++)
 		{
-			usernames += "username"+u+"="+users[u-1] + ((u<users.Length)? "&" : string.Empty);
+			usernames += "username"+u+"="+Uri.EscapeDataString(users[u-1]) + ((u<users.Length)? "&" : string.Empty);
 		}
 		string url = string.Format(modifyRunsURL,usernames,runsDelta.ToString("+#;-#"));
 		WWW www = new WWW(url);
@@ -343,7 +343,7 @@ public class DBhandler : MonoBehaviour
 	{
 		// pass a flag in playerprefs, playerprefs.GetInt("ConvertingCoins",0) to notify the coinpurse to turn off the animations/tweens/whatever: IF a conversion occurred
 		PlayerPrefs.SetInt("ConvertingCoins",0);
-		WWW www = new WWW(string.Format(convertCoinsURL,username));
+		WWW www = new WWW(string.Format(convertCoinsURL,Uri.EscapeDataString(username)));
 		while(!www.isDone) yield return null;
 		
 		PlayerPrefs.DeleteKey("ConvertingCoins");
@@ -369,24 +369,24 @@ public class DBhandler : MonoBehaviour
 		string pnames = string.Empty;
 		for(int p = 1; p <= playerNames.Length; p++)
 		{
-			pnames += "player"+p+"="+playerNames[p-1] + ((p==playerNames.Length)? string.Empty : "&");
+			pnames += "player"+p+"="+Uri.EscapeDataString(playerNames[p-1]) + ((p==playerNames.Length)? string.Empty : "&");
 		}
 		
-		string url = string.Format(logRaceURL,logName,reward.ToString(),pnames);
+		string url = string.Format(logRaceURL,Uri.EscapeDataString(logName),reward.ToString(),pnames);
 		WWW www = new WWW(url);
 		while(!www.isDone) yield return null;
 	}
 	
 	IEnumerator LogWinnerAction(string logName, string winnerName)
 	{
-		string url = string.Format(editLogURL,logName,winnerName);
+		string url = string.Format(editLogURL,Uri.EscapeDataString(logName),Uri.EscapeDataString(winnerName));
 		WWW www = new WWW(url);
 		while(!www.isDone) yield return null;
 	}
 	
 	IEnumerator FetchAchievements_CR(bool merge = false)
 	{
-		string url = string.Format(updateAchievementsURL,PlayerPrefs.GetString("playerName",string.Empty));
+		string url = string.Format(updateAchievementsURL,Uri.EscapeDataString(PlayerPrefs.GetString("playerName",string.Empty)));
 		WWW www = new WWW(url);
 		while(!www.isDone) yield return null;
 		if(www.error == null || www.error == string.Empty)
@@ -402,7 +402,7 @@ public class DBhandler : MonoBehaviour
 		achForm.AddField("achievements",achievements);
 		
 		// url
-		string url = string.Format(updateAchievementsURL,PlayerPrefs.GetString("playerName",string.Empty));
+		string url = string.Format(updateAchievementsURL,Uri.EscapeDataString(PlayerPrefs.GetString("playerName",string.Empty)));
 		WWW www = new WWW(url,achForm);
 		while(!www.isDone) yield return null;
 		print("Achievements updation result: "+www.text);
