@@ -9,8 +9,8 @@ public class TextureWithColour {
 // Changes its materials in the given material slot to use the given texture
 public class TextureChanger : MonoBehaviour {
 	public TextureWithColour[] options;	// set in inspector
-	public Texture currentTexture {get {return options[Mathf.Clamp(currentTexNum, 0, options.Length)].texture;} private set {}}
-	public Color currentColour {get {return options[Mathf.Clamp(currentTexNum, 0, options.Length)].colour;} private set {}}
+	public Texture currentTexture {get {return options[Mathf.Clamp(currentTexNum, 0, options.Length - 1)].texture;} private set {}}
+	public Color currentColour {get {return options[Mathf.Clamp(currentTexNum, 0, options.Length - 1)].colour;} private set {}}
 	
 	public Renderer bodyRenderer = null;
 	
@@ -37,7 +37,7 @@ public class TextureChanger : MonoBehaviour {
 		
 		// Set up saved textures
 		bodyRenderer.materials[materialIndex].SetTexture("_MainTex", options[currentTexNum].texture);
-		if (transform.root.networkView.isMine) {
+		if (!networked || transform.root.networkView.isMine) {
 			// Set up material for new texture
 			bodyRenderer.materials[materialIndex].SetTexture("_MainTex", options[currentTexNum].texture);
 		}
