@@ -55,7 +55,7 @@ public class CamFollow : MonoBehaviour {
         if (!target) //no target we exit
             return;
 
-        targetSpeed = target.rigidbody.velocity.magnitude;        
+        targetSpeed = target.rigidbody ? target.rigidbody.velocity.magnitude : 0;        
 
         float displacementAngle = 0;
     
