@@ -207,7 +207,7 @@ public class AchievementTracker : MonoBehaviour
 
             loadedStats = loadedStats + "\n" + stat.ToString();
         }
-        UnityEngine.PlayerPrefs.SetString("Achievements", achJson);
+        UnityEngine.PlayerPrefs.SetString("Achievements", merge ? Json.Serialize(currentAchievements) : achJson);
         print(loadedStats);
 
 
@@ -450,7 +450,7 @@ public class AchievementTracker : MonoBehaviour
             // Example: with 10 entries at a screen height of 1000, each row is 220, y ends at
             // 2220, and the scroll limit is 1220.
             if (!wasShowingAchievements)
-                achTotalHeight = displayRect.y - Screen.height;
+                achTotalHeight = Mathf.Max(0, displayRect.y - Screen.height);
         }
 
         // Updated after drawing so the setup branches above run exactly once per opening.
