@@ -102,4 +102,15 @@ public class RaceRuleTests
 		Assert.Equal(1, cars[2].currentPosition);
 		Assert.Same(cars[2], Play.Find<Connect>().GetCarAtPos(0));
 	}
+
+	[Fact]
+	public void FewerOpponentsThanSpawnPointsStartTheRace()
+	{
+		Play.Level("Track 2");
+		Play.Act("set Countdown numOpponents 2", "wait 1", "call Countdown StartGame", "wait 1");
+		var cars = Play.All<PositionTracker>();
+		Assert.Equal(new[] { 1, 2, 3 }, cars.Select(c => c.currentPosition).OrderBy(p => p));
+		Assert.All(cars, c => Assert.True(c.numCars == 3 && !c.rigidbody.isKinematic));
+		Assert.DoesNotContain(Engine.log, l => l.Contains("Exception"));
+	}
 }

@@ -125,9 +125,8 @@ public class Connect : MonoBehaviour
 			playerCar.SendMessage ("SetMissileDisplay", missileDisplay);
 			int opponentCount = 1;
 			if (singlePlayerMode) {
-				// Sized by spawn points rather than numOpponents, so slots beyond numOpponents
-				// stay null; StartGame and EndGame walk the whole array.
-				opponents = new CarAI[opponentPositions.Length];
+				// One slot per opponent spawned, so StartGame and EndGame find no null slot.
+				opponents = new CarAI[Mathf.Min (numOpponents, opponentPositions.Length)];
 				for (int i = 0; i < opponents.Length && i < numOpponents; i++) {
 					int rnd = Random.Range (0, 5);
 					Transform opponentCar = (Transform)Instantiate (aiPrefabs [rnd], opponentPositions [i].position, opponentPositions [i].rotation);
@@ -168,7 +167,7 @@ public class Connect : MonoBehaviour
 			playerCar.SendMessage ("SetMissileDisplay", missileDisplay);
 			int opponentCount = 1;
 			if (singlePlayerMode) {
-				opponents = new CarAI[opponentPositions.Length];
+				opponents = new CarAI[Mathf.Min (numOpponents, opponentPositions.Length)];
 				for (int i = 0; i < opponents.Length && i < numOpponents; i++) {
 					int rnd = Random.Range (0, 5);
 					Transform opponentCar = (Transform)Instantiate (aiPrefabs [rnd], opponentPositions [i].position, opponentPositions [i].rotation);
@@ -204,7 +203,7 @@ public class Connect : MonoBehaviour
 			playerCar.SendMessage ("SetMissileDisplay", missileDisplay);
 			int opponentCount = 1;
 			if (singlePlayerMode) {
-				opponents = new CarAI[opponentPositions.Length];
+				opponents = new CarAI[Mathf.Min (numOpponents, opponentPositions.Length)];
 				for (int i = 0; i < opponents.Length && i < numOpponents; i++) {
 					int rnd = Random.Range (0, 5);
 					Transform opponentCar = (Transform)Instantiate (aiPrefabs [rnd], opponentPositions [i].position, opponentPositions [i].rotation);
@@ -240,7 +239,7 @@ public class Connect : MonoBehaviour
 			playerCar.SendMessage ("SetMissileDisplay", missileDisplay);
 			int opponentCount = 1;
 			if (singlePlayerMode) {
-				opponents = new CarAI[opponentPositions.Length];
+				opponents = new CarAI[Mathf.Min (numOpponents, opponentPositions.Length)];
 				for (int i = 0; i < opponents.Length && i < numOpponents; i++) {
 					int rnd = Random.Range (0, 5);
 					Transform opponentCar = (Transform)Instantiate (aiPrefabs [rnd], opponentPositions [i].position, opponentPositions [i].rotation);
@@ -276,7 +275,7 @@ public class Connect : MonoBehaviour
 			playerCar.SendMessage ("SetMissileDisplay", missileDisplay);
 			int opponentCount = 1;
 			if (singlePlayerMode) {
-				opponents = new CarAI[opponentPositions.Length];
+				opponents = new CarAI[Mathf.Min (numOpponents, opponentPositions.Length)];
 				for (int i = 0; i < opponents.Length && i < numOpponents; i++) {
 					int rnd = Random.Range (0, 5);
 					Transform opponentCar = (Transform)Instantiate (aiPrefabs [rnd], opponentPositions [i].position, opponentPositions [i].rotation);
@@ -312,7 +311,7 @@ public class Connect : MonoBehaviour
 			playerCar.SendMessage ("SetMissileDisplay", missileDisplay);
 			int opponentCount = 1;
 			if (singlePlayerMode) {
-				opponents = new CarAI[opponentPositions.Length];
+				opponents = new CarAI[Mathf.Min (numOpponents, opponentPositions.Length)];
 				for (int i = 0; i < opponents.Length && i < numOpponents; i++) {
 					int rnd = Random.Range (0, 5);
 					Transform opponentCar = (Transform)Instantiate (aiPrefabs [rnd], opponentPositions [i].position, opponentPositions [i].rotation);
@@ -409,7 +408,6 @@ public class Connect : MonoBehaviour
 			raceStarted = true;
 			playerCar.SendMessage ("SetRaceStarted");
 			CamFollow.currCam.target.rigidbody.isKinematic = false;
-			// Null slots from a short spawn loop would throw here.
 			foreach ( CarAI car in opponents ){
 				car.enabled = true;
 				car.rigidbody.isKinematic = false;
