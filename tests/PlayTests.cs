@@ -25,6 +25,8 @@ public class PlayTests
 		Play.Act("wait 2.5");
 		Assert.All(Wheels(car, "Rear"), w => Assert.True(w.motorTorque > 0));
 		Assert.True(car.currentSpeed > 20 && car.transform.position.z > 30);
+		// An AI car its agent drives faces the way it goes, also straight up the first straight.
+		Assert.All(Play.All<CarAI>().Where(a => a.isComputerControlled && !a.GetComponent<CarPhys>().enabled), a => Assert.True(Vector3.Angle(a.transform.forward, a.agent.velocity) < 10, a.name + " faces " + a.transform.forward));
 		Assert.Equal("Road blur 2", Road());
 		Assert.True(CamFollow.currCam.speedFX.emissionRate > 0);
 		Assert.True(Vector3.Distance(CamFollow.currCam.transform.position, car.transform.position) < 8);

@@ -244,7 +244,7 @@ public class CarAI : MonoBehaviour {
 			if(Quaternion.FromToRotation(transform.forward, agent.velocity).eulerAngles.y != 0.0f) {
 				transform.Rotate(0, Quaternion.FromToRotation(transform.forward, agent.velocity).eulerAngles.y, 0, Space.Self);
 			} else {
-				transform.rotation = new Quaternion(0f,0.8f,-0.1f,-0.7f);
+				transform.rotation = Quaternion.LookRotation(transform.forward, hit.normal);
 			}
 		}
     }
