@@ -22,9 +22,11 @@ public class PlayTests
 	public void TouchGivesGasSteersRightAndBrakesWithBothThumbsAndTiltSteers()
 	{
 		Car car = Race();
+		car.uiSpeed = new GameObject("Speed").AddComponent<GUIText>();
 		Play.Act("wait 2.5");
 		Assert.All(Wheels(car, "Rear"), w => Assert.True(w.motorTorque > 0));
 		Assert.True(car.currentSpeed > 20 && car.transform.position.z > 30);
+		Assert.Equal((car.currentSpeed * 3.6f).ToString("f1") + "\tkm/h", car.uiSpeed.text);
 		// An AI car its agent drives faces the way it goes, also straight up the first straight.
 		Assert.All(Play.All<CarAI>().Where(a => a.isComputerControlled && !a.GetComponent<CarPhys>().enabled), a => Assert.True(Vector3.Angle(a.transform.forward, a.agent.velocity) < 10, a.name + " faces " + a.transform.forward));
 		Assert.Equal("Road blur 2", Road());
