@@ -354,14 +354,14 @@ public class Connect : MonoBehaviour
 
 	/// <summary>
 	/// Position 0 is the leader, 1 the car behind it, and so on; negative input returns null. A pos
-	/// equal to the car count clamps to an index of -1 and throws.
+	/// at or past the car count clamps to the last car.
 	/// </summary>
 	public PositionTracker GetCarAtPos( int pos ){
 		if ( pos < 0 ){
 			return null;
 		}
 		// Example with 4 cars: pos 0 reads index 3, the car furthest along.
-		return posCars.Values[posCars.Count-1 - Mathf.Clamp( pos, 0, posCars.Count)];
+		return posCars.Values[posCars.Count-1 - Mathf.Clamp( pos, 0, posCars.Count-1)];
 	}
 	
 	void OnGUI ()
@@ -428,6 +428,7 @@ public class Connect : MonoBehaviour
 	}
 
 	void OnServerInitialized(){
+		timerReset = Time.timeSinceLevelLoad;
 		SpawnPlayers();
 	}
 
