@@ -397,8 +397,8 @@ float velDirDot;//Отклоняется ли от своего курса
 			cWheel.wCollider.steerAngle = steer +  ( (cWheel.handbraked && handbrake > 0.0f) ? minSteer * velDirDot * sign : 0.0f );
 			
 			cWheel.wheelaxle.rotation = cWheel.wCollider.transform.rotation *
-				Quaternion.Euler(cWheel.originalBrakeRotation.x * 2 * Mathf.PI,
-					minSteer * steerAmount, //steerAmount - текущий анализ дорог
+				Quaternion.Euler(0.0f,
+					cWheel.wCollider.steerAngle,
 				0.0f);
 		}
 		

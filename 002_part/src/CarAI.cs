@@ -31,7 +31,7 @@ public class CarAI : MonoBehaviour {
     PositionTracker carInFront;
 	PositionTracker playerPosTracker;
 	
-	private float distanceFromPlayer;
+	private float distanceFromPlayer = 1.0f;
 	public static int lastTexture = 0;
 	
 	//Variability in the calculated speed of cars at the same difficult level
