@@ -125,9 +125,8 @@ public class Connect : MonoBehaviour
 			playerCar.SendMessage ("SetMissileDisplay", missileDisplay);
 			int opponentCount = 1;
 			if (singlePlayerMode) {
-				// Sized by spawn points rather than numOpponents, so slots beyond numOpponents
-				// stay null; StartGame and EndGame walk the whole array.
-				opponents = new CarAI[opponentPositions.Length];
+				// One slot per opponent spawned, so StartGame and EndGame find no null slot.
+				opponents = new CarAI[Mathf.Min (numOpponents, opponentPositions.Length)];
 				for (int i = 0; i < opponents.Length && i < numOpponents; i++) {
 					int rnd = Random.Range (0, 5);
 					Transform opponentCar = (Transform)Instantiate (aiPrefabs [rnd], opponentPositions [i].position, opponentPositions [i].rotation);
@@ -168,7 +167,7 @@ public class Connect : MonoBehaviour
 			playerCar.SendMessage ("SetMissileDisplay", missileDisplay);
 			int opponentCount = 1;
 			if (singlePlayerMode) {
-				opponents = new CarAI[opponentPositions.Length];
+				opponents = new CarAI[Mathf.Min (numOpponents, opponentPositions.Length)];
 				for (int i = 0; i < opponents.Length && i < numOpponents; i++) {
 					int rnd = Random.Range (0, 5);
 					Transform opponentCar = (Transform)Instantiate (aiPrefabs [rnd], opponentPositions [i].position, opponentPositions [i].rotation);
@@ -204,7 +203,7 @@ public class Connect : MonoBehaviour
 			playerCar.SendMessage ("SetMissileDisplay", missileDisplay);
 			int opponentCount = 1;
 			if (singlePlayerMode) {
-				opponents = new CarAI[opponentPositions.Length];
+				opponents = new CarAI[Mathf.Min (numOpponents, opponentPositions.Length)];
 				for (int i = 0; i < opponents.Length && i < numOpponents; i++) {
 					int rnd = Random.Range (0, 5);
 					Transform opponentCar = (Transform)Instantiate (aiPrefabs [rnd], opponentPositions [i].position, opponentPositions [i].rotation);
@@ -240,7 +239,7 @@ public class Connect : MonoBehaviour
 			playerCar.SendMessage ("SetMissileDisplay", missileDisplay);
 			int opponentCount = 1;
 			if (singlePlayerMode) {
-				opponents = new CarAI[opponentPositions.Length];
+				opponents = new CarAI[Mathf.Min (numOpponents, opponentPositions.Length)];
 				for (int i = 0; i < opponents.Length && i < numOpponents; i++) {
 					int rnd = Random.Range (0, 5);
 					Transform opponentCar = (Transform)Instantiate (aiPrefabs [rnd], opponentPositions [i].position, opponentPositions [i].rotation);
@@ -276,7 +275,7 @@ public class Connect : MonoBehaviour
 			playerCar.SendMessage ("SetMissileDisplay", missileDisplay);
 			int opponentCount = 1;
 			if (singlePlayerMode) {
-				opponents = new CarAI[opponentPositions.Length];
+				opponents = new CarAI[Mathf.Min (numOpponents, opponentPositions.Length)];
 				for (int i = 0; i < opponents.Length && i < numOpponents; i++) {
 					int rnd = Random.Range (0, 5);
 					Transform opponentCar = (Transform)Instantiate (aiPrefabs [rnd], opponentPositions [i].position, opponentPositions [i].rotation);
@@ -312,7 +311,7 @@ public class Connect : MonoBehaviour
 			playerCar.SendMessage ("SetMissileDisplay", missileDisplay);
 			int opponentCount = 1;
 			if (singlePlayerMode) {
-				opponents = new CarAI[opponentPositions.Length];
+				opponents = new CarAI[Mathf.Min (numOpponents, opponentPositions.Length)];
 				for (int i = 0; i < opponents.Length && i < numOpponents; i++) {
 					int rnd = Random.Range (0, 5);
 					Transform opponentCar = (Transform)Instantiate (aiPrefabs [rnd], opponentPositions [i].position, opponentPositions [i].rotation);
@@ -355,14 +354,14 @@ public class Connect : MonoBehaviour
 
 	/// <summary>
 	/// Position 0 is the leader, 1 the car behind it, and so on; negative input returns null. A pos
-	/// equal to the car count clamps to an index of -1 and throws.
+	/// at or past the car count clamps to the last car.
 	/// </summary>
 	public PositionTracker GetCarAtPos( int pos ){
 		if ( pos < 0 ){
 			return null;
 		}
 		// Example with 4 cars: pos 0 reads index 3, the car furthest along.
-		return posCars.Values[posCars.Count-1 - Mathf.Clamp( pos, 0, posCars.Count)];
+		return posCars.Values[posCars.Count-1 - Mathf.Clamp( pos, 0, posCars.Count-1)];
 	}
 	
 	void OnGUI ()
@@ -409,7 +408,6 @@ public class Connect : MonoBehaviour
 			raceStarted = true;
 			playerCar.SendMessage ("SetRaceStarted");
 			CamFollow.currCam.target.rigidbody.isKinematic = false;
-			// Null slots from a short spawn loop would throw here.
 			foreach ( CarAI car in opponents ){
 				car.enabled = true;
 				car.rigidbody.isKinematic = false;
@@ -430,6 +428,7 @@ public class Connect : MonoBehaviour
 	}
 
 	void OnServerInitialized(){
+		timerReset = Time.timeSinceLevelLoad;
 		SpawnPlayers();
 	}
 
