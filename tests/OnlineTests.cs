@@ -138,8 +138,8 @@ public class OnlineTests : IDisposable
 		Transform[] cps = Enumerable.Range(0, 12).Select(i => GameObject.Find("Checkpoints").transform.Find(i.ToString())).ToArray();
 
 		// The README's drive: over the line (behind the other car), past checkpoint 1 off to the left and back the wrong
-		// way, the reset on checkpoint 1, then two laps, each half circle 13 or 14 touches; past the other car after the
-		// last checkpoint, a photo finish.
+		// way, the reset on checkpoint 1, a 25 s stop there (both thumbs brake), then two laps, each half circle 13 or 14
+		// touches; past the other car after the last checkpoint, a photo finish.
 		Play.Act("wait 6");
 		Assert.True(Play.Logged("Cars ready: 1 / 2") && Shows("Pos  2 / 2\nLap  1 / 2") && Shows("Missile display: 5"));
 		Play.Act("touch 200 300 0.5", "wait 5", "touch 1000 300 1", "wait 6");
@@ -148,8 +148,13 @@ public class OnlineTests : IDisposable
 		Play.Act("wait 3");
 		Assert.Equal("wrong_way_end", countdown.lastPlayed);
 		Assert.True(Vector3.Distance(cps[1].position, me.transform.position) < 10 && me.laps == 1);
-		Play.Act(new[] { "wait 2.6" }.Concat(new[] { 13, 13, 14, 13 }.SelectMany(n => Curve(n).Append("wait 7"))).ToArray());
+		// The first lap takes over 75 s, the second about 41: only the second is a hot lap (the other car's laps are not ours).
+		Func<object> hotLap = () => ((System.Collections.IDictionary)typeof(AchievementTracker).GetField("currentAchievements", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null))["hot-lap"];
+		Play.Act(new[] { "touch 200 300 25", "touch 1000 300 25", "wait 25", "wait 2.6" }.Concat(new[] { 13, 13 }.SelectMany(n => Curve(n).Append("wait 7"))).ToArray());
+		Assert.True(me.laps == 2 && 0.Equals(hotLap()));
+		Play.Act(new[] { 14, 13 }.SelectMany(n => Curve(n).Append("wait 7")).ToArray());
 		Assert.Equal(3, me.laps);
+		Assert.Equal(1, hotLap());
 		Assert.Equal(new[] { "Incrementing Be overtaken", "Was overtaken 1 to 2", "Incrementing Overtake", "Overtook2 to 1" }, Engine.log.Where(l => l.Contains("vert")).Select(l => l.Substring(l.IndexOf(' ') + 1)));
 		Assert.True(Play.Logged("Winstreak 3") && Play.Logged("Photo finish achieved") && Play.Logged("Bob finished in place 1") && Shows("Race Complete"));
 		Assert.Equal(3, PlayerPrefs.GetInt("WinStreak"));

@@ -111,7 +111,7 @@ public class Carposition : MonoBehaviour
         laps++;
         print("laps = " + laps + ", Total laps = " + totalLaps);
         // The first LapUp only starts lap 1, so no hot lap is possible before laps reaches 2.
-        if (lapTime < 75 && laps > 1)
+        if (networkView.isMine && lapTime < 75 && laps > 1)
             AchievementTracker.Instance.UnlockAchievement("Hot lap");
         // With totalLaps = 2, the third LapUp finishes the race.
         if (laps > totalLaps)
@@ -224,6 +224,7 @@ public class Carposition : MonoBehaviour
 
     public virtual void Update()
     {
+        lapTime += Time.deltaTime;
         // Saving the last Distance Covered for calculating change
         lastDistanceCovered = distanceCovered;
         // Updating distance covered
