@@ -165,6 +165,20 @@ public class OnlineTests : IDisposable
 	}
 
 	[Fact]
+	public void BackingOverACheckpointRestoresTheCarsOwnDistance()
+	{
+		Carposition me = OnlineRace();
+		// A slower car: we pass checkpoint 1 first, turn hard right and brake to a stop facing back; it passes checkpoint 1
+		// too, then we drive back over it the wrong way.
+		Play.Act("rival Ann 5 22.4", "wait 5");
+		float past = me.pastDistance;
+		Play.Act("wait 0.7", "touch 1000 300 0.9", "wait 0.9", "touch 200 300 12", "touch 1000 300 12", "wait 12");
+		Assert.Equal(new[] { "1", "1" }, Play.All<Carposition>().Select(c => c.previousCheckpoint.name));
+		Play.Act("wait 3");
+		Assert.Equal(("0", past), (me.previousCheckpoint.name, me.pastDistance));
+	}
+
+	[Fact]
 	public void LanModeShowsTheConnectionAndSpawnsOrFollowsACar()
 	{
 		OnlineRace();

@@ -3,7 +3,7 @@ using UnityEngine;
 [System.Serializable]
 public partial class Checkpoint : MonoBehaviour {
 	
-	public float pastDistance;
+	public System.Collections.Generic.Dictionary<Carposition, float> pastDistance = new System.Collections.Generic.Dictionary<Carposition, float>();
 	public Transform previousCheckpoint;
 	public bool checkX = true;
 	public bool checkZ = true;
@@ -29,7 +29,7 @@ public partial class Checkpoint : MonoBehaviour {
 		if (lapsScript) lapsScript.ChangeNumLaps (cp, increasingLaps);
 		if (increasingLaps) {
 			// Keeps the car's old value so a later backward crossing can restore it.
-			pastDistance = cp.pastDistance;
+			pastDistance[cp] = cp.pastDistance;
 			cp.pastDistance = cp.distanceCovered;
 			cp.previousCheckpoint = transform;
 			cp.nextCheckpoint = nextCheckpoint.transform;
@@ -37,7 +37,7 @@ public partial class Checkpoint : MonoBehaviour {
 			if (nextCheckpoint.startLine) cp.CrossedLastCheckpoint ();
 		}
 		else {
-			cp.pastDistance = pastDistance;
+			pastDistance.TryGetValue (cp, out cp.pastDistance);
 			cp.previousCheckpoint = lastCheckpoint.transform;
 			cp.nextCheckpoint = transform;
 		}
