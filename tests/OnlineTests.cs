@@ -65,10 +65,11 @@ public class OnlineTests : IDisposable
 	public void FailedConnectionsShowTheErrorAndQuickplayMovesOn()
 	{
 		Play.Level("Menu");
-		Host("Locked", 1, 2, "10 RB C$   Track 2", "127.0.0.2", "secret");
+		// A NAT host: one more try, then the error.
+		Host("Locked", 1, 2, "10 RB C$   Track 2", "127.0.0.2", "secret").useNat = true;
 		Browser();
 		Play.Act("click Race", "wait 0.1");
-		Assert.True(Shows("Failed to connect to 127.0.0.2:23466\nYou used the wrong password"));
+		Assert.True(Play.Logged("Failed 2A") && Shows("Failed to connect to 127.0.0.2:23466\nYou used the wrong password"));
 		Play.Act("click Back");
 		Assert.False(Shows("ERROR"));
 		// Quickplay: the first empty game is full and refuses, the next takes us.

@@ -190,6 +190,7 @@ public class JoinMenu : MonoBehaviour
 			if (lastMSConnectionAttemptForcedNat)
 			{
 				Debug.Log("Failed 2A");
+				lastMSConnectionAttemptForcedNat = false;
 				Network.Connect(remoteIP, remotePort);
 				lastquickplayConnectionTime = Time.time;
 			}
