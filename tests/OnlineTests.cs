@@ -62,6 +62,18 @@ public class OnlineTests : IDisposable
 	}
 
 	[Fact]
+	public void AHostWithoutATrackIsListedAndJoinedOnThePlayersTrack()
+	{
+		Play.Level("Menu");
+		Host("Foo", 1, 4, "empty");
+		Browser("pref Track Track 2");
+		Assert.True(Shows("Foo ") && Shows("empty") && !Shows("<color=red>") && Shows("Create Your Own Race"));
+		Play.Act("click Race", "wait 0.1");
+		Assert.True(Network.isClient && PlayerPrefs.GetString("Track") == "Track 2" && Play.Logged("RPC ResetServerSettings to Server"));
+		Assert.DoesNotContain(Engine.log, l => l.Contains("Exception"));
+	}
+
+	[Fact]
 	public void FailedConnectionsShowTheErrorAndQuickplayMovesOn()
 	{
 		Play.Level("Menu");

@@ -496,14 +496,20 @@ public class JoinMenu : MonoBehaviour
 				}
 				else
 				{
-					GUILayout.Label((!host.gameName.Equals("EMPTY")) ? host.comment.Substring(host.comment.IndexOf("Track ")) : host.comment);
-					GUILayout.Label((!canAfford) ? ("<color=red>" + host.comment.Substring(0, host.comment.IndexOf(" C$") + 3) + "</color>") : host.comment.Substring(0, host.comment.IndexOf(" C$") + 3));
+					GUILayout.Label((host.comment.Contains("Track ")) ? host.comment.Substring(host.comment.IndexOf("Track ")) : host.comment);
+					if (host.comment.Contains(" C$"))
+					{
+						GUILayout.Label((!canAfford) ? ("<color=red>" + host.comment.Substring(0, host.comment.IndexOf(" C$") + 3) + "</color>") : host.comment.Substring(0, host.comment.IndexOf(" C$") + 3));
+					}
 				}
 				if (gameName.Equals("MobileGlobal"))
 				{
 					if (GUILayout.Button("Race", raceButtonWidth))
 					{
-						PlayerPrefs.SetString("Track", host.comment.Substring(host.comment.IndexOf("Track ")));
+						if (host.comment.Contains("Track "))
+						{
+							PlayerPrefs.SetString("Track", host.comment.Substring(host.comment.IndexOf("Track ")));
+						}
 						lastMSConnectionAttemptForcedNat = host.useNat;
 						print("Connecting directly to host");
 						remoteIP = host.ip;
