@@ -343,6 +343,7 @@ public class Carposition : MonoBehaviour
     public virtual void SetStateFalse()
     {
         isBoosting = false;
+        wasBoosting = true;
         // Boosting again within the 2 s does not cancel the pending Invoke.
         Invoke("SetOldStateFalse", 2);
     }
@@ -419,5 +420,6 @@ public class Carposition : MonoBehaviour
     {
         // Runs on the server when a player leaves.
         total--;
+        networkView.RPC("SetTotal", RPCMode.OthersBuffered, total);
     }
 }
