@@ -33,7 +33,7 @@ public class SelectServer : MonoBehaviour
         logoutRect = new Rect(Screen.width * 0.38f, Screen.height * 0.825f,
             Screen.width * 0.25f, Screen.height * 0.075f);
         // Uses a plain style if the skin isn't ready yet. OnGUI draws nothing before
-        // initialization anyway.
+        // initialization anyway, and then takes the skin's style.
         bigButtonStyle = (GUIsetup.isInitialized
             ? GUIsetup.skin.GetStyle("Big button")
             : new GUIStyle());
@@ -65,6 +65,7 @@ public class SelectServer : MonoBehaviour
         if (!mainMenuScript.enabled) mainMenuScript.enabled = true;
         if (!showMenu || !GUIsetup.isInitialized) return;
         GUI.skin = GUIsetup.skin;
+        bigButtonStyle = GUIsetup.skin.GetStyle("Big button");
         // Every side is derived from the screen width, so the toggle stays square.
         showHelp = GUI.Toggle(new Rect(Screen.width * 0.9f, Screen.width * .025f, Screen.width * 0.075f, Screen.width * 0.075f), showHelp, "?", GUI.skin.button);
         // While help is open, the race and logout buttons are not drawn.
