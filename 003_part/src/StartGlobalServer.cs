@@ -36,7 +36,7 @@ public class StartGlobalServer : MonoBehaviour
             gameLobby.gameObject.SetActive(true);
         }
         // isTheServer can also be set beforehand, without "-server" on the command line.
-        if (gameLobby.isTheServer)
+        if (gameLobby != null && gameLobby.isTheServer)
         {
             Application.targetFrameRate = (int)(Network.sendRate * 2);
             print("Frame rate: " + Application.targetFrameRate);
