@@ -152,6 +152,8 @@ public class ScreensTests : IDisposable
 		Assert.True(coin.coinText.gameObject.activeSelf && coin.coinText.lastPlayed == "CoinPickupTextAnimation");
 		Until(() => !coin.gameObject.activeSelf);
 		Assert.True(Play.Pref("coinSlow") == 1 && Time.timeScale == 1 && Play.Logged("Playing animation") && Play.Find<TriggerActivation>().component.enabled);
+		// The lesson's brake step queued while inside is not shown after it ended.
+		Assert.False(steps.braketxtL.gameObject.activeSelf || steps.carTail.gameObject.activeSelf);
 	}
 
 	[Fact]

@@ -179,8 +179,9 @@ public class ShowInstructionAnimation : MonoBehaviour
 					PlayerPrefs.SetInt ("ShowAnimationTrack3", 1);
 				}
 			}
-			// Disabling the trigger object ends further trigger callbacks and pending Invoke calls
-			// on this component.
+			// Pending left and brake calls are cancelled, as disabling the trigger object ends
+			// further trigger callbacks but not pending Invoke calls.
+			CancelInvoke ();
 			this.gameObject.SetActive (false);
 		}
 	}

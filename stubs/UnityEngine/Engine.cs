@@ -319,7 +319,8 @@ namespace UnityEngine
 			foreach (Invocation inv in invocations.ToList())
 			{
 				if (!inv.target) { invocations.Remove(inv); continue; }
-				if (Time.time + 1e-5f < inv.at || !inv.target.gameObject.activeInHierarchy) continue;
+				// As in Unity, deactivating the object does not stop its pending invokes.
+				if (Time.time + 1e-5f < inv.at) continue;
 				if (inv.repeat > 0f) inv.at += inv.repeat; else invocations.Remove(inv);
 				object r = Call(inv.target, inv.method);
 				if (r is IEnumerator e) StartCoroutine(inv.target, e, inv.method);
