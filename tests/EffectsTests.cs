@@ -186,16 +186,14 @@ public class EffectsTests
 	}
 
 	[Fact]
-	public void MenuShowsTheInterstitialAndTheRewardedVideoOnce()
+	public void MenuShowsTheInterstitialOnceLoadedAndARewardedVideoOnEachCall()
 	{
 		FreshGame("Menu");
 		Play.Act("wait 0.1");
 		Assert.True(Play.Logged("InterstitialAd.Show: YOUR_INTERSTITIAL_AD_UNIT_ID"));
-		Play.Act("call RewardedVideo ShowRewardBasedAd");
-		Assert.True(Play.Logged("RewardBasedVideoAd.Show: YOUR_REWARDED_VIDEO_AD_UNIT_ID"));
+		Play.Act("call RewardedVideo ShowRewardBasedAd", "call RewardedVideo ShowRewardBasedAd");
+		Assert.Equal(2, Engine.log.Count(l => l.Contains("RewardBasedVideoAd.Show: YOUR_REWARDED_VIDEO_AD_UNIT_ID")));
 		Assert.False(Play.Logged("damn, ads not loaded"));
-		Play.Act("call RewardedVideo ShowRewardBasedAd");
-		Assert.True(Play.Logged("damn, ads not loaded"));
 	}
 
 	[Fact]

@@ -15,8 +15,8 @@ public class ShowInterstitialAd : MonoBehaviour {
 	// Use this for initialization
 	void Start () 
 	{
-		// Shows only if the request already finished loading; otherwise nothing is shown and no
-		// retry happens.
+		// Shows only if the request already finished loading; otherwise the ad shows once it has
+		// loaded.
 		DisplayInterstitialAd();
 	}
 	
@@ -32,6 +32,8 @@ public class ShowInterstitialAd : MonoBehaviour {
 
 		// Initialize an InterstitialAd.
 		this.interstitial = new InterstitialAd(adUnitId);
+		// Shown once loaded, unless this scene has been left by then.
+		this.interstitial.OnAdLoaded += (sender, args) => { if (this) DisplayInterstitialAd(); };
 		AdRequest request = new AdRequest.Builder().Build();
 
 		this.interstitial.LoadAd(request);

@@ -12,6 +12,18 @@ public class ShowRewardedVideo : MonoBehaviour {
 		// The rewarded ad object is a single shared instance, so every component using it sees the
 		// same loaded ad.
 		this.rewardBasedVideoAd = RewardBasedVideoAd.Instance;
+		// A watched ad is used up, so the next one loads when it closes.
+		this.rewardBasedVideoAd.OnAdClosed += HandleAdClosed;
+		LoadRewardedVideoAd();
+	}
+
+	void OnDestroy ()
+	{
+		RewardBasedVideoAd.Instance.OnAdClosed -= HandleAdClosed;
+	}
+
+	void HandleAdClosed (object sender, System.EventArgs args)
+	{
 		LoadRewardedVideoAd();
 	}
 	
@@ -32,8 +44,7 @@ public class ShowRewardedVideo : MonoBehaviour {
 
 	public void ShowRewardBasedAd() 
 	{
-		// Showing is skipped when no ad has finished loading; nothing loads again afterwards, so
-		// later calls keep failing.
+		// Showing is skipped when no ad has finished loading.
 		if (rewardBasedVideoAd.IsLoaded()) 
 		{
 			rewardBasedVideoAd.Show();
