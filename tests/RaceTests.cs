@@ -24,7 +24,10 @@ public class RaceTests
 		var swap = Play.Find<Track2EndGameMenu>();
 		GameObject finish = swap.secondTriggerOn;
 		Assert.True(Play.Find<Lap2ImageStay>().lap2Display.gameObject.activeSelf && Play.Find<LastTriger>() == null && swap.gameObject.activeSelf && !finish.activeSelf && Play.Pref("EndOfRace") == 0);
-		Play.Lap(flying: true);
+		// The flying lap's first 1.3 s pass the nitro hint again: turned on once, it stays on.
+		Play.Act("wait 1.3");
+		Assert.True(Play.Find<TriggerActivation>().component.enabled);
+		Play.Lap();
 		var end = finish.GetComponent<Track4End>();
 		Assert.Equal(3, player.numLaps);
 		Assert.Equal(new[] { 1, 1, 0 }, new[] { "EndOfRace", "DisplayForPos", "ForMulti" }.Select(Play.Pref));
