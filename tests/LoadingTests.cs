@@ -54,6 +54,11 @@ public class LoadingTests
 		Assert.NotNull(GameObject.Find("Track3(Clone)"));
 		online = Play.Find<OnlineTexture>();
 		Assert.Same(online._DefaultTexture, online._BillboardMaterial.mainTexture);
+
+		// A bundle that can't be had is reported, and the track goes on without it.
+		Play.Level("Track 2");
+		Play.Act("set BundleLoader url " + Example.Levels.BundleURL + "Track9.assetBundle", "wait 0.2");
+		Assert.True(Play.Logged("Download of " + Example.Levels.BundleURL + "Track9.assetBundle failed") && !Play.Logged("Exception"));
 	}
 
 	[Fact]

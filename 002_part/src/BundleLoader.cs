@@ -15,6 +15,11 @@ public class BundleLoader : MonoBehaviour
 		{
 			//wait for download
 			yield return www;
+			if (www.error != null)
+			{
+				Debug.LogError("Download of " + url + " failed: " + www.error);
+				yield break;
+			}
 			
 			//load asset bundle
 			AssetBundle assetBundle = www.assetBundle;
