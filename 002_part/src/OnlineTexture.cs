@@ -32,7 +32,9 @@ public class OnlineTexture : MonoBehaviour
             yield return www;
             www.LoadImageIntoTexture(tex);
             tex.Apply();
-            _BillboardMaterial.mainTexture = tex;
+            // A failed download shows the default texture, not the error image.
+            _BillboardMaterial.mainTexture = www.error == null ? tex : _DefaultTexture;
+            www.Dispose();
         }
     }
 }
