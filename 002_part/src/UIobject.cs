@@ -31,29 +31,16 @@ public class UIobject : MonoBehaviour {
         if (!guiTexture || guiTexture.GetScreenRect().Contains(Input.mousePosition) == false)
             return;
 
-        if (Input.GetMouseButtonDown(0)) {
-            foreach (I_UIfunction i in uiFunctions) {
-                i.OnTouchStart(Input.mousePosition);
-                isTouching = true;
-            }
-        }
-        else if (Input.GetMouseButton(0)) {
-            foreach (I_UIfunction i in uiFunctions) {
-                i.OnTouch(Input.mousePosition);
-            }
-        }
-        else if (isTouching) {
-            foreach (I_UIfunction i in uiFunctions) {
-                i.OnTouchRelease();
-                isTouching = false;
-            }
-        }
+        // A press there registers a touch as the UImaster raycast does, and LateUpdate turns it
+        // into start, hold and release.
+        if (Input.GetMouseButton(0))
+            TouchRegister(Input.mousePosition);
 	}
 
     // since the UIobject will likely be the last to be touched or released, check for these cases in LateUpdate
     private void LateUpdate() {
-        // Compares this frame's raycast touch with the last frame's to know whether the touch
-        // began, goes on, or was let go.
+        // Compares this frame's touch (raycast or GUITexture) with the last frame's to know whether
+        // the touch began, goes on, or was let go.
         if (isTouching && !wasTouching) {
             foreach (I_UIfunction i in uiFunctions) {
                 i.OnTouchStart(lastTouchPos);
