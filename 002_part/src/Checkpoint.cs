@@ -9,7 +9,8 @@ public partial class Checkpoint : MonoBehaviour
 	public bool autoAssignCheckpoints;
 
 	/// <summary>
-	/// Static, so shared by all checkpoints. It is counted by the first Awake that sees zero.
+	/// Static, so shared by all checkpoints. It is counted by the first Awake that sees zero, and again
+	/// by the start line's, so each track loaded counts its own.
 	/// </summary>
 	public static int numCheckpoints{get; private set;}
 	public static float trackLength{get; private set;}
@@ -33,7 +34,7 @@ public partial class Checkpoint : MonoBehaviour
 	void Awake()
 	{
 		int startIndex = 0;
-		if (numCheckpoints == 0)
+		if (numCheckpoints == 0 || startLine)
 		{
 			// Counts siblings, so all checkpoints must share one parent.
 			numCheckpoints = transform.parent.GetComponentsInChildren<Checkpoint>().Length;
