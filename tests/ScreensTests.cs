@@ -55,7 +55,8 @@ public class ScreensTests : IDisposable
 
 		// Seven clicks go round the six cars to the second.
 		Play.Act(Enumerable.Repeat("call ChangeModel OnClick", 7).Concat(new[] { "call SceneLoader LoadScene Menu", "wait 0.2" }).ToArray());
-		Assert.False(Play.Find<tutorialManagerScript>().spPanel.activeSelf);
+		// The pointer still resting on the single-player button is no click.
+		Assert.False(Play.Find<tutorialManagerScript>().spPanel.activeSelf || Play.Find<SPButtonClicked>().spButtonClickCheck == 1);
 		Play.Act("call SceneLoader LoadScene Track 2", "wait 0.5");
 		Assert.Equal("Player car 1(Clone)", Car().name);
 	}

@@ -19,9 +19,9 @@ public class SPButtonClicked : MonoBehaviour
 		Ray ray = Camera.main.ScreenPointToRay (Input.mousePosition);
 		RaycastHit hit;
 		
-		// Only colliders within 100 units of the camera count; the flag is set once and never
-		// reset here.
-		if (Physics.Raycast (ray, out hit, 100)) 
+		// Only a press on a collider within 100 units of the camera counts; the flag is set once
+		// and never reset here.
+		if (Input.GetMouseButtonDown(0) && Physics.Raycast (ray, out hit, 100)) 
 		{
 			if (hit.collider.tag == "SPButton") 
 			{
