@@ -10,9 +10,10 @@ public class SceneLoader : MonoBehaviour {
     public bool sceneBundleSucceed = false;
     /// <summary>
     /// Sized from screen height so the icon stays square, placed near the bottom-right corner;
-    /// computed once at construction, so later resolution changes are not picked up.
+    /// computed once at Start, as the engine allows no screen reads at construction, so later
+    /// resolution changes are not picked up.
     /// </summary>
-    private Rect loadingRect = new Rect(Screen.width - Screen.height * 0.125f, Screen.height * 0.875f, Screen.height * 0.1f, Screen.height * 0.1f);
+    private Rect loadingRect;
     private float rotation;
 
     public float m_CurrentValue;
@@ -23,6 +24,7 @@ public class SceneLoader : MonoBehaviour {
 	// Use this for initialization
 	void Start () 
     {
+        loadingRect = new Rect(Screen.width - Screen.height * 0.125f, Screen.height * 0.875f, Screen.height * 0.1f, Screen.height * 0.1f);
     }
 
     static void HandleNotification(string message, Dictionary<string, object> additionalData, bool isActive)
