@@ -132,6 +132,8 @@ public class ScreensTests : IDisposable
 		var banner = Play.Find<StartAnimation>();
 		Assert.True(banner.animationComponent.IsPlaying("Cheer") && banner.animatorComponent.lastTrigger == "Start");
 		// The coin lines and the gift box are single-player pickups: the car passes them by, counting none.
+		// The banner, lowered to the cars, also meets their bodies: colliders with no parent, which it skips.
+		banner.transform.position += Vector3.down * 4;
 		Play.Act("pref ShowAnimation 1", "pref coinSlow 1", "call Countdown StartGame", "wait 8");
 		Assert.True(Car().position.z > 115 && !Play.Logged("Exception") && !PlayerPrefs.HasKey("Coins"));
 	}

@@ -35,8 +35,8 @@ public class StartAnimation : MonoBehaviour {
 
 	void OnTriggerEnter (Collider other)
 	{
-		// Assumes the colliding object has a parent; a collider with no parent throws here.
-		if(other.transform.parent.tag == "Player")
+		// Only a collider under the player's root counts; a collider with no parent is skipped.
+		if(other.transform.parent && other.transform.parent.tag == "Player")
 		{
 			// When networked, only the locally owned player starts the animation; offline any
 			// player does.
