@@ -65,7 +65,8 @@ public class CoinHolder : MonoBehaviour
 		SetFontSize();
 		// Saved on every pickup.
 		PlayerPrefs.SetInt("Coins", numCoins);
-		AchievementTracker.Instance.IncrementAchievement("Coins", 1, false);
+		if (other.gameObject.tag != "GiftBox")
+			AchievementTracker.Instance.IncrementAchievement("Coins", 1, false);
 	}
 
 	void OnTriggerExit(Collider col)
