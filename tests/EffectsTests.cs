@@ -197,7 +197,7 @@ public class EffectsTests
 	}
 
 	[Fact]
-	public void AnalyticsLogsTheScreenForSingleOrMultiplayerOrSendsIt()
+	public void AnalyticsLogsTheScreenForSingleOrMultiplayerAndSendsIt()
 	{
 		MutliplayerRaycastHolder.sp_clicked = 10;
 		FreshGame("Menu");
@@ -214,8 +214,7 @@ public class EffectsTests
 		MutliplayerRaycastHolder.sp_clicked = 0;
 		FreshGame("Track 3");
 		Play.Act("wait 0.1");
-		Assert.True(Play.Logged("Track 3- Multi Player"));
-		Assert.False(Play.Logged("LogScreen"));
+		Assert.True(Play.Logged("LogScreen: Track 3- Multi Player"));
 		MutliplayerRaycastHolder.sp_clicked = 10;
 	}
 

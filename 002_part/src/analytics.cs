@@ -1,7 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Prints or logs the screen name in the inspector field "input".
+/// Prints the screen name in the inspector field "input" with the single- or multiplayer mode,
+/// and logs it to analytics with the mode when one is set.
 /// </summary>
 public class analytics : MonoBehaviour
 {
@@ -16,7 +17,7 @@ public class analytics : MonoBehaviour
         {
             print(input + "- Multi Player");
         }
-        else if( GoogleAnalyticsV3.instance )
+        if( GoogleAnalyticsV3.instance )
         {
             if( MutliplayerRaycastHolder.sp_clicked == 1 )
             {
