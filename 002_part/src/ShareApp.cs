@@ -18,13 +18,13 @@ public class ShareApp : MonoBehaviour
 		
 		AndroidJavaObject intentObject = new AndroidJavaObject("android.content.Intent");
 		
-		intentObject.Call<AndroidJavaObject>("setAction", intentClass.GetStatic<string>("ACTION_SEND"));
+		intentObject.Call<AndroidJavaObject>("setAction", intentClass.GetStatic<string>("ACTION_SEND")).Dispose();
 		
-		intentObject.Call<AndroidJavaObject>("setType", "text/plain");
+		intentObject.Call<AndroidJavaObject>("setType", "text/plain").Dispose();
 		
-		intentObject.Call<AndroidJavaObject>("putExtra", intentClass.GetStatic<string>("EXTRA_SUBJECT"), subject);
+		intentObject.Call<AndroidJavaObject>("putExtra", intentClass.GetStatic<string>("EXTRA_SUBJECT"), subject).Dispose();
 		
-		intentObject.Call<AndroidJavaObject>("putExtra", intentClass.GetStatic<string>("EXTRA_TEXT"), body);
+		intentObject.Call<AndroidJavaObject>("putExtra", intentClass.GetStatic<string>("EXTRA_TEXT"), body).Dispose();
 		
 		// The intent needs an activity to start from, and UnityPlayer exposes it.
 		AndroidJavaClass unity = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
@@ -34,5 +34,10 @@ public class ShareApp : MonoBehaviour
 		// Starting it directly rather than through a chooser leaves the choice of target app to
 		// the system.
 		currentActivity.Call("startActivity", intentObject);
+		// The Java objects held here, like those the calls above returned, are released once used.
+		currentActivity.Dispose();
+		unity.Dispose();
+		intentObject.Dispose();
+		intentClass.Dispose();
 	}
 }
