@@ -186,20 +186,18 @@ public class EffectsTests
 	}
 
 	[Fact]
-	public void MenuShowsTheInterstitialAndTheRewardedVideoOnce()
+	public void MenuShowsTheInterstitialOnceLoadedAndARewardedVideoOnEachCall()
 	{
 		FreshGame("Menu");
 		Play.Act("wait 0.1");
 		Assert.True(Play.Logged("InterstitialAd.Show: YOUR_INTERSTITIAL_AD_UNIT_ID"));
-		Play.Act("call RewardedVideo ShowRewardBasedAd");
-		Assert.True(Play.Logged("RewardBasedVideoAd.Show: YOUR_REWARDED_VIDEO_AD_UNIT_ID"));
+		Play.Act("call RewardedVideo ShowRewardBasedAd", "call RewardedVideo ShowRewardBasedAd");
+		Assert.Equal(2, Engine.log.Count(l => l.Contains("RewardBasedVideoAd.Show: YOUR_REWARDED_VIDEO_AD_UNIT_ID")));
 		Assert.False(Play.Logged("damn, ads not loaded"));
-		Play.Act("call RewardedVideo ShowRewardBasedAd");
-		Assert.True(Play.Logged("damn, ads not loaded"));
 	}
 
 	[Fact]
-	public void AnalyticsLogsTheScreenForSingleOrMultiplayerOrSendsIt()
+	public void AnalyticsLogsTheScreenForSingleOrMultiplayerAndSendsIt()
 	{
 		MutliplayerRaycastHolder.sp_clicked = 10;
 		FreshGame("Menu");
@@ -216,8 +214,7 @@ public class EffectsTests
 		MutliplayerRaycastHolder.sp_clicked = 0;
 		FreshGame("Track 3");
 		Play.Act("wait 0.1");
-		Assert.True(Play.Logged("Track 3- Multi Player"));
-		Assert.False(Play.Logged("LogScreen"));
+		Assert.True(Play.Logged("LogScreen: Track 3- Multi Player"));
 		MutliplayerRaycastHolder.sp_clicked = 10;
 	}
 

@@ -55,7 +55,8 @@ public class ScreensTests : IDisposable
 
 		// Seven clicks go round the six cars to the second.
 		Play.Act(Enumerable.Repeat("call ChangeModel OnClick", 7).Concat(new[] { "call SceneLoader LoadScene Menu", "wait 0.2" }).ToArray());
-		Assert.False(Play.Find<tutorialManagerScript>().spPanel.activeSelf);
+		// The pointer still resting on the single-player button is no click.
+		Assert.False(Play.Find<tutorialManagerScript>().spPanel.activeSelf || Play.Find<SPButtonClicked>().spButtonClickCheck == 1);
 		Play.Act("call SceneLoader LoadScene Track 2", "wait 0.5");
 		Assert.Equal("Player car 1(Clone)", Car().name);
 	}
@@ -131,6 +132,8 @@ public class ScreensTests : IDisposable
 		var banner = Play.Find<StartAnimation>();
 		Assert.True(banner.animationComponent.IsPlaying("Cheer") && banner.animatorComponent.lastTrigger == "Start");
 		// The coin lines and the gift box are single-player pickups: the car passes them by, counting none.
+		// The banner, lowered to the cars, also meets their bodies: colliders with no parent, which it skips.
+		banner.transform.position += Vector3.down * 4;
 		Play.Act("pref ShowAnimation 1", "pref coinSlow 1", "call Countdown StartGame", "wait 8");
 		Assert.True(Car().position.z > 115 && !Play.Logged("Exception") && !PlayerPrefs.HasKey("Coins"));
 	}
@@ -152,6 +155,8 @@ public class ScreensTests : IDisposable
 		Assert.True(coin.coinText.gameObject.activeSelf && coin.coinText.lastPlayed == "CoinPickupTextAnimation");
 		Until(() => !coin.gameObject.activeSelf);
 		Assert.True(Play.Pref("coinSlow") == 1 && Time.timeScale == 1 && Play.Logged("Playing animation") && Play.Find<TriggerActivation>().component.enabled);
+		// The lesson's brake step queued while inside is not shown after it ended.
+		Assert.False(steps.braketxtL.gameObject.activeSelf || steps.carTail.gameObject.activeSelf);
 	}
 
 	[Fact]
