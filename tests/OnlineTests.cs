@@ -150,9 +150,9 @@ public class OnlineTests : IDisposable
 		Play.Act("rival Ann 13 22.4");
 		Transform[] cps = Enumerable.Range(0, 12).Select(i => GameObject.Find("Checkpoints").transform.Find(i.ToString())).ToArray();
 
-		// The README's drive: over the line (behind the other car), past checkpoint 1 off to the left and back the wrong
-		// way, the reset on checkpoint 1, a 25 s stop there (both thumbs brake), then two laps, each half circle 13 or 14
-		// touches; past the other car after the last checkpoint, a photo finish.
+		// The README's drive with a 25 s stop: over the line (behind the other car), past checkpoint 1 off to the left and
+		// back the wrong way, the reset on checkpoint 1, the stop there (both thumbs brake), then two laps, each half circle
+		// 13 or 14 touches; past the other car after the last checkpoint, a photo finish.
 		Play.Act("wait 6");
 		Assert.True(Play.Logged("Cars ready: 1 / 2") && Shows("Pos  2 / 2\nLap  1 / 2") && Shows("Missile display: 5"));
 		Play.Act("touch 200 300 0.5", "wait 5", "touch 1000 300 1", "wait 6");

@@ -76,6 +76,12 @@ public class ScreensTests : IDisposable
 		Play.Act("tap 640 600", "call TrackSelect ChangeTrackNow");
 		Assert.DoesNotContain(Play.Screen(), s => s.Contains("picture"));
 		Assert.Equal("Track 2", PlayerPrefs.GetString("Track"));
+		// Through its own GUITexture (here over the lower left quarter): held, it stays open; let go, it closes.
+		picker.gameObject.AddComponent<GUITexture>().pixelInset = new Rect(0, -3492, 0, 0);
+		Play.Act("call TrackSelect ActivateTrackSelection true", "touch 100 100 0.5", "wait 0.3");
+		Assert.Contains(Play.Screen(), s => s.Contains("picture"));
+		Play.Act("wait 0.3");
+		Assert.DoesNotContain(Play.Screen(), s => s.Contains("picture"));
 	}
 
 	[Fact]
