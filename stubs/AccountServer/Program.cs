@@ -1,5 +1,5 @@
 // A stand-in of the game's PHP account server, written from the calls DBhandler makes
-// (001_part/src/DBhandler.cs): the same paths, query and form fields, and replies in the form
+// (src/DBhandler.cs): the same paths, query and form fields, and replies in the form
 // DBhandler parses. Accounts, race logs and achievements live in memory for the life of the process.
 // The game ships a placeholder secret code (super_secret_code=YOUR_SECRET_CODE), so none is checked.
 //
