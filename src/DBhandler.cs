@@ -113,7 +113,7 @@ public class DBhandler : MonoBehaviour
 	
 	public void ModifyRuns(ArrayList arguments)
 	{
-		// usage: arguments: (int) runzDelta runzDelta, (string) username1, ... username4
+		// usage: arguments: (int) runsDelta, (string) username1, ... username4
 		if(arguments.Count < 2) return; // a delta needs to be given and at least 1 username in the arguments for player runs to be modified
 		StartCoroutine(ModifyRunsForUser((int)arguments[0],(string[])arguments.GetRange(1,Mathf.Min(4,arguments.Count-1)).ToArray(typeof(string))));
 	}
