@@ -4,7 +4,7 @@ using UnityEngine;
 [AddComponentMenu ("Image Effects/Color Adjustments/Sepia Tone")]
 public class SepiaToneEffect : ImageEffectBase {	
 	/// <summary>
-	/// Runs after this camera renders and copies the frame through the effect material unchanged.
+	/// Runs after this camera renders and draws the frame through the effect material's shader.
 	/// </summary>
 	void OnRenderImage (RenderTexture source, RenderTexture destination)
 	{		
