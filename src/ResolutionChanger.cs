@@ -10,7 +10,7 @@ public class ResolutionChanger : MonoBehaviour
 	
 	[SerializeField]private StartupOption onStartup;
 	private static float dpi;
-	public float startupFactor = 1;	// 1 is no change, 0.5f reduces resolution by 50%
+	public float startupFactor = 1;	// Set_scale: 1 is no change, 0.5f reduces resolution by 50%; Set_DPI: the DPI to set
 	
 	void Start() {
 		Screen.sleepTimeout = SleepTimeout.NeverSleep;
