@@ -51,7 +51,7 @@ public class ResolutionChanger : MonoBehaviour
 
 
 
-// sets the window size so that the display DPI is the given amount, if the display is that DPI to begin with
+// sets the window size so that the display DPI is the given amount, if the display is at least that DPI to begin with
     public void SetDPI(float newDPI) {
         ChangeRes(newDPI / dpi);
     }
