@@ -145,7 +145,7 @@ public partial class Checkpoint : MonoBehaviour
 
 	void OnTriggerExit(Collider other)
 	{
-		// Online cars (Carposition) are counted by the 003 half.
+		// Online cars (Carposition) are counted by CountCarposition, in Checkpoint.OnlineLaps.cs.
 		CountCarposition(other);
 		var npt = other.transform.root.GetComponentInChildren<PositionTracker>();
 		if (!npt)
