@@ -185,8 +185,6 @@ public partial class Checkpoint : MonoBehaviour
 		var posPartialCp = position - transform.position;
 		// The integer part is the checkpoint number. The fraction is the squared distance clamped
 		// to 1.
-		float xx = (checkpointNumber + Mathf.Clamp01(posPartialCp.sqrMagnitude));
-
-		return (float)xx;
+		return checkpointNumber + Mathf.Clamp01(posPartialCp.sqrMagnitude);
 	}
 }
