@@ -17,8 +17,8 @@ public class CheckIfFifthTime : MonoBehaviour
 		// every later launch.
 		if(PlayerPrefs.GetInt("dontshowratebox")!=1){
 			Debug.Log("This is the >>>>"+ PlayerPrefs.GetInt("whichtime")+"<<< time.");
-			// Shows once the saved launch count reaches 5 or more.
-			if(PlayerPrefs.GetInt("whichtime")>= 5){
+			// Shows once the saved launch count reaches totalTimes (5) or more.
+			if(PlayerPrefs.GetInt("whichtime")>= totalTimes){
 				Debug.Log("TIME TO RATE THIS");
 				RateUsDialog.SetActive(true);
 			}
@@ -41,7 +41,7 @@ public class CheckIfFifthTime : MonoBehaviour
 
 	/// <summary>
 	/// Dismissing without rating restarts the count, so the dialog returns after another run up to
-	/// 5.
+	/// totalTimes.
 	/// </summary>
 	public void ResetReviewTime(){
 		RateUsDialog.SetActive(false);
