@@ -17,9 +17,9 @@ public class Lap2ImageStay : MonoBehaviour {
 	
 	}
 
-	void OnTriggerEnter (Collider lap2){
+	void OnTriggerEnter (Collider other){
 		
-		if (lap2.tag == "Driver") {
+		if (other.tag == "Driver") {
 			// Slows the game to a tenth of normal speed until the driver leaves the trigger.
 			Time.timeScale = 0.1f;
 			lap2Display.gameObject.SetActive (true);
@@ -33,8 +33,8 @@ public class Lap2ImageStay : MonoBehaviour {
 
 
 
-	void OnTriggerExit(Collider lap2){
-		if(lap2.tag == "Driver") {
+	void OnTriggerExit(Collider other){
+		if(other.tag == "Driver") {
 			// Restores normal speed. Without this exit the slow motion would persist.
 			Time.timeScale = 1f;
 		}

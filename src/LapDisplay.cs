@@ -25,10 +25,10 @@ public class LapDisplay : MonoBehaviour {
 	
 	}
 
-	void OnTriggerEnter (Collider display){
+	void OnTriggerEnter (Collider other){
 
 		// A missing DisplayLap key reads as 0, so the banner shows on first play.
-		if (display.tag == "Driver" && PlayerPrefs.GetInt ("DisplayLap") == 0) {
+		if (other.tag == "Driver" && PlayerPrefs.GetInt ("DisplayLap") == 0) {
 			Time.timeScale = 0.1f;
 			displayLapImage.gameObject.SetActive (true);
 			grayOverlay.SetActive(true);
@@ -38,8 +38,8 @@ grayBG.Play ("Track3Lap1_BG");
 		}
 	}
 
-	void OnTriggerExit (Collider display){
-		if(display.tag == "Driver") {
+	void OnTriggerExit (Collider other){
+		if(other.tag == "Driver") {
 			Time.timeScale = 1f;
 			lapDisplay.SetActive (false);
 			secondTrigger.SetActive (true);
