@@ -24,8 +24,8 @@ public class AntiRollBar : MonoBehaviour {
 		if(!wheelL.wCollider || !wheelR.wCollider) return;
 		
 		WheelHit hit;
-		// An airborne wheel counts as fully extended, so a lifted side gets the largest opposing
-		// force.
+		// An airborne wheel counts as fully extended and gets no force, so the grounded wheel
+		// opposite a lifted one gets the largest force.
 		float travelL = 1.0f;
 		float travelR = 1.0f;
 		
