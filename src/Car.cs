@@ -171,12 +171,12 @@ float velDirDot;//Отклоняется ли от своего курса
 		
 		// A fresh collider object is made per wheel, placed at the graphic and oriented like the
 		// axle.
-		GameObject WheelCollider = new GameObject("WheelC_" + w.wheelgraphic.name);
-			WheelCollider.transform.parent = transform;
-		WheelCollider.transform.position = w.wheelgraphic.position;
-		WheelCollider.transform.rotation = w.wheelaxle.rotation;
+		GameObject colliderObject = new GameObject("WheelC_" + w.wheelgraphic.name);
+			colliderObject.transform.parent = transform;
+		colliderObject.transform.position = w.wheelgraphic.position;
+		colliderObject.transform.rotation = w.wheelaxle.rotation;
 			
-			w.wCollider = WheelCollider.AddComponent<UnityEngine.WheelCollider>();
+			w.wCollider = colliderObject.AddComponent<WheelCollider>();
 			w.wCollider.suspensionDistance = springLength;
 			JointSpring spring = w.wCollider.suspensionSpring;
 			spring.spring = springForce;
