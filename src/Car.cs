@@ -342,8 +342,8 @@ float velDirDot;//Отклоняется ли от своего курса
 		}
 		
 		//Вывод скорости и оборотов на экран
-		if(uiSpeed != null) uiSpeed.text = System.Convert.ToString( kmPerH.ToString("f1") ) + "\tkm/h";
-		if(uiMotorRpm != null) uiMotorRpm.text = System.Convert.ToString( engineRPM.ToString("f0") +"\trpm" );
+		if(uiSpeed != null) uiSpeed.text = kmPerH.ToString("f1") + "\tkm/h";
+		if(uiMotorRpm != null) uiMotorRpm.text = engineRPM.ToString("f0") +"\trpm";
 	}
 	
 	void ShiftGears() //Просчет передач
