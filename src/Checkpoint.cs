@@ -145,7 +145,7 @@ public partial class Checkpoint : MonoBehaviour
 
 	void OnTriggerExit(Collider other)
 	{
-		// Online cars (Carposition) are counted by the 003 half.
+		// Online cars (Carposition) are counted by CountCarposition, in Checkpoint.OnlineLaps.cs.
 		CountCarposition(other);
 		var npt = other.transform.root.GetComponentInChildren<PositionTracker>();
 		if (!npt)
@@ -185,8 +185,6 @@ public partial class Checkpoint : MonoBehaviour
 		var posPartialCp = position - transform.position;
 		// The integer part is the checkpoint number. The fraction is the squared distance clamped
 		// to 1.
-		float xx = (checkpointNumber + Mathf.Clamp01(posPartialCp.sqrMagnitude));
-
-		return (float)xx;
+		return checkpointNumber + Mathf.Clamp01(posPartialCp.sqrMagnitude);
 	}
 }
