@@ -20,11 +20,11 @@ public class MissileGiftBox : MonoBehaviour
 			sourceAudio.GetComponent<AudioSource> ().Play ();
 
 			other.gameObject.GetComponent<ParticleSystem> ().Play ();
-			int live = other.gameObject.GetComponent<SetNumberofCoins>().toBeIncremented;
+			int coins = other.gameObject.GetComponent<SetNumberofCoins>().toBeIncremented;
 			// incrementnow flips to 1 after the award, so a box pays its coins once.
 			if(other.gameObject.GetComponent<SetNumberofCoins>().incrementnow == 0)
 			{
-				GameObject.FindGameObjectWithTag ("Player").GetComponentInChildren<CoinHolder> ().numCoins+=live;
+				GameObject.FindGameObjectWithTag ("Player").GetComponentInChildren<CoinHolder> ().numCoins+=coins;
 				other.gameObject.GetComponent<SetNumberofCoins>().incrementnow = 1;
 			}
 
@@ -38,8 +38,8 @@ public class MissileGiftBox : MonoBehaviour
 			// Saved after the increment, so the stored total includes this box.
 			PlayerPrefs.SetInt ("Coins", GameObject.FindGameObjectWithTag ("Player").GetComponentInChildren<CoinHolder> ().numCoins);
 			other.gameObject.GetComponent<SetNumberofCoins> ().goToPittshop.SetActive (true);
-			GameObject temp = GameObject.Find("giftBoxMessage");
-			if(temp!=null)
+			GameObject giftBoxMessage = GameObject.Find("giftBoxMessage");
+			if(giftBoxMessage!=null)
 				GameObject.Find("giftBoxMessage").SetActive (false);
 			
 			Destroy(other.gameObject , 3f);
