@@ -13,9 +13,9 @@ public class LastTriger : MonoBehaviour {
 	
 	}
 
-	void OnTriggerEnter (Collider trigger){
+	void OnTriggerEnter (Collider other){
 		// Only a collider tagged Driver counts, so other objects pass through ignored.
-		if(trigger.tag == "Driver") {
+		if(other.tag == "Driver") {
 			lap2ImageTrigger.SetActive (true);
 		}
 	}

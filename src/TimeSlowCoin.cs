@@ -35,10 +35,10 @@ public class TimeSlowCoin : MonoBehaviour
     {
         
     }
-    void OnTriggerEnter(Collider coin)
+    void OnTriggerEnter(Collider other)
     {
         
-        if(coin.tag == "Driver" && PlayerPrefs.GetInt("coinSlow")==0){
+        if(other.tag == "Driver" && PlayerPrefs.GetInt("coinSlow")==0){
             Debug.Log("You enterd timeSlow for coins");
             // Time runs at 0.1, so animations tied to scaled time play ten times slower.
             Time.timeScale = 0.1f;
@@ -51,9 +51,9 @@ public class TimeSlowCoin : MonoBehaviour
         }
         
     }
-    void OnTriggerExit(Collider coin){
+    void OnTriggerExit(Collider other){
      
-     if(coin.tag == "Driver"){
+     if(other.tag == "Driver"){
          Time.timeScale = 1f;
          coinTrigger.SetActive(false);
          // Saves 1 only if the enter branch ran, so a later load skips the slow-down.

@@ -37,8 +37,8 @@ public class coinTriggerT3 : MonoBehaviour
     {
        
     }
-    void OnTriggerEnter(Collider coinT3){
-        if(coinT3.tag == "Driver" && PlayerPrefs.GetInt("Track3Time")==0){
+    void OnTriggerEnter(Collider other){
+        if(other.tag == "Driver" && PlayerPrefs.GetInt("Track3Time")==0){
             Debug.Log("Bla Bla Bla Bla");
             // Time runs at 0.1 until the driver leaves the trigger.
             Time.timeScale = 0.1f;
@@ -53,9 +53,9 @@ public class coinTriggerT3 : MonoBehaviour
         // Runs for any collider, so the tutorial holder hides even on non-driver contact.
         tutorialHolder.SetActive(false);
     }
-    void OnTriggerExit(Collider coinT3)
+    void OnTriggerExit(Collider other)
     {
-        if(coinT3.tag == "Driver")
+        if(other.tag == "Driver")
         {
             Time.timeScale = 1f;
             coinTrigger3.SetActive(false);
