@@ -28,7 +28,7 @@ public class UImaster : MonoBehaviour {
 	private void ChangeFOV() {
 		// Equals 1 on a 16:9 screen. On a 4:3 screen, 1.7778 * 3/4 = 1.333, then 1 + 0.8 * 0.333 =
 		// 1.267, so 60 degrees becomes about 76.
-		float fovModifier = 1.77777777f * Screen.height / (float)Screen.width;
+		float fovModifier = 1.77777777f * Screen.height / Screen.width;
 		fovModifier = 1.0f + 0.8f * (fovModifier - 1.0f);
 		Camera.main.fieldOfView = baseFOV * fovModifier;
 		// Keeps width plus height to spot a screen resize cheaply.
