@@ -32,15 +32,15 @@ public class JoinMenu : MonoBehaviour
 
 	private bool hostingOnEmpty;
 
-	private object windowRect1;
+	private Rect windowRect1;
 
-	private object windowRect2;
+	private Rect windowRect2;
 
-	private object windowRect3;
+	private Rect windowRect3;
 
-	private object backButtonRect;
+	private Rect backButtonRect;
 
-	private object newGameRect;
+	private Rect newGameRect;
 
 	[NonSerialized]
 	public static bool quickplayMode;
@@ -241,7 +241,7 @@ public class JoinMenu : MonoBehaviour
 			}
 			newBG.SetActive(false);
 		}
-		if (GUI.Button((Rect)backButtonRect, backButton, backButtonStyle))
+		if (GUI.Button(backButtonRect, backButton, backButtonStyle))
 		{
 			backButtonClick = 1;
 			newBG.SetActive(false);
@@ -256,8 +256,8 @@ public class JoinMenu : MonoBehaviour
 		}
 		else if (string.IsNullOrEmpty(errorMessage))
 		{
-			windowRect1 = GUILayout.Window(0, (Rect)windowRect1, listGUI, string.Empty, new GUILayoutOption[0]);
-			if (GUI.Button((Rect)newGameRect, "Create Your Own Race"))
+			windowRect1 = GUILayout.Window(0, windowRect1, listGUI, string.Empty, new GUILayoutOption[0]);
+			if (GUI.Button(newGameRect, "Create Your Own Race"))
 			{
 				showMenu = false;
 				newBG.SetActive(true);
