@@ -14,7 +14,7 @@ public class JoinMenu : MonoBehaviour
 
 	private List<string> trackList;
 
-	private string gameName;
+	private string gameType;
 
 	public int serverPort = 23466;
 
@@ -142,10 +142,10 @@ public class JoinMenu : MonoBehaviour
 		{
 			quickplayModeStarted = Time.time;
 		}
-		gameName = PlayerPrefs.GetString("serverType");
-		MainMenu.localPlay = gameName.Equals("MobileLocal");
+		gameType = PlayerPrefs.GetString("serverType");
+		MainMenu.localPlay = gameType.Equals("MobileLocal");
 		MasterServer.ClearHostList();
-		MasterServer.RequestHostList(gameName);
+		MasterServer.RequestHostList(gameType);
 		lastHostListRequest = Time.realtimeSinceStartup;
 		remoteIP[0] = "local host";
 		remotePort = serverPort;
@@ -425,16 +425,16 @@ public class JoinMenu : MonoBehaviour
 	public virtual void listGUI(int id)
 	{
 		GUILayout.BeginHorizontal(new GUILayoutOption[0]);
-		if (gameName.Equals("MobileGlobal"))
+		if (gameType.Equals("MobileGlobal"))
 		{
 			filterNumPl = GUILayout.SelectionGrid(filterNumPl - 1, numPlFilters, numPlFilters.Length) + 1;
 		}
-		GUILayout.Space((!gameName.Equals("MobileGlobal")) ? (Screen.width * 0.7f) : (Screen.width * 0.05f));
+		GUILayout.Space((!gameType.Equals("MobileGlobal")) ? (Screen.width * 0.7f) : (Screen.width * 0.05f));
 		if (GUILayout.Button("Refresh") || !(Time.realtimeSinceStartup <= lastHostListRequest + hostListRefreshTimeout))
 		{
 			if (!(Time.realtimeSinceStartup <= lastHostListRequest + 5f))
 			{
-				MasterServer.RequestHostList(gameName);
+				MasterServer.RequestHostList(gameType);
 				keyvalueservers.Clear();
 				lastHostListRequest = Time.realtimeSinceStartup;
 			}
@@ -472,7 +472,7 @@ public class JoinMenu : MonoBehaviour
 				listedGames = 1;
 				string text = host.gameName + " ";
 				bool canAfford = false;
-				if (gameName.Equals("MobileGlobal") && (host.comment.Contains(" runs") || host.comment.Contains(" RB")))
+				if (gameType.Equals("MobileGlobal") && (host.comment.Contains(" runs") || host.comment.Contains(" RB")))
 				{
 					canAfford = totalRuns >= int.Parse(host.comment.Substring(0, (!host.comment.Contains(" runs")) ? host.comment.IndexOf(" RB") : host.comment.IndexOf(" runs")));
 				}
@@ -489,7 +489,7 @@ public class JoinMenu : MonoBehaviour
 				{
 					GUILayout.Label(".");
 				}
-				if (gameName.Equals("MobileLocal"))
+				if (gameType.Equals("MobileLocal"))
 				{
 					GUILayout.Label(host.comment);
 					GUILayout.Label("Ping: " + keyvalueservers[host.ip[0]]);
@@ -502,7 +502,7 @@ public class JoinMenu : MonoBehaviour
 						GUILayout.Label((!canAfford) ? ("<color=red>" + host.comment.Substring(0, host.comment.IndexOf(" C$") + 3) + "</color>") : host.comment.Substring(0, host.comment.IndexOf(" C$") + 3));
 					}
 				}
-				if (gameName.Equals("MobileGlobal"))
+				if (gameType.Equals("MobileGlobal"))
 				{
 					if (GUILayout.Button("Race", raceButtonWidth))
 					{
@@ -526,7 +526,7 @@ public class JoinMenu : MonoBehaviour
 			GUILayout.Space(Screen.height * 0.01f);
 		}
 		GUILayout.Space(Screen.height * 0.015f);
-		if (gameName == "MobileGlobal")
+		if (gameType == "MobileGlobal")
 		{
 			int players = 2;
 			while (players <= 4)
