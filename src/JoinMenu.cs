@@ -130,7 +130,7 @@ public class JoinMenu : MonoBehaviour
 		mainMenuScript = MainMenu.SP;
 		backButtonRect = new Rect(Screen.width * 0.05f, Screen.height * 0.8f, Screen.height * 0.15f * backButton.width / backButton.height, Screen.height * 0.15f);
 		backButtonStyle = GUIsetup.skin.GetStyle("Back button");
-		newGameRect = new Rect(Screen.width * 0.3f, Screen.height * 0.825f, Screen.width * 0.4f, (float)(GUIsetup.skin.button.fontSize * 2));
+		newGameRect = new Rect(Screen.width * 0.3f, Screen.height * 0.825f, Screen.width * 0.4f, GUIsetup.skin.button.fontSize * 2);
 	}
 
 	public virtual void EnableMenu(bool quickplay)
@@ -302,10 +302,9 @@ public class JoinMenu : MonoBehaviour
 				remoteIP = host.ip;
 				remotePort = host.port;
 				hostingOnEmpty = true;
-				int port = host.port;
 				print("Connecting directly to host");
-				Debug.Log("connecting to " + host.gameName + " " + host.ip + ":" + port);
-				Network.Connect(host.ip, port);
+				Debug.Log("connecting to " + host.gameName + " " + host.ip + ":" + host.port);
+				Network.Connect(host.ip, host.port);
 				lastquickplayConnectionTime = Time.time;
 			}
 			emptyHostIndex++;
