@@ -232,7 +232,7 @@ public class JoinMenu : MonoBehaviour
 			return;
 		}
 		GUI.skin = GUIsetup.skin;
-		if (!string.IsNullOrEmpty(errorMessage) && errorMessage != string.Empty)
+		if (!string.IsNullOrEmpty(errorMessage))
 		{
 			GUI.Label(new Rect(Screen.width * 0.3f, Screen.height * 0.4f, Screen.width * 0.4f, Screen.height * 0.3f), "ERROR\n" + errorMessage);
 			if (GUI.Button(new Rect(Screen.width * 0.6f, Screen.height * 0.6f, Screen.width * 0.15f, Screen.height * 0.075f), "Back"))
@@ -256,7 +256,7 @@ public class JoinMenu : MonoBehaviour
 		}
 		else if (string.IsNullOrEmpty(errorMessage))
 		{
-			windowRect1 = GUILayout.Window(0, windowRect1, listGUI, string.Empty, new GUILayoutOption[0]);
+			windowRect1 = GUILayout.Window(0, windowRect1, listGUI, string.Empty);
 			if (GUI.Button(newGameRect, "Create Your Own Race"))
 			{
 				showMenu = false;
@@ -353,23 +353,23 @@ public class JoinMenu : MonoBehaviour
 
 	public virtual void directConnectGUIWindow(int id)
 	{
-		GUILayout.BeginVertical(new GUILayoutOption[0]);
+		GUILayout.BeginVertical();
 		GUILayout.Space(5f);
 		GUILayout.EndVertical();
 		GUILayout.Label(connectionInfo);
-		GUILayout.BeginHorizontal(new GUILayoutOption[0]);
+		GUILayout.BeginHorizontal();
 		GUILayout.Space(10f);
 		remoteIP[0] = GUILayout.TextField(remoteIP[0], GUILayout.MinWidth(70f));
 		remotePort = int.Parse(GUILayout.TextField(remotePort + string.Empty));
 		GUILayout.Space(10f);
 		GUILayout.EndHorizontal();
-		GUILayout.BeginHorizontal(new GUILayoutOption[0]);
+		GUILayout.BeginHorizontal();
 		GUILayout.Space(10f);
 		GUILayout.Label("Password");
 		password = GUILayout.TextField(password, GUILayout.MinWidth(50f));
 		GUILayout.Space(10f);
 		GUILayout.EndHorizontal();
-		GUILayout.BeginHorizontal(new GUILayoutOption[0]);
+		GUILayout.BeginHorizontal();
 		GUILayout.Space(10f);
 		GUILayout.FlexibleSpace();
 		if (GUILayout.Button("Connect"))
@@ -423,7 +423,7 @@ public class JoinMenu : MonoBehaviour
 
 	public virtual void listGUI(int id)
 	{
-		GUILayout.BeginHorizontal(new GUILayoutOption[0]);
+		GUILayout.BeginHorizontal();
 		if (gameType.Equals("MobileGlobal"))
 		{
 			filterNumPl = GUILayout.SelectionGrid(filterNumPl - 1, numPlFilters, numPlFilters.Length) + 1;
@@ -465,7 +465,7 @@ public class JoinMenu : MonoBehaviour
 				keyvalueservers.Add(host.ip[0], -1);
 				StartCoroutine_Auto(calculatePing(host.ip[0]));
 			}
-			GUILayout.BeginHorizontal(new GUILayoutOption[0]);
+			GUILayout.BeginHorizontal();
 			if (!natTester.filterNATHosts || !host.useNat)
 			{
 				listedGames = 1;
@@ -535,7 +535,7 @@ public class JoinMenu : MonoBehaviour
 				{
 					if (!(GameLobby.runsValues[runsIndex] > totalRuns) && (filterNumPl <= 1 || players == filterNumPl))
 					{
-						GUILayout.BeginHorizontal(new GUILayoutOption[0]);
+						GUILayout.BeginHorizontal();
 						GUILayout.Label(players + " Player Racing", GUILayout.Width(Screen.width * 0.3f));
 						GUILayout.Label("0/" + players + " Racers");
 						GUILayout.Label(GameLobby.runsStrings[runsIndex]);
