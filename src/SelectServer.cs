@@ -46,7 +46,7 @@ public class SelectServer : MonoBehaviour
         showMenu = true;
         mainMenuScript.show = true;
         // The back button is shown only when the main menu has one assigned.
-        if ((bool)mainMenuScript.backButton) mainMenuScript.showBackButton = true;
+        if (mainMenuScript.backButton) mainMenuScript.showBackButton = true;
     }
 
     public virtual void DisableThisShit(bool goingBack)
