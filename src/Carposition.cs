@@ -208,10 +208,10 @@ public class Carposition : MonoBehaviour
     }
 
     [RPC]
-    public virtual void SetPrefs(string pN, int cC)
+    public virtual void SetPrefs(string newPlayerName, int newCarColor)
     {
-        playerName = pN;
-        carColor = cC;
+        playerName = newPlayerName;
+        carColor = newCarColor;
         TextureChanger texChanger = (TextureChanger)GetComponentInChildren(typeof(TextureChanger));
         texChanger.SetTexture(carColor);
         if (Network.isServer)
@@ -326,7 +326,6 @@ public class Carposition : MonoBehaviour
     public virtual void ResetToLastCheckpoint()
     {
         RaycastHit hit;
-        hit = new RaycastHit();
         if (Physics.Raycast(previousCheckpoint.transform.position, Vector3.down,
             out hit, 10, (1 << 8)))
         {
