@@ -46,6 +46,5 @@ public class SpriteSheet : MonoBehaviour {
 		// 1 - 0.25 - 0.25 = 0.5.
 		Vector2 offset = new Vector2(u*size.x, 1.0f - size.y - (v*size.y));
 		renderer.material.SetTextureOffset ("_MainTex", offset);
-		return;
 	}
 }
