@@ -531,7 +531,7 @@ public class JoinMenu : MonoBehaviour
 			while (players <= 4)
 			{
 				int runsIndex = 0;
-				while (runsIndex < 4)
+				while (runsIndex < GameLobby.runsValues.Length)
 				{
 					if (!(GameLobby.runsValues[runsIndex] > totalRuns) && (filterNumPl <= 1 || players == filterNumPl))
 					{
