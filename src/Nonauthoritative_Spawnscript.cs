@@ -9,7 +9,7 @@ public class Nonauthoritative_Spawnscript : MonoBehaviour
 {
 	public Transform playerPrefab;
 	public Transform[] spawnPoints;
-	// Shown the car's missiles, as Connect does for its cars.
+	// The spawned car shows its missile count on this text, as Connect's cars do.
 	public GUIText missileDisplay;
 
 	// Every car in the race, the leader first. Carposition keeps this same list, so it is only
