@@ -14,7 +14,7 @@ public class JoinMenu : MonoBehaviour
 
 	private List<string> trackList;
 
-	private string gameName;
+	private string gameType;
 
 	public int serverPort = 23466;
 
@@ -32,15 +32,15 @@ public class JoinMenu : MonoBehaviour
 
 	private bool hostingOnEmpty;
 
-	private object windowRect1;
+	private Rect windowRect1;
 
-	private object windowRect2;
+	private Rect windowRect2;
 
-	private object windowRect3;
+	private Rect windowRect3;
 
-	private object backButtonRect;
+	private Rect backButtonRect;
 
-	private object newGameRect;
+	private Rect newGameRect;
 
 	[NonSerialized]
 	public static bool quickplayMode;
@@ -130,7 +130,7 @@ public class JoinMenu : MonoBehaviour
 		mainMenuScript = MainMenu.SP;
 		backButtonRect = new Rect(Screen.width * 0.05f, Screen.height * 0.8f, Screen.height * 0.15f * backButton.width / backButton.height, Screen.height * 0.15f);
 		backButtonStyle = GUIsetup.skin.GetStyle("Back button");
-		newGameRect = new Rect(Screen.width * 0.3f, Screen.height * 0.825f, Screen.width * 0.4f, (float)(GUIsetup.skin.button.fontSize * 2));
+		newGameRect = new Rect(Screen.width * 0.3f, Screen.height * 0.825f, Screen.width * 0.4f, GUIsetup.skin.button.fontSize * 2);
 	}
 
 	public virtual void EnableMenu(bool quickplay)
@@ -142,10 +142,10 @@ public class JoinMenu : MonoBehaviour
 		{
 			quickplayModeStarted = Time.time;
 		}
-		gameName = PlayerPrefs.GetString("serverType");
-		MainMenu.localPlay = gameName.Equals("MobileLocal");
+		gameType = PlayerPrefs.GetString("serverType");
+		MainMenu.localPlay = gameType.Equals("MobileLocal");
 		MasterServer.ClearHostList();
-		MasterServer.RequestHostList(gameName);
+		MasterServer.RequestHostList(gameType);
 		lastHostListRequest = Time.realtimeSinceStartup;
 		remoteIP[0] = "local host";
 		remotePort = serverPort;
@@ -232,7 +232,7 @@ public class JoinMenu : MonoBehaviour
 			return;
 		}
 		GUI.skin = GUIsetup.skin;
-		if (!string.IsNullOrEmpty(errorMessage) && errorMessage != string.Empty)
+		if (!string.IsNullOrEmpty(errorMessage))
 		{
 			GUI.Label(new Rect(Screen.width * 0.3f, Screen.height * 0.4f, Screen.width * 0.4f, Screen.height * 0.3f), "ERROR\n" + errorMessage);
 			if (GUI.Button(new Rect(Screen.width * 0.6f, Screen.height * 0.6f, Screen.width * 0.15f, Screen.height * 0.075f), "Back"))
@@ -241,7 +241,7 @@ public class JoinMenu : MonoBehaviour
 			}
 			newBG.SetActive(false);
 		}
-		if (GUI.Button((Rect)backButtonRect, backButton, backButtonStyle))
+		if (GUI.Button(backButtonRect, backButton, backButtonStyle))
 		{
 			backButtonClick = 1;
 			newBG.SetActive(false);
@@ -256,8 +256,8 @@ public class JoinMenu : MonoBehaviour
 		}
 		else if (string.IsNullOrEmpty(errorMessage))
 		{
-			windowRect1 = GUILayout.Window(0, (Rect)windowRect1, listGUI, string.Empty, new GUILayoutOption[0]);
-			if (GUI.Button((Rect)newGameRect, "Create Your Own Race"))
+			windowRect1 = GUILayout.Window(0, windowRect1, listGUI, string.Empty);
+			if (GUI.Button(newGameRect, "Create Your Own Race"))
 			{
 				showMenu = false;
 				newBG.SetActive(true);
@@ -302,10 +302,9 @@ public class JoinMenu : MonoBehaviour
 				remoteIP = host.ip;
 				remotePort = host.port;
 				hostingOnEmpty = true;
-				int port = host.port;
 				print("Connecting directly to host");
-				Debug.Log("connecting to " + host.gameName + " " + host.ip + ":" + port);
-				Network.Connect(host.ip, port);
+				Debug.Log("connecting to " + host.gameName + " " + host.ip + ":" + host.port);
+				Network.Connect(host.ip, host.port);
 				lastquickplayConnectionTime = Time.time;
 			}
 			emptyHostIndex++;
@@ -354,23 +353,23 @@ public class JoinMenu : MonoBehaviour
 
 	public virtual void directConnectGUIWindow(int id)
 	{
-		GUILayout.BeginVertical(new GUILayoutOption[0]);
+		GUILayout.BeginVertical();
 		GUILayout.Space(5f);
 		GUILayout.EndVertical();
 		GUILayout.Label(connectionInfo);
-		GUILayout.BeginHorizontal(new GUILayoutOption[0]);
+		GUILayout.BeginHorizontal();
 		GUILayout.Space(10f);
 		remoteIP[0] = GUILayout.TextField(remoteIP[0], GUILayout.MinWidth(70f));
 		remotePort = int.Parse(GUILayout.TextField(remotePort + string.Empty));
 		GUILayout.Space(10f);
 		GUILayout.EndHorizontal();
-		GUILayout.BeginHorizontal(new GUILayoutOption[0]);
+		GUILayout.BeginHorizontal();
 		GUILayout.Space(10f);
 		GUILayout.Label("Password");
 		password = GUILayout.TextField(password, GUILayout.MinWidth(50f));
 		GUILayout.Space(10f);
 		GUILayout.EndHorizontal();
-		GUILayout.BeginHorizontal(new GUILayoutOption[0]);
+		GUILayout.BeginHorizontal();
 		GUILayout.Space(10f);
 		GUILayout.FlexibleSpace();
 		if (GUILayout.Button("Connect"))
@@ -424,17 +423,17 @@ public class JoinMenu : MonoBehaviour
 
 	public virtual void listGUI(int id)
 	{
-		GUILayout.BeginHorizontal(new GUILayoutOption[0]);
-		if (gameName.Equals("MobileGlobal"))
+		GUILayout.BeginHorizontal();
+		if (gameType.Equals("MobileGlobal"))
 		{
 			filterNumPl = GUILayout.SelectionGrid(filterNumPl - 1, numPlFilters, numPlFilters.Length) + 1;
 		}
-		GUILayout.Space((!gameName.Equals("MobileGlobal")) ? (Screen.width * 0.7f) : (Screen.width * 0.05f));
+		GUILayout.Space((!gameType.Equals("MobileGlobal")) ? (Screen.width * 0.7f) : (Screen.width * 0.05f));
 		if (GUILayout.Button("Refresh") || !(Time.realtimeSinceStartup <= lastHostListRequest + hostListRefreshTimeout))
 		{
 			if (!(Time.realtimeSinceStartup <= lastHostListRequest + 5f))
 			{
-				MasterServer.RequestHostList(gameName);
+				MasterServer.RequestHostList(gameType);
 				keyvalueservers.Clear();
 				lastHostListRequest = Time.realtimeSinceStartup;
 			}
@@ -466,13 +465,13 @@ public class JoinMenu : MonoBehaviour
 				keyvalueservers.Add(host.ip[0], -1);
 				StartCoroutine_Auto(calculatePing(host.ip[0]));
 			}
-			GUILayout.BeginHorizontal(new GUILayoutOption[0]);
+			GUILayout.BeginHorizontal();
 			if (!natTester.filterNATHosts || !host.useNat)
 			{
 				listedGames = 1;
 				string text = host.gameName + " ";
 				bool canAfford = false;
-				if (gameName.Equals("MobileGlobal") && (host.comment.Contains(" runs") || host.comment.Contains(" RB")))
+				if (gameType.Equals("MobileGlobal") && (host.comment.Contains(" runs") || host.comment.Contains(" RB")))
 				{
 					canAfford = totalRuns >= int.Parse(host.comment.Substring(0, (!host.comment.Contains(" runs")) ? host.comment.IndexOf(" RB") : host.comment.IndexOf(" runs")));
 				}
@@ -489,7 +488,7 @@ public class JoinMenu : MonoBehaviour
 				{
 					GUILayout.Label(".");
 				}
-				if (gameName.Equals("MobileLocal"))
+				if (gameType.Equals("MobileLocal"))
 				{
 					GUILayout.Label(host.comment);
 					GUILayout.Label("Ping: " + keyvalueservers[host.ip[0]]);
@@ -502,7 +501,7 @@ public class JoinMenu : MonoBehaviour
 						GUILayout.Label((!canAfford) ? ("<color=red>" + host.comment.Substring(0, host.comment.IndexOf(" C$") + 3) + "</color>") : host.comment.Substring(0, host.comment.IndexOf(" C$") + 3));
 					}
 				}
-				if (gameName.Equals("MobileGlobal"))
+				if (gameType.Equals("MobileGlobal"))
 				{
 					if (GUILayout.Button("Race", raceButtonWidth))
 					{
@@ -526,17 +525,17 @@ public class JoinMenu : MonoBehaviour
 			GUILayout.Space(Screen.height * 0.01f);
 		}
 		GUILayout.Space(Screen.height * 0.015f);
-		if (gameName == "MobileGlobal")
+		if (gameType == "MobileGlobal")
 		{
 			int players = 2;
 			while (players <= 4)
 			{
 				int runsIndex = 0;
-				while (runsIndex < 4)
+				while (runsIndex < GameLobby.runsValues.Length)
 				{
 					if (!(GameLobby.runsValues[runsIndex] > totalRuns) && (filterNumPl <= 1 || players == filterNumPl))
 					{
-						GUILayout.BeginHorizontal(new GUILayoutOption[0]);
+						GUILayout.BeginHorizontal();
 						GUILayout.Label(players + " Player Racing", GUILayout.Width(Screen.width * 0.3f));
 						GUILayout.Label("0/" + players + " Racers");
 						GUILayout.Label(GameLobby.runsStrings[runsIndex]);
